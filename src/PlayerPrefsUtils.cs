@@ -1,0 +1,27 @@
+/*
+ * Stores any object in PlayerPrefs as JSON and reads it back. Unlike PlayerPrefsDictionaryUtils,
+ * GetObject passes a missing key's empty string straight to JsonUtility.
+ */
+using UnityEngine;
+
+
+public static class PlayerPrefsUtils
+{
+    public static void SetObject<T>(string key ,T obj)
+    {
+        string serializeValue = JsonUtility.ToJson(obj);
+        PlayerPrefs.SetString(key, serializeValue);
+    }
+
+    public static T GetObject<T>(string key)
+    {
+        string value = PlayerPrefs.GetString(key);
+        T t = JsonUtility.FromJson<T>(value);
+        return t;
+    }
+
+
+    public static void RemoveObject<T>(string key) {
+        PlayerPrefs.DeleteKey(key);
+    }
+}
