@@ -26,6 +26,12 @@ public class AllGameDifinition{
     public static bool isTenCountGacha = false;
 	// 表示しているゲームアイテム
 	public static int gameItemType = 0;
+	// ゲームアイテムの番号（ItemController のアイテム番号）
+	public enum gameItemDefine {
+		NoItem = 0,
+		JavelinPower1 = 3, // やりパワー1
+		JavelinPower2 = 4, // やりパワー2
+	}
 
 	// ゲームのスコアを１種競技でも使い回すのに使用
     public static Dictionary<string, int> DecathlonScoreDictionary =

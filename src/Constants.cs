@@ -63,6 +63,9 @@ public class Constants
     public static float ojamaCloudAppearTime = 3f; // 表れる時間
     // スペシャルターゲット
     public static int specialTargetMaxValue = 15; // スペシャル的の値
+    // 得点表示
+    public static float archeryScoreCountTime = 0.5f; // 合計点のカウントアップ時間（秒）
+    public static float archeryScoreShowTime = 1f; // 得点の拡大表示時間（秒）
 
     // ハードル
     public static float rockOnMoveSpeed = 3.0f; //　ハードル移動スピード

@@ -221,6 +221,15 @@ public class SoccerGameController : MonoBehaviour {
     keep
   }
 
+  /// <summary>
+	/// ゴールの軌道（SoccerGoalTrigger.goalType と同じ値、1 = 上, 2 = 中, 3 = 下）
+	/// </summary>
+	public class GoalType {
+    public const int BACK = 1;
+    public const int MIDDLE = 2;
+    public const int FORE = 3;
+  }
+
 	/// <summary>
 	/// Use this for initialization
 	/// </summary>

@@ -1,0 +1,70 @@
+/*
+ * Base of the canoe game's ships. OnEnable (which a subclass calls after setting canShoot and the
+ * shot delay) picks up the animator and the shot positions, which are the ship's children, or the
+ * ship itself when it has none, and when canShoot is set fires one pooled bullet from every shot
+ * position each shotDelay seconds. Explode leaves a pooled explosion where the ship is.
+ */
+using System.Collections;
+using UnityEngine;
+
+public class Spaceship : MonoBehaviour {
+
+	// 移動スピード
+	public float speed;
+	// 弾を撃つ間隔（秒）
+	public float shotDelay;
+	// 弾のPrefab
+	public GameObject bullet;
+	// 爆発のPrefab
+	public GameObject explosion;
+	// 弾を撃つかどうか
+	public bool canShoot;
+	// 弾を撃つ位置
+	public Transform[] shotPositions;
+
+	protected Animator animator;
+
+	protected virtual void OnEnable() {
+		animator = GetComponent<Animator>();
+		// 撃つ位置の指定がなければ子オブジェクトの位置から撃つ
+		if (shotPositions == null || shotPositions.Length == 0) {
+			if (transform.childCount == 0) {
+				shotPositions = new Transform[] { transform };
+			} else {
+				shotPositions = new Transform[transform.childCount];
+				for (int i = 0; i < transform.childCount; i++) {
+					shotPositions[i] = transform.GetChild(i);
+				}
+			}
+		}
+		if (canShoot && bullet != null) {
+			StartCoroutine(Shot());
+		}
+	}
+
+	public void SetShotDelay(float delay) {
+		shotDelay = delay;
+	}
+
+	IEnumerator Shot() {
+		while (canShoot) {
+			for (int i = 0; i < shotPositions.Length; i++) {
+				GameObject clone = ObjectPool.current.GetObject(bullet);
+				clone.transform.position = shotPositions[i].position;
+				clone.transform.rotation = shotPositions[i].rotation;
+				clone.SetActive(true);
+			}
+			yield return new WaitForSeconds(shotDelay);
+		}
+	}
+
+	// 爆発を作る
+	public void Explode() {
+		if (explosion == null) {
+			return;
+		}
+		GameObject explode = ObjectPool.current.GetObject(explosion);
+		explode.transform.position = transform.position;
+		explode.SetActive(true);
+	}
+}
