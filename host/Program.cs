@@ -36,7 +36,8 @@ public static class Commands
         switch (a[0])
         {
             case "wait": Engine.RunSeconds(F(a[1])); return;
-            case "drag": Drag(a[1], new Vector2(F(a[2]), F(a[3])), new Vector2(F(a[4]), F(a[5]))); return;
+            case "drag": Drag(a[1], new Vector2(F(a[2]), F(a[3])), new Vector2(F(a[4]), F(a[5])), a.Length > 6 && a[6] == "hold"); return;
+            case "drop": ((IEndDragHandler)Find(a[1])).OnEndDrag(held); return;
             case "hit": Hit(a[1], a[2], a.Length > 3 ? a[3] : ""); return;
             case "key":
                 var k = (KeyCode)Enum.Parse(typeof(KeyCode), a[1], true);
@@ -108,7 +109,9 @@ public static class Commands
         f.SetValue(target, Parse(value, f.FieldType));
     }
 
-    private static void Drag(string spec, Vector2 from, Vector2 to)
+    private static PointerEventData held; // the pointer of a drag still held
+
+    private static void Drag(string spec, Vector2 from, Vector2 to, bool hold)
     {
         var target = Find(spec);
         var data = new PointerEventData { position = from, pressPosition = from };
@@ -120,20 +123,28 @@ public static class Commands
             ((IDragHandler)target).OnDrag(data);
             Engine.Frame();
         }
-        ((IEndDragHandler)target).OnEndDrag(data);
+        if (hold) held = data; else ((IEndDragHandler)target).OnEndDrag(data);
     }
 
     // Raises the contact the engine would when the bodies of NAME and OTHER meet.
     public static void Hit(string name, string other, string kind)
     {
-        var a = GameObject.Find(name);
-        var b = GameObject.Find(other);
+        var a = Body(name, kind);
+        var b = Body(other, kind);
         foreach (var (self, with) in new[] { (a, b), (b, a) })
         {
             var col = with.GetComponent<Collider2D>() ?? with.AddComponent<BoxCollider2D>();
             if (kind == "collision") Engine.Raise(self, "OnCollisionEnter2D", new Collision2D(col, self.GetComponent<Collider2D>()));
-            else Engine.Raise(self, kind == "exit" ? "OnTriggerExit2D" : "OnTriggerEnter2D", col);
+            else Engine.Raise(self, kind == "exit" ? "OnTriggerExit2D" : kind == "stay" ? "OnTriggerStay2D" : "OnTriggerEnter2D", col);
         }
+    }
+
+    // The active object of that name; for an exit also one just deactivated (the engine then raises
+    // the exit of its contacts).
+    private static GameObject Body(string name, string kind)
+    {
+        var gone = kind == "exit" && !Engine.FindAll<Transform>().Exists(t => t.name == name) ? Engine.FindAll<Transform>(true).Find(t => t.name == name) : null;
+        return gone != null ? gone.gameObject : GameObject.Find(name);
     }
 
     private static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -145,6 +156,7 @@ public static class Commands
         if (t == typeof(float)) return F(s);
         if (t == typeof(bool)) return bool.Parse(s);
         if (t.IsEnum) return Enum.Parse(t, s, true);
+        if (typeof(Component).IsAssignableFrom(t)) return Find(t.Name + "@" + s); // e.g. the Button tapped
         throw new ArgumentException("cannot pass " + t.Name);
     }
 }

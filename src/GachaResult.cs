@@ -158,8 +158,7 @@ public class GachaResult : MonoBehaviour {
                     }
                     if (tenGachaCount < 1) {
                         gameController.GotGacha (mainResult);
-                    }
-                    if (isTenGacha) {
+                    } else if (isTenGacha) {
                         HitGachaTrigger (true);
                     }
                 });

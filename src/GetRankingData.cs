@@ -66,7 +66,7 @@ public class GetRankingData : MonoBehaviour
                 rankDataDouble = SingletonMonoBehaviour<RankingManager>.Instance.getRankingScoreDouble("runScore", false, 1);
                 // Adds stored seconds to milliseconds over 1000: for example, 10 and 523 give
                 // 10.523. With nothing stored, the defaults give 99 + 0.999 = 99.999.
-                myDataDouble = PlayerPrefs.GetFloat(Constants.runningBestScoreSecKey, 99) + PlayerPrefs.GetFloat(Constants.runningBestScoreMsecKey, 999) / 1000;
+                myDataDouble = PlayerPrefs.GetInt(Constants.runningBestScoreSecKey, 99) + PlayerPrefs.GetInt(Constants.runningBestScoreMsecKey, 999) / 1000.0;
                 isInt = false;
                 break;
             case 2:
@@ -103,7 +103,7 @@ public class GetRankingData : MonoBehaviour
                 rankDataDouble = SingletonMonoBehaviour<RankingManager>.Instance.getRankingScoreDouble("hurdleScore", false, 1);
                 // Uses the same seconds-plus-milliseconds sum as the 100 m case, defaulting to
                 // 99.999.
-                myDataDouble = PlayerPrefs.GetFloat(Constants.hurdleBestScoreKey, 99) + PlayerPrefs.GetFloat(Constants.hurdleBestMScoreKey, 999) / 1000;
+                myDataDouble = PlayerPrefs.GetInt(Constants.hurdleBestScoreKey, 99) + PlayerPrefs.GetInt(Constants.hurdleBestMScoreKey, 999) / 1000.0;
                 isInt = false;
                 break;
             case 9:
@@ -276,7 +276,7 @@ public class GetRankingData : MonoBehaviour
         {
             case 1:
                 rankDataDouble = SingletonMonoBehaviour<RankingManager>.Instance.getRankingScoreDouble("runScore", false, 1);
-                myDataDouble = PlayerPrefs.GetFloat(Constants.runningBestScoreSecKey, 99) + PlayerPrefs.GetFloat(Constants.runningBestScoreMsecKey, 999) / 1000;
+                myDataDouble = PlayerPrefs.GetInt(Constants.runningBestScoreSecKey, 99) + PlayerPrefs.GetInt(Constants.runningBestScoreMsecKey, 999) / 1000.0;
                 isInt = false;
                 break;
             case 2:

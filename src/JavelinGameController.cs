@@ -517,6 +517,7 @@ public class JavelinGameController : MonoBehaviour {
             default:
                 break;
         }
+        _setCurrentBestScore(0);
 
         if(playCount <= 2) {
             StartCoroutine(RetryGame());

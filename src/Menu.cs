@@ -206,6 +206,7 @@ public class Menu : MonoBehaviour
     private void _retryOnce() {
         var newName = Guid.NewGuid();
         name = newName.ToString();
+        PlayerPrefs.SetString(Constants.userNameKey, name);
 
         var userPassword = PlayerPrefs.GetString(Constants.userPasswordKey, null);
 

@@ -148,7 +148,7 @@ public class RankingCanvasController : MonoBehaviour
 		{
 			case 1:
 				//普段の値を格納
-				myDataDouble = PlayerPrefs.GetFloat(Constants.runningBestScoreSecKey, 99.0f) + PlayerPrefs.GetFloat(Constants.runningBestScoreMsecKey, 999.0f) / 1000.0f;
+				myDataDouble = PlayerPrefs.GetInt(Constants.runningBestScoreSecKey, 99) + PlayerPrefs.GetInt(Constants.runningBestScoreMsecKey, 999) / 1000.0;
 				rankDataDouble100m = SingletonMonoBehaviour<RankingManager>.Instance.GetRankingFixedDataDouble();
 				break;
 			case 2:
@@ -183,7 +183,7 @@ public class RankingCanvasController : MonoBehaviour
 				break;
 			case 8:
 				//普段の値を格納
-				myDataDouble = PlayerPrefs.GetFloat(Constants.hurdleBestScoreKey, 99.0f) + PlayerPrefs.GetFloat(Constants.hurdleBestMScoreKey, 999.0f) / 1000.0f;
+				myDataDouble = PlayerPrefs.GetInt(Constants.hurdleBestScoreKey, 99) + PlayerPrefs.GetInt(Constants.hurdleBestMScoreKey, 999) / 1000.0;
 				rankDataDoubleHurdle = SingletonMonoBehaviour<RankingManager>.Instance.GetRankingFixedDataDouble();
 				break;
 			case 9:

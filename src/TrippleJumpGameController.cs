@@ -697,7 +697,7 @@ public class TrippleJumpGameController : MonoBehaviour
             _setTotalGamePoint(distance);
         }
 
-        if (distance >= AllGameDifinition.passDistance)
+        if (distance >= AllGameDifinition.trippleJumpPassDistance)
         {
             SingletonMonoBehaviour<SetPlayerStatus>.Instance.UnlockNextGame(Constants.rankingTypeTrippleJump);
             AllGameDifinition.passString = AllGameDifinition.trippleJumpPassDistance.ToString() + "m000";
@@ -735,11 +735,11 @@ public class TrippleJumpGameController : MonoBehaviour
 
         if (distance < 19f)
         {
-            resultPoint = (int)((distance - AllGameDifinition.passDistance) * 10);
+            resultPoint = (int)((distance - AllGameDifinition.trippleJumpPassDistance) * 10);
         }
         else
         {
-            resultPoint = (int)((distance - AllGameDifinition.passDistance) * 20);
+            resultPoint = (int)((distance - AllGameDifinition.trippleJumpPassDistance) * 20);
         }
         resultPoint = resultPoint + basePoint;
 

@@ -1,21 +1,40 @@
-// Scene table: Title (with the singletons kept across scenes), Loading and Menu.
+// Scene table: Title (with the singletons kept across scenes and the first-start name dialog), Loading
+// and Menu, and the prefabs of the set-up dialogs (run mode, button layout) and the options dialog.
 using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.UI;
 
 public static partial class SceneTable
 {
+    // The game's one audio mixer asset: every script that sets the volumes holds it.
+    private static readonly AudioMixer audioMixer = new AudioMixer { name = "AudioMixer" };
+
     private static void RegisterCommon()
     {
+        StubEngine.Engine.Assets["sound/se/GameOver"] = typeof(AudioClip);
+        StubEngine.Engine.Assets["sound/se/StageComplete"] = typeof(AudioClip);
         Scene("Title", () =>
         {
             MainCamera();
             Obj("Title", typeof(Title));
-            Obj("AudioForTitle", typeof(AudioSource), typeof(AudioForTitle));
+            Obj("AudioForTitle", typeof(AudioSource), typeof(AudioForTitle)).GetComponent<AudioForTitle>().mixer = audioMixer;
             Obj("UserAuth", typeof(UserAuth));
-            Obj("AudioPlay", typeof(AudioSource), typeof(AudioPlay));
-            Obj("AudioSePlay", typeof(AudioSource), typeof(AudioSePlay));
+            Obj("AudioPlay", typeof(AudioSource), typeof(AudioPlay)).GetComponent<AudioPlay>().mixer = audioMixer;
+            Obj("AudioSePlay", typeof(AudioSource), typeof(AudioSePlay)).GetComponent<AudioSePlay>().mixer = audioMixer;
             Obj("RankingManager", typeof(RankingManager));
             Obj("SetPlayerStatus", typeof(SetPlayerStatus));
-            Obj("GachaItemManager", typeof(GachaItemManager));
+            GachaItems(Obj("GachaItemManager", typeof(GachaItemManager)));
+            // The title's caption, in the system language.
+            var caption = Obj("StartText", typeof(Text), typeof(TextLocalizer));
+            caption.GetComponent<Text>().text = "Tap to start";
+            var l = caption.GetComponent<TextLocalizer>();
+            l.japaneseText = "タップしてスタート"; l.chineseText = "点击开始";
+            // The name dialog, first of the set-up chain (its canvas goes when the next one opens).
+            var d = Obj(Obj("FirstDialogCanvas", typeof(Canvas)), "FirstDialog", typeof(FirstDialog)).GetComponent<FirstDialog>();
+            d.isFirstName = d.isTitle = true;
+            d.LoadingCanvas = Hidden(d.gameObject, "LoadingCanvas");
+            d.ErrorCanvas = Hidden(d.gameObject, "ErrorCanvas");
+            d.errorText = Obj(d.ErrorCanvas.gameObject, "ErrorText", typeof(Text)).GetComponent<Text>();
         });
         Scene("Loading", () =>
         {
@@ -25,7 +44,76 @@ public static partial class SceneTable
         Scene("Menu", () =>
         {
             MainCamera();
-            Tagged("GameController", Obj("GameController", typeof(Menu), typeof(StaminaManager)));
+            var gc = Tagged("GameController", Obj("GameController", typeof(Menu), typeof(StaminaManager)));
+            var m = gc.GetComponent<Menu>();
+            m.stamina = gc.GetComponent<StaminaManager>();
+            m.mixer = audioMixer;
+            m.InitialCanvas = Hidden(null, "InitialCanvas");
+            m.ErrorText = Obj("ErrorText", typeof(Text)).GetComponent<Text>();
+            m.ErrorText.gameObject.SetActive(false);
+            m.DecathlonResumeCanvas = Hidden(null, "DecathlonResumeCanvas");
+            m.LoginBonusCanvas = Hidden(null, "LoginBonusCanvas");
+            var b = m.LoginBonusCanvas.gameObject.AddComponent<LoginBonusController>();
+            b.LoginBonusCanvas = m.LoginBonusCanvas;
+            b.eyeBrowImageList = Sprites("eyeBrow", 3);
+            b.mouthImageList = Sprites("mouth", 3);
+            m.GachaSelectCanvas = Hidden(null, "GachaSelectCanvas");
+            m.MypageCanvas = Hidden(null, "MypageCanvas");
+            // The collection: one slot (Image, count Text) per silver gacha item.
+            m.CollectionCanvas = Hidden(null, "CollectionCanvas");
+            m.gacheContentsList = Obj(m.CollectionCanvas.gameObject, "GachaContentsList");
+            for (int i = 0; i < 20; i++) Obj(Obj(m.gacheContentsList, "Item" + i, typeof(Image)), "Text", typeof(Text));
+            Obj(Obj("MenuCanvas"), "ForDebug", typeof(ForDebug));
         });
+        Prefab("Menu/PlayPatternDialogForTitle", () =>
+        {
+            var g = Obj("PlayPatternDialogForTitle", typeof(Canvas));
+            Obj(g, "FirstDialog", typeof(FirstDialog));
+            Obj(g, "RunSettingDropdown", typeof(Dropdown)); // its change calls FirstDialog.OnValueChanged
+            return g;
+        });
+        Prefab("Menu/ButtonPositionCanvasForTitle", () => ButtonLayout(null, "ButtonPositionCanvasForTitle", true));
+        Prefab("Menu/DialogCanvas", () => OptionDialog("DialogCanvas"));
+        Prefab("Menu/DialogCanvasTate", () => OptionDialog("DialogCanvasTate"));
+    }
+
+    // The options dialog: the volume sliders (their change sets AudioAdjuster.BgmVolume / SeVolume)
+    // and the button layout.
+    private static GameObject OptionDialog(string name)
+    {
+        var g = Obj(name, typeof(Canvas));
+        var a = Obj(g, "AudioAdjuster", typeof(AudioAdjuster)).GetComponent<AudioAdjuster>();
+        a.mixer = audioMixer;
+        a.BgmSlider = Obj(g, "BgmSlider", typeof(Slider)).GetComponent<Slider>();
+        a.SeSlider = Obj(g, "SeSlider", typeof(Slider)).GetComponent<Slider>();
+        ButtonLayout(g, "ButtonPositionCanvas", false);
+        return g;
+    }
+
+    // The button layout pages (run and jump, timing, right-left), each button with its drag script and
+    // size slider (whose change calls the script's UpdateScaling).
+    private static GameObject ButtonLayout(GameObject parent, string name, bool title)
+    {
+        var g = Obj(parent, name, typeof(Canvas));
+        var d = Obj(g, "FirstDialog", typeof(FirstDialog)).GetComponent<FirstDialog>();
+        d.isButtonPosition = true;
+        d.isTitle = title;
+        d.ButtonPositionCanvas = g.GetComponent<Canvas>();
+        var page = Obj(g, "RunJumpButtonCanvas", typeof(Canvas));
+        d.runJumpButtonCanvas = page.GetComponent<Canvas>();
+        d.RunButton = Obj(page, "RunButton", typeof(Button), typeof(RunButtonPosition)).GetComponent<Button>();
+        d.RunButton.GetComponent<RunButtonPosition>().sizeSlider = Obj(page, "RunSizeSlider", typeof(Slider)).GetComponent<Slider>();
+        d.JumpButton = Obj(page, "JumpButton", typeof(Button), typeof(JumpButtonPosition)).GetComponent<Button>();
+        d.JumpButton.GetComponent<JumpButtonPosition>().sizeSlider = Obj(page, "JumpSizeSlider", typeof(Slider)).GetComponent<Slider>();
+        page = Obj(g, "TimingButtonCanvas", typeof(Canvas));
+        d.timingButtonCanvas = page.GetComponent<Canvas>();
+        d.TimingObj = Obj(page, "TimingButton", typeof(TimingButtonPosition));
+        page = Obj(g, "RightAndLeftButtonCanvas", typeof(Canvas));
+        d.rightAndLeftButtonCanvas = page.GetComponent<Canvas>();
+        d.rightLeftObj = Obj(page, "RightAndLeftButton", typeof(RightAndLeftButtonPosition));
+        var rl = d.rightLeftObj.GetComponent<RightAndLeftButtonPosition>();
+        rl.sizeSlider = Obj(page, "RightLeftSizeSlider", typeof(Slider)).GetComponent<Slider>();
+        rl.reverseToggle = Obj(page, "ReverseToggle", typeof(Toggle)).GetComponent<Toggle>();
+        return g;
     }
 }

@@ -50,6 +50,7 @@ namespace DG.Tweening
             {
                 hooked = true;
                 StubEngine.Engine.Tick += Update;
+                StubEngine.Engine.Booting += active.Clear;
             }
             active.Add(t);
         }

@@ -19,6 +19,7 @@ public class Play : IDisposable
         Environment.SetEnvironmentVariable("GAME_PREFS", Path.Combine(dir, "prefs.json"));
         Environment.SetEnvironmentVariable("NCMB_DATA", Path.Combine(dir, "ncmb.json"));
         Debug.Sink = Log.Add;
+        typeof(AllGameDifinition).TypeInitializer.Invoke(null, null); // the app's state across scenes starts anew
         beforeStart?.Invoke(this);
         SceneTable.Boot(scene);
         Engine.Frame();

@@ -29,4 +29,19 @@ public class StartTests
         Assert.Equal("Menu", play.Scene);
         play.NoExceptions();
     }
+
+    [Fact]
+    public void WrongSavedPasswordLogsOutRetriesOnceAndTriesASignUp()
+    {
+        using var play = new Play(p =>
+        {
+            PlayerPrefs.SetString(Constants.userNameKey, "runner1");
+            PlayerPrefs.SetString(Constants.userPasswordKey, "wrong");
+            new NCMBUser { UserName = "runner1", Password = "pw1" }.SignUpAsync(e => { });
+        });
+        play.Do("wait 0.1");
+        Assert.Equal(2, play.Log.FindAll(l => l.StartsWith("UserAuth login error : NCMBException E401002")).Count);
+        Assert.Contains("UserAuth signUp error : NCMBException E409001: userName is duplication.", play.Log);
+        Assert.Null(NCMBUser.CurrentUser);
+    }
 }

@@ -19,8 +19,14 @@ namespace StubEngine
         public static readonly Dictionary<string, Type> Assets = new Dictionary<string, Type>();
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static event Action Tick;
+        public static event Action Booting;
         public static event Action<string> SceneLoaded;
         public static int FrameCount { get; private set; }
+        // On (GAME_REALTIME=1, or set by a test), each frame also lasts its 0.02 s on the wall clock,
+        // as on a device, for the code that times play with System.DateTime.
+        public static bool RealTime = Environment.GetEnvironmentVariable("GAME_REALTIME") == "1";
+        private static readonly System.Diagnostics.Stopwatch wall = System.Diagnostics.Stopwatch.StartNew();
+        private static double frameDue;
         public static string ActiveScene { get; private set; } = "";
 
         internal sealed class Invocation
@@ -54,6 +60,7 @@ namespace StubEngine
             pendingScene = null; FrameCount = 0;
             Time.Reset();
             Input.Reset();
+            Booting?.Invoke();
             LoadNow(scene);
         }
 
@@ -88,6 +95,14 @@ namespace StubEngine
             RunCoroutines(true);
             EndOfFrame();
             Input.EndFrame();
+            if (RealTime) Pace();
+        }
+
+        private static void Pace()
+        {
+            double now = wall.Elapsed.TotalSeconds;
+            frameDue = now - frameDue > 0.5 ? now : frameDue + 0.02;
+            if (frameDue > now) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(frameDue - now));
         }
 
         private static void EndOfFrame()

@@ -26,6 +26,7 @@ namespace UnityEngine
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
+            if (ReferenceEquals(p, parentT)) return; // same parent: the engine keeps the sibling order
             Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
             var before = Engine.ActiveSnapshot(gameObject);
             if (parentT != null) parentT.children.Remove(this);

@@ -1,0 +1,150 @@
+using System;
+using System.Linq;
+using NCMB;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class ResultsTests
+{
+    // The player "me" (display name Me) and other players' records on the "highScore" store.
+    private static void Me(Play p)
+    {
+        PlayerPrefs.SetString(Constants.userNameKey, "me");
+        PlayerPrefs.SetString(Constants.userPasswordKey, "pw");
+        PlayerPrefs.SetString(Constants.userDisplayNameKey, "Me");
+        PlayerPrefs.SetInt(Constants.howToPlayShownJavelin, 1);
+    }
+
+    private static void Others(int count, string key, Func<int, object> score)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            var o = new NCMBObject("highScore");
+            o["name"] = "u" + key + i;
+            o["displayName"] = "P" + i;
+            o[key] = score(i);
+            o.SaveAsync();
+        }
+    }
+
+    private static string Row(Transform row)
+    {
+        return string.Join(" ", new[] { "RankText", "NameText", "ScoreText" }.Select(n => row.Find(n).GetComponent<Text>().text));
+    }
+
+    // A decathlon run of Javelin (4), Hammer (7), Long jump (2) from its first event.
+    private static void StartJavelin(Play play)
+    {
+        AllGameDifinition.isDecathlon = true;
+        AllGameDifinition.playList = new[] { 4, 7, 2 };
+        AllGameDifinition.playListCount = 3;
+        AllGameDifinition.playListCurrentNum = 1;
+        AllGameDifinition.totalPoint = 0;
+        AllGameDifinition.difficulty = 0;
+        AllGameDifinition.trainingFlag = false;
+        SceneManager.LoadScene("Loading");
+        play.Do("wait 4", "set Toggle@DescriptionSkipToggle.isOn true", "wait 1", "JavelinGameController.SetStartPosition 0");
+        Assert.Equal("Javelin", play.Scene);
+    }
+
+    [Fact]
+    public void PassedEventShowsResultThenItsBoardAndNextGoesOnToTheNextEvent()
+    {
+        using var play = new Play(p => { Me(p); Others(102, "javelinScore", i => 30.5 + i); });
+        StartJavelin(play);
+        play.Do("JavelinGameController.JudgePoint 150", "wait 3", "JavelinGameController.JudgePoint 180", "wait 3",
+            "JavelinGameController.JudgePoint 160", "wait 5");
+        Assert.Equal("35 m 000", play.Get<StageCompleteController>().passText.text);
+        Assert.Equal("81 m 000", play.Get<StageCompleteController>().resultText.text);
+        Assert.Equal(new[] { 7, 2 }, AllGameDifinition.playList);
+
+        play.Do("wait 12");
+        var board = play.Get<CommonRankingCanvasController>();
+        Assert.True(board.GetComponent<Canvas>().enabled);
+        Assert.Equal("Javelin", board.rankingText.text);
+        Assert.True(board.NextStageButon.gameObject.activeSelf && board.SaveButton.gameObject.activeSelf);
+        var rows = play.Get<GetRankingData>().transform;
+        Assert.Equal(100, rows.childCount);
+        Assert.Equal("1 P101 131m500", Row(rows.GetChild(0)));
+        Assert.Equal("52 Me 81m000", Row(rows.GetChild(51)));
+        Assert.Equal(new Color(255, 0, 0), rows.GetChild(51).Find("Image").GetComponent<Image>().color);
+        Assert.Equal("100 P3 33m500", Row(rows.GetChild(99)));
+
+        play.Do("CommonRankingCanvasController.GoNextStage", "wait 4");
+        Assert.Equal("Hammer", play.Scene);
+        play.NoExceptions();
+    }
+
+    [Fact]
+    public void FailedEventShowsGameOverAndItsBoardOnlyClosesBackToMenu()
+    {
+        using var play = new Play(Me);
+        StartJavelin(play);
+        play.Do("JavelinGameController.JudgePoint 10", "wait 3", "JavelinGameController.JudgePoint 20", "wait 3",
+            "JavelinGameController.JudgePoint 30", "wait 5");
+        Assert.Contains(StubEngine.Engine.FindAll<Canvas>(), c => c.name.StartsWith("GameOverCanvas"));
+        Assert.Equal(-1, AllGameDifinition.playList[0]);
+
+        play.Do("wait 8");
+        var board = play.Get<CommonRankingCanvasController>();
+        Assert.True(board.GetComponent<Canvas>().enabled);
+        Assert.False(board.NextStageButon.gameObject.activeSelf || board.SaveButton.gameObject.activeSelf);
+        Assert.Equal("1 Me 13m500", Row(play.Get<GetRankingData>().transform.GetChild(0)));
+
+        play.Do("CommonRankingCanvasController.CloseRankingCanvas", "wait 4");
+        Assert.Equal("Menu", play.Scene);
+        Assert.Equal(new[] { 51 }, AllGameDifinition.playList);
+        play.NoExceptions();
+    }
+
+    [Fact]
+    public void MenuBrowserLoadsAllBoardsWithTheOwnRowShowingTheSavedBest()
+    {
+        using var play = new Play(p =>
+        {
+            Me(p);
+            PlayerPrefs.SetInt(Constants.runningBestScoreSecKey, 15);
+            PlayerPrefs.SetInt(Constants.runningBestScoreMsecKey, 20);
+            Others(105, "runScore", i => 9.5 + (104 - i) * 0.05);
+            Others(3, "totalScore", i => (i + 1) * 100);
+        });
+        play.Do("Title.GoMenu", "wait 4", "Menu.DisplayRanking", "wait 16");
+        var content = play.Get<RankingCanvasController>().content.transform;
+        Assert.Equal("1 P104 9.500", Row(content.GetChild(0)));
+        Assert.Equal("100 P5 14.450", Row(content.GetChild(99)));
+        Assert.Equal("- me 15.02", Row(content.GetChild(content.childCount - 1)));
+
+        foreach (int type in new[] { 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 30, 50, 100, 1 })
+        {
+            play.Do("RankingCanvasController.SelectCompetition " + type);
+            Assert.Contains("select competition : " + type + " : 99", play.Log);
+            if (type == 100) Assert.Equal("1 P2 300|2 P1 200|3 P0 100", string.Join("|", Enumerable.Range(0, 3).Select(i => Row(content.GetChild(i)))));
+        }
+        play.NoExceptions();
+    }
+
+    [Fact]
+    public void SetRankingDataCreatesThePlayersRecordOnceThenUpdatesItWithLevelsAndTotal()
+    {
+        using var play = new Play(p => { Me(p); PlayerPrefs.SetInt(Constants.speedLevelKey, 3); });
+        var ranking = SingletonMonoBehaviour<RankingManager>.Instance;
+        AllGameDifinition.playListCount = 3;
+        ranking.setRankingData("me", "archeryScore", 250f);
+        play.Do("wait 0.1");
+        PlayerPrefs.SetInt(Constants.speedLevelKey, 4);
+        ranking.setRankingData("me", "archeryScore", 0f, 900f);
+        play.Do("wait 0.1");
+
+        var query = new NCMBQuery<NCMBObject>("highScore");
+        query.WhereEqualTo("name", "me");
+        System.Collections.Generic.List<NCMBObject> found = null;
+        query.FindAsync((list, e) => found = list);
+        play.Do("wait 0.1");
+        var me = Assert.Single(found);
+        Assert.Equal(new object[] { "Me", 4L, 1L, 250L, 900L },
+            new[] { "displayName", "RunLevel", "JumpLevel", "archeryScore", "totalThreeScore" }.Select(k => me[k]).ToArray());
+        play.NoExceptions();
+    }
+}

@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using NCMB;
+using StubEngine;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class TargetTests
+{
+    // Into the event from the single menu (difficulty 0), the how-to demo run to its end.
+    private static Play Open(int ev, params string[] demo)
+    {
+        var play = new Play(p => { UnityEngine.Random.InitState(13); AllGameDifinition.nowStaminaValue = 999; AllGameDifinition.trainingFlag = false; });
+        play.Do("Title.GoMenu", "wait 3", "Menu.OpenSingleMenuCanvas", "SingleMenu.SinglePlayStart " + ev, "wait 12");
+        play.Do(demo);
+        Assert.True(play.Get<Toggle>("DescriptionSkipToggle").gameObject.activeSelf);
+        play.Do("set Toggle@DescriptionSkipToggle.isOn true");
+        return play;
+    }
+
+    private static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 3000 && !done(); i++) Engine.Frame();
+        Assert.True(done());
+    }
+
+    private static List<int> Points(Play play, string prefix)
+    {
+        return play.Log.Where(l => l.StartsWith(prefix)).Select(l => (int)float.Parse(l.Substring(prefix.Length).Split(' ')[0], CultureInfo.InvariantCulture)).ToList();
+    }
+
+    private static float Ranked(string key)
+    {
+        float v = -1;
+        new NCMBQuery<NCMBObject>("highScore").FindAsync((List<NCMBObject> l, NCMBException e) => { if (l.Count > 0 && l[0].ContainsKey(key)) v = Convert.ToSingle(l[0][key]); });
+        Engine.Frame();
+        return v;
+    }
+
+    [Fact]
+    public void ArcheryRoundsScoreWhereTheArrowLandsAndTheItemsHitThenPass()
+    {
+        using var play = Open(3);
+        Assert.Equal("Archery2", play.Scene);
+        int exp = PlayerPrefs.GetInt(Constants.totalExpRemain);
+        play.Do("ArcheryGameController2.GameStart");
+        // Rounds 1, 2, 3, 4, 5, 8, 12: the aim dragged and held, or an item touched while held.
+        var rounds = new[] { "680 388/1.3/", "610 380/1.3/", "668 376/0.7/", "668 376/0.3/", "610 380/1.3/", "668 376/0/Mushroom", "668 376/0/ApplePeople" };
+        foreach (var r in rounds.Select(r => r.Split('/')))
+        {
+            if (r[0] != "680 388") play.Do("ArcheryGameController2.NextPlay");
+            play.Do("drag ArcheryRockOnMove 667 375 " + r[0] + " hold", "wait " + r[1]);
+            if (r[2] != "") play.Do("hit RockOnTrigger " + r[2], "hit RockOnTrigger " + r[2] + " stay");
+            play.Do("drop ArcheryRockOnMove", "wait 2");
+        }
+        var points = Points(play, "point : ");
+        Assert.Equal(new[] { 598, 412, 356, 0, 412 }, points.Take(5)); // centre +100; mini targets x4; the fast one missed
+        Assert.InRange(points[5], 550, 850);
+        Assert.InRange(points[6], 400, 700);
+        int total = points.Sum();
+        Assert.Equal(total.ToString(), play.Get<Text>("totalPointText").text);
+        Assert.Equal(total, PlayerPrefs.GetInt(Constants.archeryBestScoreKey));
+        Assert.Equal(exp + total / 100 + 400, PlayerPrefs.GetInt(Constants.totalExpRemain));
+        Assert.Equal(total, Ranked(Constants.rankingScoreKeyArchery));
+        Assert.Equal(1, PlayerPrefs.GetInt("JavelinButtonRockStatus"));
+        Assert.Contains("stage complete controller", play.Log);
+        play.NoExceptions();
+    }
+
+    [Fact]
+    public void ArcheryCountdownRunOutAndMissedShotsScoreNothingAndFail()
+    {
+        using var play = Open(3);
+        play.Do("ArcheryGameController2.GameStart", "drag ArcheryRockOnMove 667 375 668 376 hold", "wait 6");
+        Assert.Contains("time up", play.Log);
+        for (int i = 0; i < 6; i++) play.Do("wait 2", "ArcheryGameController2.NextPlay", "wait 1", "drag ArcheryRockOnMove 667 375 400 100");
+        play.Do("wait 2");
+        Assert.All(Points(play, "point : "), p => Assert.Equal(0, p));
+        Assert.Equal("0", play.Get<Text>("totalPointText").text);
+        Assert.Contains("gameover ", play.Log);
+        Assert.Equal(0, PlayerPrefs.GetInt(Constants.archeryBestScoreKey));
+        play.NoExceptions();
+    }
+
+    [Fact]
+    public void ShootingTenTargetsThenTheBossWeakPointsPassWithoutTheBossBonus()
+    {
+        using var play = Open(11, "hit RockOnMoveImage rightEnemy", "wait 4", "hit RockOnMoveImage leftEnemy", "wait 2");
+        Assert.Equal("Shooting", play.Scene);
+        int exp = PlayerPrefs.GetInt(Constants.totalExpRemain);
+        play.Do("ShootingGameController.GameStart");
+        for (int i = 0; i < 10; i++)
+        {
+            Until(() => Engine.FindAll<ShootingTarget>().Count > 0);
+            play.Do("hit RockOnImage ShootingTarget(Clone)", "hit RockOnImage ShootingTarget(Clone) stay", "ShootingStartBullet.StartBullet", "hit RockOnImage ShootingTarget(Clone) exit");
+        }
+        Until(() => Engine.FindAll<ShootingBossController>().Count > 0);
+        play.Do("ShootingStartBullet.StartBullet", "hit RockOnImage BossTarget1", "hit RockOnImage BossTarget1 stay");
+        play.Do("ShootingStartBullet.StartBullet", "ShootingStartBullet.StartBullet", "ShootingStartBullet.StartBullet", "wait 2");
+        int total = Points(play, "point : ").Sum();
+        Assert.Equal(3, play.Log.Count(l => l == "shooting hit")); // one weak point hit by 3 shots; the other two miss
+        Assert.Equal(3 + 3 * 2, play.Log.Count(l => l == "mis shot1"));
+        Assert.Equal("x  6", play.Get<Text>("shootingRemainCountText").text);
+        Assert.Equal((total + 1000).ToString(), play.Get<Text>("shootingMiniPointText").text);
+        Assert.Equal(total, PlayerPrefs.GetInt(Constants.shootingBestScoreKey));
+        Assert.Equal(exp + (total - 1500) / 25 + 400, PlayerPrefs.GetInt(Constants.totalExpRemain));
+        Assert.Equal(total, Ranked(Constants.rankingScoreKeyShooting));
+        Assert.Equal(1, PlayerPrefs.GetInt("TrampolineRockStatus"));
+        Assert.Contains("stage complete controller", play.Log);
+        play.NoExceptions();
+    }
+
+    [Fact]
+    public void ShootingTwentyMissedShotsEndTheGameAndFail()
+    {
+        using var play = Open(11, "hit RockOnMoveImage rightEnemy", "wait 4", "hit RockOnMoveImage leftEnemy", "wait 2");
+        play.Do("ShootingGameController.GameStart", "PauseCanvasController.OpenPauseCanvas", "wait 5");
+        Assert.Empty(Engine.FindAll<ShootingTarget>());
+        play.Do("PauseCanvasController.ClosePauseCanvas");
+        for (int i = 0; i < 19; i++) play.Do("ShootingStartBullet.StartBullet");
+        Assert.Equal("Miss", play.Get<Text>("pointText").text);
+        Assert.DoesNotContain("gameover ", play.Log);
+        play.Do("ShootingStartBullet.StartBullet");
+        Assert.Contains("gameover ", play.Log);
+        Assert.Contains("current score : 0", play.Log);
+        play.NoExceptions();
+    }
+}
