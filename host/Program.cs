@@ -36,7 +36,10 @@ public static class Commands
         switch (a[0])
         {
             case "wait": Engine.RunSeconds(F(a[1])); return;
-            case "drag": Drag(a[1], new Vector2(F(a[2]), F(a[3])), new Vector2(F(a[4]), F(a[5])), a.Length > 6 && a[6] == "hold"); return;
+            case "drag":
+                var points = new System.Collections.Generic.List<Vector2>();
+                for (int i = 2; i + 1 < a.Length; i += 2) points.Add(new Vector2(F(a[i]), F(a[i + 1])));
+                Drag(a[1], points, a[a.Length - 1] == "hold"); return;
             case "drop": ((IEndDragHandler)Find(a[1])).OnEndDrag(held); return;
             case "hit": Hit(a[1], a[2], a.Length > 3 ? a[3] : ""); return;
             case "key":
@@ -111,18 +114,20 @@ public static class Commands
 
     private static PointerEventData held; // the pointer of a drag still held
 
-    private static void Drag(string spec, Vector2 from, Vector2 to, bool hold)
+    // Begin-drag at the first point, then five drag events along each leg to the next point.
+    private static void Drag(string spec, System.Collections.Generic.List<Vector2> points, bool hold)
     {
         var target = Find(spec);
-        var data = new PointerEventData { position = from, pressPosition = from };
+        var data = new PointerEventData { position = points[0], pressPosition = points[0] };
         ((IBeginDragHandler)target).OnBeginDrag(data);
         Engine.Frame();
-        for (int i = 1; i <= 5; i++)
-        {
-            data.position = Vector2.Lerp(from, to, i / 5f);
-            ((IDragHandler)target).OnDrag(data);
-            Engine.Frame();
-        }
+        for (int k = 1; k < points.Count; k++)
+            for (int i = 1; i <= 5; i++)
+            {
+                data.position = Vector2.Lerp(points[k - 1], points[k], i / 5f);
+                ((IDragHandler)target).OnDrag(data);
+                Engine.Frame();
+            }
         if (hold) held = data; else ((IEndDragHandler)target).OnEndDrag(data);
     }
 

@@ -1,6 +1,7 @@
 /*
- * The long-jump how-to, after TrippleJumpHowToPlay, played inside the description canvas on
- * unscaled time so it also runs from the pause menu. The angle gauge swings, the finger taps RUN
+ * The long-jump how-to, after TrippleJumpHowToPlay, played inside the description canvas. Its
+ * gauge and waits run on unscaled time; its tweens, on game time, hold still while the pause menu
+ * has stopped the game. The angle gauge swings, the finger taps RUN
  * as it passes the middle (45 degrees), taps RUN repeatedly while the field scrolls, taps JUMP,
  * then taps again in the air for the extra push, and once the athlete lands the skip toggle
  * appears. EndDescription stops every pending step and puts the pieces back where they started.

@@ -330,6 +330,7 @@ public class Menu : MonoBehaviour
         AllGameDifinition.playListCount = PlayerPrefs.GetInt(Constants.decathlonPlayListCount, 0);
         AllGameDifinition.playListCurrentNum = PlayerPrefs.GetInt(Constants.decathlonCurrentNum, 0);
         AllGameDifinition.totalPoint = PlayerPrefs.GetInt(Constants.decathlonTotalPoint, 0);
+        AllGameDifinition.difficulty = PlayerPrefs.GetInt(Constants.storyDifficulty, 0);
 
         // dictionaryをPlayerPrefsから復元
         AllGameDifinition.DecathlonDictionary = PlayerPrefsDictionaryUtils.GetDictionary<int, string>(Constants.decathlonDictionary, null);

@@ -625,7 +625,7 @@ public class PoleVaultGameController : MonoBehaviour
             foulImage1.color = Color.white;
             foulImage2.color = Color.white;
             foulImage3.color = Color.white;
-            if (currentScore < poleHeight)
+            if (currentScore < selectedHeight / 100)
             {
                 currentScore = selectedHeight / 100;
             }

@@ -2,7 +2,8 @@
  * Base of the canoe game's ships. OnEnable (which a subclass calls after setting canShoot and the
  * shot delay) picks up the animator and the shot positions, which are the ship's children, or the
  * ship itself when it has none, and when canShoot is set fires one pooled bullet from every shot
- * position each shotDelay seconds. Explode leaves a pooled explosion where the ship is.
+ * position each shotDelay seconds, the first after one delay (the subclass places the ship after
+ * calling OnEnable). Explode leaves a pooled explosion where the ship is.
  */
 using System.Collections;
 using UnityEngine;
@@ -48,13 +49,13 @@ public class Spaceship : MonoBehaviour {
 
 	IEnumerator Shot() {
 		while (canShoot) {
+			yield return new WaitForSeconds(shotDelay);
 			for (int i = 0; i < shotPositions.Length; i++) {
 				GameObject clone = ObjectPool.current.GetObject(bullet);
 				clone.transform.position = shotPositions[i].position;
 				clone.transform.rotation = shotPositions[i].rotation;
 				clone.SetActive(true);
 			}
-			yield return new WaitForSeconds(shotDelay);
 		}
 	}
 

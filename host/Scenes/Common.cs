@@ -22,6 +22,7 @@ public static partial class SceneTable
             Obj("AudioPlay", typeof(AudioSource), typeof(AudioPlay)).GetComponent<AudioPlay>().mixer = audioMixer;
             Obj("AudioSePlay", typeof(AudioSource), typeof(AudioSePlay)).GetComponent<AudioSePlay>().mixer = audioMixer;
             Obj("RankingManager", typeof(RankingManager));
+            Obj("ReviewManager", typeof(ReviewManager));
             Obj("SetPlayerStatus", typeof(SetPlayerStatus));
             GachaItems(Obj("GachaItemManager", typeof(GachaItemManager)));
             // The title's caption, in the system language.

@@ -15,7 +15,7 @@ public static partial class SceneTable
             c.playerObj = GameObject.Find("Player");
             c.enemy = GameObject.Find("EnemyPlayer").GetComponent<RunningEnemyPlayer>();
             c.DescriptionCanvas = how.transform.parent.GetComponent<Canvas>();
-            c.DescriptionSkipToggle = demo.DescriptionSkipToggle = RaceSkipToggle(how, c.SkipDescription);
+            c.DescriptionSkipToggle = demo.DescriptionSkipToggle = RaceSkipToggle(how.transform.parent.gameObject, c.SkipDescription);
             c.PauseCanvas = RacePauseMenu();
             demo.timingSlider = Obj(how, "timingSlider", typeof(Slider)).GetComponent<Slider>();
             demo.timingSlider.maxValue = 100f;
@@ -27,7 +27,7 @@ public static partial class SceneTable
             c.playerObj = GameObject.Find("Player");
             c.enemy = GameObject.Find("EnemyPlayer").GetComponent<HurdleEnemyPlayer>();
             c.DescriptionCanvas = how.transform.parent.GetComponent<Canvas>();
-            c.DescriptionSkipToggle = demo.DescriptionSkipToggle = RaceSkipToggle(how, c.SkipDescription);
+            c.DescriptionSkipToggle = demo.DescriptionSkipToggle = RaceSkipToggle(how.transform.parent.gameObject, c.SkipDescription);
             c.PauseCanvas = RacePauseMenu();
             // The demo's runner meets the demo's hurdle (contact raised by hit).
             demo.player = Tagged("Player", Obj(how, "DemoPlayer", typeof(Rigidbody2D), typeof(Animator)));
@@ -80,7 +80,7 @@ public static partial class SceneTable
 
     private static Toggle RaceSkipToggle(GameObject parent, Action skip)
     {
-        var t = Obj(parent.transform.parent.gameObject, "DescriptionSkipToggle", typeof(Toggle)).GetComponent<Toggle>();
+        var t = Obj(parent, "DescriptionSkipToggle", typeof(Toggle)).GetComponent<Toggle>();
         t.onValueChanged.AddListener(on => skip());
         return t;
     }

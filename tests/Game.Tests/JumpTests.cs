@@ -87,7 +87,7 @@ public class JumpTests
         var best = new float[3];
         for (int round = 0; round < 3; round++)
         {
-            play.Do(round == 0 ? "TrippleJumpGameController.GameStart" : "wait 3", "wait 0.1"); // a low angle
+            play.Do(round == 0 ? "TrippleJumpGameController.GameStart" : "wait 3", "wait 0.1"); // the gauge swings on until the first run tap
             RunTo(play, "TrippleJumpGameController", 50);
             play.Do("hit ground_canJump(Clone) Player");
             if (round == 1)
@@ -98,8 +98,11 @@ public class JumpTests
             }
             play.Do("TrippleJumpGameController.PlayerJump");
             Land(play);
-            if (round == 0) play.Do("TrippleJumpGameController.PlayerJump"); // tapped as he lands: more power
-            if (round == 0) Assert.Equal("Success! PowerUp", play.Get<TrippleJumpPlayer>().jumpUpResultText.text);
+            if (round == 0) // tapped as he lands: more power
+            {
+                play.Do("TrippleJumpGameController.PlayerJump");
+                Assert.Equal("Success! PowerUp", play.Get<TrippleJumpPlayer>().jumpUpResultText.text);
+            }
             Land(play);
             best[round] = (Land(play) - 70f) / 5f;
         }

@@ -20,6 +20,7 @@ public class Play : IDisposable
         Environment.SetEnvironmentVariable("NCMB_DATA", Path.Combine(dir, "ncmb.json"));
         Debug.Sink = Log.Add;
         typeof(AllGameDifinition).TypeInitializer.Invoke(null, null); // the app's state across scenes starts anew
+        ResourceCache.Clear();
         beforeStart?.Invoke(this);
         SceneTable.Boot(scene);
         Engine.Frame();

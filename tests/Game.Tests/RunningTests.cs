@@ -8,62 +8,92 @@ using Xunit;
 
 public class RunningTests
 {
-    // From the menu into event n: the demo skipped, the start pressed, the walk-in's animation events,
-    // then the countdown (its last frames on the wall clock) up to START. Gives the game time of START.
-    private static float ToStart(Play play, int n, string ev)
+    // From the menu into event n ("Running" 1 or "Hurdle" 8) with the demo skipped (after demo
+    // seconds: on a first visit the skip toggle shows only when the demo is over), the start button
+    // and the walk-in's animation events, up to the end of the countdown; or walks times that with a
+    // tap during the countdown (a false start).
+    private static void Enter(Play play, int n, string ev, int walks = 1, int demo = 0)
     {
-        play.Do("Title.GoMenu", "wait 3", "Menu.OpenSingleMenuCanvas", "SingleMenu.SinglePlayStart " + n, "wait 4",
-            "set Toggle@DescriptionSkipToggle.isOn true", ev + "GameController.GameStart", ev + "Player.StopHandUpAnimation",
-            ev + "EnemyPlayer.StopHandUpAnimation", "wait 2", ev + "Player.StopStartAnimation", ev + "EnemyPlayer.StopStartAnimation", "wait 3.9");
+        play.Do("Title.GoMenu", "wait 3", "Menu.OpenSingleMenuCanvas", "SingleMenu.SinglePlayStart " + n, "wait " + (4 + demo),
+            "set Toggle@DescriptionSkipToggle.isOn true");
+        for (int k = 0; k < walks; k++)
+        {
+            play.Do(ev + "GameController.GameStart", ev + "Player.StopHandUpAnimation", ev + "EnemyPlayer.StopHandUpAnimation", "wait 2",
+                ev + "Player.StopStartAnimation", ev + "EnemyPlayer.StopStartAnimation");
+            play.Do(walks > 1 ? new[] { "wait 2", ev + "GameController.RunButtonClick", "wait 3" } : new[] { "wait 3.9" });
+        }
+    }
+
+    // The last of the countdown; from START (its game time is returned) frames keep to the wall clock.
+    private static float Start(Play play)
+    {
         Engine.RealTime = true;
         while (!play.Log.Contains("set running status : True")) play.Do("wait 0.02");
         return Time.time;
     }
 
-    // Runs frames (doing act each one) until the runner passes x, then raises the goal contact.
+    // Runs frames (doing act before each) until the runner passes x, then raises the goal contact.
     private static float RunTo(Play play, string runner, float x, Action<int> act)
     {
         var g = GameObject.Find(runner);
         for (int i = 0; g.transform.position.x < x && i < 2000; i++) { act(i); play.Do("wait 0.02"); }
         play.Do("hit groundGoalObj(Clone) " + runner);
+        Engine.RealTime = false;
         return Time.time;
     }
 
-    private static double RankingScore(Play play, string key)
+    // The saved best (seconds and milliseconds) is the time from START to the goal; the result, the
+    // exp, the next event's unlock and the ranking entry follow from it.
+    private static void AssertSaved(Play play, string sec, string msec, float raceTime, int exp, string unlock, string rankingKey)
     {
+        int ms = PlayerPrefs.GetInt(sec) * 1000 + PlayerPrefs.GetInt(msec);
+        Assert.InRange(ms, raceTime * 1000 - 500, raceTime * 1000 + 500);
+        Assert.Equal((ms / 1000).ToString("00") + " sec " + (ms % 1000).ToString("000"), AllGameDifinition.resultString);
+        Assert.Equal(exp + int.Parse(AllGameDifinition.pointString.Split(' ')[0]), PlayerPrefs.GetInt(Constants.totalExpRemain));
+        Assert.Equal(1, PlayerPrefs.GetInt(unlock));
         List<NCMBObject> found = null;
         var q = new NCMBQuery<NCMBObject>("highScore");
         q.WhereEqualTo("name", PlayerPrefs.GetString(Constants.userNameKey));
         q.FindAsync((l, e) => found = l);
         play.Do("wait 0.1");
-        return Convert.ToDouble(found.Single()[key]);
+        Assert.Equal(ms / 1000.0, Convert.ToDouble(found.Single()[rankingKey]), 3);
+        Assert.NotNull(play.Get<StageCompleteController>());
+        Assert.DoesNotContain("gameover ", play.Log);
+        play.NoExceptions();
     }
 
     [Fact]
     public void TimedRunIsScoredFromStartToGoalSavedAndPassed()
     {
         using var play = new Play(p => PlayerPrefs.SetInt(Constants.howToPlayShownRunning, 1));
-        float start, goal;
-        int exp = 0;
+        Enter(play, 1, "Running");
+        int exp = PlayerPrefs.GetInt(Constants.totalExpRemain);
+        float start = 0, goal = 0;
         try
         {
-            start = ToStart(play, 1, "Running");
-            exp = PlayerPrefs.GetInt(Constants.totalExpRemain);
+            start = Start(play);
             // Timing taps every 0.9 s land the sweeping slider near 50 (Excellent).
             goal = RunTo(play, "Player", 170f, i => { if (i % 45 == 0) play.Do("RunningGameController.StopTimingSlider"); });
-            RunTo(play, "EnemyPlayer", 170f, i => { });
         }
         finally { Engine.RealTime = false; }
+        RunTo(play, "EnemyPlayer", 170f, i => { });
         play.Do("wait 5");
-        int ms = PlayerPrefs.GetInt(Constants.runningBestScoreSecKey) * 1000 + PlayerPrefs.GetInt(Constants.runningBestScoreMsecKey);
-        Assert.InRange(ms, (goal - start) * 1000 - 500, (goal - start) * 1000 + 500);
-        Assert.InRange(ms, 10000, 12999); // difficulty 0 (the menu's first choice): pass under 13 s
-        Assert.Equal((ms / 1000).ToString("00") + " sec " + (ms % 1000).ToString("000"), AllGameDifinition.resultString);
-        Assert.Equal(exp + int.Parse(AllGameDifinition.pointString.Split(' ')[0]), PlayerPrefs.GetInt(Constants.totalExpRemain));
-        Assert.Equal(1, PlayerPrefs.GetInt("JumpButtonRockStatus"));
-        Assert.Equal(ms / 1000.0, RankingScore(play, Constants.rankingScoreKeyRunning), 3);
-        Assert.NotNull(play.Get<StageCompleteController>());
-        Assert.DoesNotContain("gameover ", play.Log);
+        Assert.InRange(goal - start, 10f, 12.9f); // difficulty 0 (the menu's first choice): pass under 13 s
+        Assert.Equal(GameObject.Find("Player").transform.position.x, Camera.main.transform.position.x, 3);
+        AssertSaved(play, Constants.runningBestScoreSecKey, Constants.runningBestScoreMsecKey, goal - start, exp, "JumpButtonRockStatus", Constants.rankingScoreKeyRunning);
+    }
+
+    [Fact]
+    public void ThirdFalseStartEndsInGameOver()
+    {
+        using var play = new Play();
+        Enter(play, 1, "Running", 3, 12);
+        Assert.Equal("Oh my god ...", play.Get<RunningGameController>().startFaultText.text);
+        Assert.Equal(Color.red, play.Get<RunningGameController>().FlyingThreeImage.color);
+        play.Do("wait 5");
+        Assert.Single(Engine.FindAll<Canvas>(), c => c.name.StartsWith("GameOverCanvas"));
+        Assert.Equal(-1, AllGameDifinition.playList[0]);
+        Assert.False(PlayerPrefs.HasKey(Constants.runningBestScoreSecKey));
         play.NoExceptions();
     }
 
@@ -71,37 +101,54 @@ public class RunningTests
     public void HurdlesJumpedAreClearedAndTheRaceIsSaved()
     {
         using var play = new Play(p => { PlayerPrefs.SetInt(Constants.howToPlayShownHurdle, 1); PlayerPrefs.SetInt(Constants.runSettingType, 1); });
-        float start, goal;
-        var crossedAt = new List<float>();
-        try
+        Enter(play, 8, "Hurdle");
+        int exp = PlayerPrefs.GetInt(Constants.totalExpRemain);
+        var p = GameObject.Find("Player").transform;
+        var e = GameObject.Find("EnemyPlayer").transform;
+        var hurdles = Engine.FindAll<HurdleHitTrigger>().Where(h => h.isPlayerHurdle).Select(h => h.transform.position.x).ToList();
+        var lines = Engine.FindAll<HurdleHitTrigger>().Where(h => h.isEnemyJumpTrigger).ToList();
+        var heights = new List<float>();
+        // Renda taps about 16 a second and a jump just before each hurdle; the engine's contacts: the
+        // CPU runner's take-off lines (a player's hurdle is met only by a runner low over it).
+        Action<int> act = i =>
         {
-            start = ToStart(play, 8, "Hurdle");
-            var p = GameObject.Find("Player").transform;
-            var e = GameObject.Find("EnemyPlayer").transform;
-            var hurdles = Engine.FindAll<HurdleHitTrigger>().Where(h => h.isPlayerHurdle).Select(h => h.transform.position.x).ToList();
-            var lines = Engine.FindAll<HurdleHitTrigger>().Where(h => h.isEnemyJumpTrigger).ToList();
-            // Renda taps 10 a second and a jump just before each hurdle; the engine's contacts: the
-            // CPU runner's take-off lines (the player's hurdles are met only by a low runner).
-            goal = RunTo(play, "Player", 240f, i =>
+            if (i % 3 == 0) play.Do("HurdleGameController.RunButtonClick");
+            float v = p.GetComponent<Rigidbody2D>().velocity.x;
+            if (hurdles.Any(x => x > p.position.x && x - p.position.x < v * 0.15f)) play.Do("HurdleGameController.PlayerJump");
+            foreach (var line in lines.Where(l => l.transform.position.x - e.position.x < 1.5f).ToList())
             {
-                if (i % 3 == 0) play.Do("HurdleGameController.RunButtonClick");
-                float v = p.GetComponent<Rigidbody2D>().velocity.x;
-                if (hurdles.Any(x => x > p.position.x && x - p.position.x < v * 0.15f)) play.Do("HurdleGameController.PlayerJump");
-                foreach (var line in lines.Where(l => l.transform.position.x - e.position.x < 1.5f).ToList())
-                {
-                    lines.Remove(line);
-                    Engine.Raise(line.gameObject, "OnTriggerEnter2D", e.GetComponent<Collider2D>());
-                }
-                if (crossedAt.Count < hurdles.Count && p.position.x >= hurdles[crossedAt.Count]) crossedAt.Add(p.position.y);
-            });
-            Console.WriteLine("enemy " + (RunTo(play, "EnemyPlayer", 240f, i => { }) - start));
-        }
+                lines.Remove(line);
+                Engine.Raise(line.gameObject, "OnTriggerEnter2D", e.GetComponent<Collider2D>());
+            }
+            if (heights.Count < hurdles.Count && p.position.x >= hurdles[heights.Count]) heights.Add(p.position.y);
+        };
+        float start = 0, goal = 0;
+        try { start = Start(play); goal = RunTo(play, "Player", 240f, act); }
         finally { Engine.RealTime = false; }
+        RunTo(play, "EnemyPlayer", 240f, act);
         play.Do("wait 5");
-        Console.WriteLine(string.Join(" ", crossedAt) + " " + (goal - start));
-        Console.WriteLine(string.Join("\n", play.Log.SkipWhile(l => !l.Contains("[scene] Hurdle"))));
-        int ms = PlayerPrefs.GetInt(Constants.hurdleBestScoreKey) * 1000 + PlayerPrefs.GetInt(Constants.hurdleBestMScoreKey);
-        Assert.InRange(ms, (goal - start) * 1000 - 500, (goal - start) * 1000 + 500);
+        Assert.Equal(10, heights.Count(y => y > 0.8f));
+        Assert.Empty(lines);
+        Assert.InRange(goal - start, 12f, 16.9f); // pass under 17 s
+        AssertSaved(play, Constants.hurdleBestScoreKey, Constants.hurdleBestMScoreKey, goal - start, exp, "PoleVaultRockStatus", Constants.rankingScoreKeyHurdle);
+    }
+
+    [Fact]
+    public void AHurdleHitSlowsTheRunnerUntilHeIsBackOnHisFeet()
+    {
+        using var play = new Play(p => PlayerPrefs.SetInt(Constants.howToPlayShownHurdle, 1));
+        Enter(play, 8, "Hurdle");
+        play.Do("wait 0.2", "HurdleGameController.StopTimingSlider");
+        var body = GameObject.Find("Player").GetComponent<Rigidbody2D>();
+        while (body.transform.position.x < 30f) play.Do("wait 0.02"); // the first hurdle, not jumped
+        float before = body.velocity.x;
+        play.Do("hit PlayerHurdle Player", "wait 0.7");
+        float slowed = body.velocity.x;
+        Assert.Equal(270f, Engine.FindAll<HurdleHitTrigger>().First(h => h.isPlayerHurdle).hurdleObj.transform.eulerAngles.z, 3);
+        play.Do("wait 1");
+        Assert.Equal(1f, body.gravityScale);
+        Assert.InRange(slowed, 0f, before - 5f);
+        Assert.True(body.velocity.x > slowed);
         play.NoExceptions();
     }
 }

@@ -60,6 +60,7 @@ namespace StubEngine
             pendingScene = null; FrameCount = 0;
             Time.Reset();
             Input.Reset();
+            Screen.orientation = ScreenOrientation.LandscapeLeft;
             Booting?.Invoke();
             LoadNow(scene);
         }

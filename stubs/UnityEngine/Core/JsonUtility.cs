@@ -78,7 +78,8 @@ namespace UnityEngine
                 foreach (var e in n.AsArray()) l.Add(Read(e, t.GetGenericArguments()[0]));
                 return l;
             }
-            object obj = Activator.CreateInstance(t, true);
+            object obj = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             var o = n.AsObject();
             foreach (var f in Fields(t))
                 if (o.TryGetPropertyValue(f.Name, out var fn)) f.SetValue(obj, Read(fn, f.FieldType));

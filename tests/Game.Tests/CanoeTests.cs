@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NCMB;
+using StubEngine;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CanoeTests
+{
+    // Into the canoe (difficulty 0) from the single menu; the demo's canoe passes its gate, then skip.
+    private static Play Open()
+    {
+        var play = new Play(p => { UnityEngine.Random.InitState(5); AllGameDifinition.nowStaminaValue = 999; AllGameDifinition.trainingFlag = false; });
+        play.Do("Title.GoMenu", "wait 3", "Menu.OpenSingleMenuCanvas", "SingleMenu.SinglePlayStart 10", "wait 15");
+        Assert.False(Active("DescriptionSkipToggle"));
+        Assert.Empty(Engine.FindAll<CanoeMiniEnemyBullet>(true)); // the waves' ships shoot only a delay after they are placed
+        play.Do("hit HowToPlayer HowToGateLine", "wait 3");
+        Assert.True(Active("DescriptionSkipToggle"));
+        play.Do("set Toggle@DescriptionSkipToggle.isOn true", "CanoeGameController.GameStart");
+        return play;
+    }
+
+    private static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 3000 && !done(); i++) Engine.Frame();
+        Assert.True(done());
+    }
+
+    private static bool Active(string name) { return Engine.FindAll<Transform>().Exists(t => t.name == name); }
+
+    // A gate come down to the canoe (y -3) and not passed yet.
+    private static bool GateAtCanoe() { return Engine.FindAll<CanoeTrigger>().Exists(t => t.triggerType == 1 && t.GetComponent<BoxCollider2D>().enabled && t.transform.position.y < -2.5f); }
+
+    private static string Score(Play play) { return play.Get<Text>("canoePointText").text; }
+
+    [Fact]
+    public void CanoeShotEnemiesGatesItemAndBossScoreThenTheGoalPasses()
+    {
+        using var play = Open();
+        Assert.Equal("Canoe", play.Scene);
+        play.Do("wait 4");
+        foreach (var e in new[] { "EnemyA1", "EnemyA2", "EnemyA3" }) play.Do("hit PlayerBullet(Clone) " + e, "wait 1.1");
+        Assert.Equal("150", Score(play));
+        for (int g = 0; g < 7; g++)
+        {
+            Until(GateAtCanoe);
+            play.Do("hit Player GateSuccess", "wait 1.1");
+            if (g == 0)
+            {
+                Until(() => Active("ItemEnemy"));
+                play.Do("wait 0.5", "hit PlayerBullet(Clone) ItemEnemy", "wait 1.1", "hit Player Item(Clone)", "wait 1.1");
+                Assert.Contains("item get : 1", play.Log);
+            }
+            if (g == 3)
+            {
+                Until(() => Active("Enemy"));
+                play.Do("CanoeGameController.LaserBeam");
+                for (int i = 0; i < 4; i++) play.Do("hit playerLaserBeam Enemy");
+                Assert.False(Active("Enemy"));
+                play.Do("wait 1.1");
+            }
+        }
+        Assert.Equal("7700", Score(play)); // 3 x 50 + 7 gates x 500 + carrier 50 + item 2000 + boss 2000
+        Until(() => Engine.FindAll<CanoeTrigger>().Exists(t => t.triggerType == 3 && t.transform.position.y < -2.5f));
+        play.Do("hit Player GoalLine", "wait 10");
+        Assert.Equal(7700, PlayerPrefs.GetInt(Constants.canoeBestScorePointKey));
+        Assert.Equal(1, PlayerPrefs.GetInt("ShootingRockStatus"));
+        Assert.Equal("503 P", AllGameDifinition.pointString); // (7700 - 7000) / 200 + 500
+        float ranked = -1;
+        new NCMBQuery<NCMBObject>("highScore").FindAsync((List<NCMBObject> l, NCMBException e) => ranked = Convert.ToSingle(l[0][Constants.rankingScoreKeyCanoe]));
+        Engine.Frame();
+        Assert.Equal(7700, ranked);
+        Assert.Contains("stage complete controller", play.Log);
+        play.NoExceptions();
+    }
+
+    [Fact]
+    public void CanoePausedThenAMissedGateAndTwoRamsEndTheRunInGameOver()
+    {
+        using var play = Open();
+        play.Do("CanoeGameController.OpenPauseCanvas", "wait 6");
+        Assert.False(Active("Gate(Clone)"));
+        play.Do("CanoeGameController.ClosePauseCanvas", "wait 4", "hit PlayerBullet(Clone) EnemyA2", "wait 1.1");
+        Until(GateAtCanoe);
+        play.Do("hit Player LeftGate", "wait 1.1");
+        Assert.Equal("0", Score(play)); // 50 - 500, not below 0
+        play.Do("key RightArrow", "key RightArrow", "key UpArrow");
+        Assert.InRange(Vector2.Distance(new Vector2(0.2f, -2.9f), play.Get<Transform>("Player").position), 0f, 1e-4f); // 0.1 a frame
+        play.Do("hit Player EnemyA1", "wait 1.1", "hit Player EnemyA3", "wait 10");
+        Assert.False(Active("Player"));
+        Assert.Contains("gameover ", play.Log);
+        Assert.Equal(0, PlayerPrefs.GetInt(Constants.canoeBestScorePointKey));
+        play.NoExceptions();
+    }
+}

@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NCMB;
+using StubEngine;
+using UnityEngine;
+using Xunit;
+
+public class DecathlonTests
+{
+    // A player who has seen the running and long-jump how-tos; from the menu a 3-event run (Running, Long jump, Archery) into its first event.
+    private static Play StartThree()
+    {
+        var play = new Play(p =>
+        {
+            PlayerPrefs.SetInt(Constants.howToPlayShownRunning, 1);
+            PlayerPrefs.SetInt(Constants.howToPlayShownLongJump, 1);
+        });
+        play.Do("Title.GoMenu", "wait 3", "Menu.GoDecathlon", "DecathlonSelectController.DecathlonStart 3", "wait 4");
+        return play;
+    }
+
+    // The played events' sequences (from RunningTests, JumpTests, TargetTests), each to its end.
+    private static void Running(Play play)
+    {
+        play.Do("set Toggle@DescriptionSkipToggle.isOn true", "RunningGameController.GameStart", "RunningPlayer.StopHandUpAnimation",
+            "RunningEnemyPlayer.StopHandUpAnimation", "wait 2", "RunningPlayer.StopStartAnimation", "RunningEnemyPlayer.StopStartAnimation", "wait 3.9");
+        Engine.RealTime = true;
+        try
+        {
+            while (!play.Log.Contains("set running status : True")) play.Do("wait 0.02");
+            RunTo(play, "Player", i => { if (i % 45 == 0) play.Do("RunningGameController.StopTimingSlider"); });
+            RunTo(play, "EnemyPlayer", i => { });
+        }
+        finally { Engine.RealTime = false; }
+    }
+
+    private static void RunTo(Play play, string runner, Action<int> act)
+    {
+        var g = GameObject.Find(runner);
+        for (int i = 0; g.transform.position.x < 170f && i < 2000; i++) { act(i); play.Do("wait 0.02"); }
+        play.Do("hit groundGoalObj(Clone) " + runner);
+    }
+
+    private static void LongJump(Play play)
+    {
+        play.Do("set Toggle@DescriptionSkipToggle.isOn true", "LongJumpGameController.StartGame", "wait 0.5");
+        Tap(play, 50);
+        play.Do("hit ground_canJump(Clone) Player");
+        Tap(play, 85);
+        play.Do("LongJumpGameController.PlayerJump", "wait 0.3", "LongJumpGameController.PlayerJump");
+        Land(play);
+        play.Do("wait 3");
+        Tap(play, 90);
+        play.Do("hit ground_jump(Clone) Player", "wait 3", "wait 0.1");
+        Tap(play, 80);
+        play.Do("LongJumpGameController.PlayerJump", "wait 0.4");
+        Land(play);
+    }
+
+    private static void Tap(Play play, float x)
+    {
+        var athlete = GameObject.Find("Player").transform;
+        play.Do("set Rigidbody2D@Player.gravityScale 0", "LongJumpGameController.RunButtonClick");
+        for (int i = 0; i < 500 && athlete.position.x < x; i++) play.Do("LongJumpGameController.RunButtonClick", "wait 0.08");
+    }
+
+    private static void Land(Play play)
+    {
+        var athlete = GameObject.Find("Player").transform;
+        var body = athlete.GetComponent<Rigidbody2D>();
+        play.Do("wait 0.3");
+        for (int i = 0; i < 500 && (body.velocity.y >= 0 || athlete.position.y > 0); i++) play.Do("wait 0.02");
+        play.Do("hit GameController Player");
+    }
+
+    private static void Archery(Play play)
+    {
+        play.Do("wait 12", "set Toggle@DescriptionSkipToggle.isOn true", "ArcheryGameController2.GameStart");
+        foreach (var r in new[] { "680 388/1.3/", "610 380/1.3/", "668 376/0.7/", "668 376/0.3/", "610 380/1.3/", "668 376/0/Mushroom", "668 376/0/ApplePeople" })
+        {
+            var a = r.Split('/');
+            if (a[0] != "680 388") play.Do("ArcheryGameController2.NextPlay");
+            play.Do("drag ArcheryRockOnMove 667 375 " + a[0] + " hold", "wait " + a[1]);
+            if (a[2] != "") play.Do("hit RockOnTrigger " + a[2], "hit RockOnTrigger " + a[2] + " stay");
+            play.Do("drop ArcheryRockOnMove", "wait 2");
+        }
+    }
+
+    [Fact]
+    public void ThreeEventRunFilesEachEventsPointsAndEndsWithTheSummaryBestExpAndRanking()
+    {
+        using var play = StartThree();
+        int exp = PlayerPrefs.GetInt(Constants.totalExpRemain);
+        var points = new List<int>();
+        foreach (var (scene, game) in new (string, Action<Play>)[] { ("Ground", Running), ("LongJump", LongJump), ("Archery2", Archery) })
+        {
+            Assert.Equal(scene, play.Scene);
+            game(play);
+            play.Do("wait 17", "CommonRankingCanvasController.GoNextStage", "wait 4");
+            points.Add(int.Parse(AllGameDifinition.pointString.Split(' ')[0]));
+        }
+        int total = points[0] + points[1] + points[2];
+        var summary = play.Get<StageCompleteController>();
+        Assert.Equal("RendaBattleScene " + points[0] + " P|JumpBattleScene " + points[1] + " P|ArcheryBattleScene " + points[2] + " P|" + total + " P          +  BONUS   300P",
+            string.Join("|", summary.firstCompTextFromdecathlonThreeCanvas.text + " " + summary.firstScoreTextFromdecathlonThreeCanvas.text,
+                summary.secondCompTextFromdecathlonThreeCanvas.text + " " + summary.secondScoreTextFromdecathlonThreeCanvas.text,
+                summary.thirdCompTextFromdecathlonThreeCanvas.text + " " + summary.thirdScoreTextFromdecathlonThreeCanvas.text, summary.totalPointTextFromdecathlonThreeCanvas.text));
+        Assert.Equal(total, AllGameDifinition.totalPoint);
+        Assert.Equal(total, PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey));
+        Assert.Equal(exp + total + 300, PlayerPrefs.GetInt(Constants.totalExpRemain));
+        object ranked = null;
+        new NCMBQuery<NCMBObject>("highScore").FindAsync((List<NCMBObject> l, NCMBException e) => ranked = l[0][Constants.rankingScoreKey3Decathlon]);
+        play.Do("wait 0.1");
+        Assert.Equal(total, Convert.ToInt32(ranked));
+
+        // The run's board, then back to the menu.
+        Assert.Equal("Decathlon 3", Engine.FindAll<CommonRankingCanvasController>().Find(c => c.GetComponent<Canvas>().enabled).rankingText.text);
+        play.Do("CommonRankingCanvasController.CloseRankingCanvas", "wait 4");
+        Assert.Equal("Menu", play.Scene);
+        play.NoExceptions();
+    }
+
+    [Fact]
+    public void RunSavedAfterItsFirstEventIsOfferedAfterARestartAndResumesAtTheNextEvent()
+    {
+        using var play = StartThree();
+        Running(play);
+        play.Do("wait 17");
+        int total = AllGameDifinition.totalPoint;
+        play.Do("CommonRankingCanvasController.SaveDecathlonData", "wait 4");
+        Assert.Equal("Menu", play.Scene);
+
+        // The app started again: its statics as a new process has them, the run's dictionaries gone.
+        AllGameDifinition.difficulty = 1;
+        AllGameDifinition.isDecathlon = false;
+        AllGameDifinition.playList = null;
+        AllGameDifinition.DecathlonDictionary = null;
+        AllGameDifinition.DecathlonScoreDictionary = null;
+        AllGameDifinition.playListCount = AllGameDifinition.playListCurrentNum = AllGameDifinition.totalPoint = 0;
+        SceneTable.Boot("Title");
+        play.Do("Title.GoMenu", "wait 3", "Menu.GoDecathlon");
+        Assert.True(play.Get<Menu>().DecathlonResumeCanvas.gameObject.activeSelf);
+        play.Do("Menu.ResumeDecathlon", "wait 4");
+
+        Assert.Equal("LongJump", play.Scene);
+        var c = play.Get<LongJumpGameController>();
+        Assert.Equal("4m000", c.passScoreText.text); // difficulty 0, as the run began
+        Assert.Equal(total + " P", c.totalPointText.text);
+        Assert.Equal(new[] { 2, 3 }, AllGameDifinition.playList);
+        Assert.Equal(2, AllGameDifinition.playListCurrentNum);
+        Assert.Equal("RendaBattleScene:" + total + " JumpBattleScene:-1 ArcheryBattleScene:-1",
+            string.Join(" ", AllGameDifinition.DecathlonScoreDictionary.Select(kv => kv.Key + ":" + kv.Value)));
+        Assert.Equal(0, PlayerPrefs.GetInt(Constants.decathlonFlag));
+        play.NoExceptions();
+    }
+}
