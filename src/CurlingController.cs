@@ -1265,6 +1265,7 @@ public class CurlingController : MonoBehaviour, IBeginDragHandler, IDragHandler,
         yield return new WaitForSeconds(3.0f);
         curlingStatus = CurlingStatus.none;
         onceTotalPoint = 0;
+        winner = 0;
 
         GetComponent<RectTransform>().sizeDelta = new Vector2(1.5f, 1.5f);
         GetComponent<CircleCollider2D>().radius = 0.75f;

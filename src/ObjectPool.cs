@@ -14,7 +14,7 @@ public class ObjectPool : MonoBehaviour {
 	// Prefabごとのプール
 	private Dictionary<GameObject, List<GameObject>> pools = new Dictionary<GameObject, List<GameObject>>();
 
-	void Awake() {
+	protected virtual void Awake() {
 		current = this;
 	}
 

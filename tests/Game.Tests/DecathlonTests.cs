@@ -8,7 +8,8 @@ using Xunit;
 
 public class DecathlonTests
 {
-    // A player who has seen the running and long-jump how-tos; from the menu a 3-event run (Running, Long jump, Archery) into its first event.
+    // A player who has seen the running and long-jump how-tos; from the menu a 3-event run (Running,
+    // Long jump, Archery) into its first event.
     private static Play StartThree()
     {
         var play = new Play(p =>
@@ -25,14 +26,14 @@ public class DecathlonTests
     {
         play.Do("set Toggle@DescriptionSkipToggle.isOn true", "RunningGameController.GameStart", "RunningPlayer.StopHandUpAnimation",
             "RunningEnemyPlayer.StopHandUpAnimation", "wait 2", "RunningPlayer.StopStartAnimation", "RunningEnemyPlayer.StopStartAnimation", "wait 3.9");
-        Engine.RealTime = true;
+        Engine.RealTime = true; // from START to the goal on the wall clock
         try
         {
             while (!play.Log.Contains("set running status : True")) play.Do("wait 0.02");
             RunTo(play, "Player", i => { if (i % 45 == 0) play.Do("RunningGameController.StopTimingSlider"); });
-            RunTo(play, "EnemyPlayer", i => { });
         }
         finally { Engine.RealTime = false; }
+        RunTo(play, "EnemyPlayer", i => { });
     }
 
     private static void RunTo(Play play, string runner, Action<int> act)

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using StubEngine;
 using UnityEngine;
 using Xunit;
@@ -19,11 +20,25 @@ public class Play : IDisposable
         Environment.SetEnvironmentVariable("GAME_PREFS", Path.Combine(dir, "prefs.json"));
         Environment.SetEnvironmentVariable("NCMB_DATA", Path.Combine(dir, "ncmb.json"));
         Debug.Sink = Log.Add;
-        typeof(AllGameDifinition).TypeInitializer.Invoke(null, null); // the app's state across scenes starts anew
+        RestoreAppState();
         ResourceCache.Clear();
         beforeStart?.Invoke(this);
         SceneTable.Boot(scene);
         Engine.Frame();
+    }
+
+    // The app's static state across scenes (AllGameDifinition) starts as at a fresh start.
+    private static readonly Dictionary<FieldInfo, object> initial = new Dictionary<FieldInfo, object>();
+    private static void RestoreAppState()
+    {
+        var fields = typeof(AllGameDifinition).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+        if (initial.Count == 0) foreach (var f in fields) initial[f] = Copy(f.GetValue(null));
+        foreach (var f in fields) f.SetValue(null, Copy(initial[f]));
+    }
+    private static object Copy(object v)
+    {
+        if (v is Array a) return a.Clone();
+        return v is System.Collections.IDictionary ? Activator.CreateInstance(v.GetType(), v) : v;
     }
 
     public void Do(params string[] lines)

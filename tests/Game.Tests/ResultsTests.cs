@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using NCMB;
 using UnityEngine;
@@ -40,6 +41,8 @@ public class ResultsTests
         AllGameDifinition.isDecathlon = true;
         AllGameDifinition.playList = new[] { 4, 7, 2 };
         AllGameDifinition.playListCount = 3;
+        AllGameDifinition.DecathlonDictionary = new Dictionary<int, string> { { 4, "JavelinBattleScene" }, { 7, "HammerBattleScene" }, { 2, "JumpBattleScene" } };
+        AllGameDifinition.DecathlonScoreDictionary = new Dictionary<string, int> { { "JavelinBattleScene", -1 }, { "HammerBattleScene", -1 }, { "JumpBattleScene", -1 } };
         AllGameDifinition.playListCurrentNum = 1;
         AllGameDifinition.totalPoint = 0;
         AllGameDifinition.difficulty = 0;
