@@ -59,6 +59,12 @@ public static partial class SceneTable
         var run = p.GetComponent<PlayerRun>();
         run.timingSlider = Obj(p, "timingSlider", typeof(Slider)).GetComponent<Slider>();
         run.timingSlider.maxValue = 100f;
+        // The run-mode buttons, each placed by SetButtonPosition from the layout saved at the title.
+        run.runButton = Placed<Button>(p, "runButton", b => b.isRunButton = true);
+        run.timingTapButton = Placed<Button>(p, "timingTapButton", b => b.isTimingButton = true);
+        run.rightTapImage = Placed<Image>(p, "rightTapImage", b => b.isRightButton = true);
+        run.leftTapImage = Placed<Image>(p, "leftTapImage", b => b.isLeftButton = true);
+        run.timingSlider.gameObject.AddComponent<SetButtonPosition>().isTimingSlider = true;
         Runner("EnemyPlayer", enemy);
         var cam = MainCamera(typeof(MoveToPlayer)).GetComponent<MoveToPlayer>();
         cam.player = p;
@@ -68,6 +74,13 @@ public static partial class SceneTable
         desc.SetActive(false);
         how = Obj(desc, "GameObject", howToPlay);
         return gc;
+    }
+
+    private static T Placed<T>(GameObject parent, string name, Action<SetButtonPosition> kind) where T : Component
+    {
+        var g = Obj(parent, name, typeof(T), typeof(SetButtonPosition));
+        kind(g.GetComponent<SetButtonPosition>());
+        return g.GetComponent<T>();
     }
 
     private static GameObject Runner(string name, params Type[] scripts)

@@ -84,10 +84,16 @@ public class AccountTests
         play.Do("wait 3");
         Assert.Equal("Title", play.Scene);
 
-        // An event's right button: beside the pair's centre, lower when reversed, sized by the scale.
-        var right = new GameObject("RightButton").AddComponent<SetButtonPosition>();
-        right.isRightButton = true;
-        play.Do("wait 0.02");
+        // The 100 m places its buttons from the saved layout: the run button where it was dragged and
+        // sized, the right button beside the pair's centre, lower when reversed, sized by the scale.
+        AllGameDifinition.playList = new[] { 1 };
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Loading");
+        play.Do("wait 4");
+        var run = play.Get<SetButtonPosition>("runButton");
+        Assert.Equal(new Vector3(500f, -200f, 0f), run.transform.localPosition);
+        Assert.Equal(new Vector2(450f, 450f), run.GetComponent<RectTransform>().sizeDelta);
+        play.Do("PlayerRun.SelectRunToggle 2");
+        var right = play.Get<SetButtonPosition>("rightTapImage");
         Assert.Equal(new Vector3(775f, -293.75f, 0f), right.transform.localPosition);
         Assert.Equal(new Vector2(450f, 450f), right.GetComponent<RectTransform>().sizeDelta);
         play.NoExceptions();
