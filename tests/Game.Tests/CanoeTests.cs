@@ -11,7 +11,7 @@ public class CanoeTests
     // Into the canoe (difficulty 0) from the single menu; the demo's canoe passes its gate, then skip.
     private static Play Open()
     {
-        var play = new Play(p => { UnityEngine.Random.InitState(5); AllGameDifinition.nowStaminaValue = 999; AllGameDifinition.trainingFlag = false; });
+        var play = new Play(p => { UnityEngine.Random.InitState(5); });
         play.Do("Title.GoMenu", "wait 3", "Menu.OpenSingleMenuCanvas", "SingleMenu.SinglePlayStart 10", "wait 15");
         Assert.False(Active("DescriptionSkipToggle"));
         Assert.Empty(Engine.FindAll<CanoeMiniEnemyBullet>(true)); // the waves' ships shoot only a delay after they are placed

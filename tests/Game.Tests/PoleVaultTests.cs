@@ -13,7 +13,7 @@ public class PoleVaultTests
     // Into the pole vault from the single menu (difficulty 0, pass 3 m), the demo played to its end and skipped.
     private static Play Open()
     {
-        var play = new Play(p => { AllGameDifinition.nowStaminaValue = 999; AllGameDifinition.trainingFlag = false; PlayerPrefs.SetInt(Constants.runSettingType, 1); });
+        var play = new Play(p => { PlayerPrefs.SetInt(Constants.runSettingType, 1); });
         play.Do("Title.GoMenu", "wait 3", "Menu.OpenSingleMenuCanvas", "SingleMenu.SinglePlayStart 9", "wait 3");
         Assert.Equal("PoleVault", play.Scene);
         var skip = play.Get<PoleVaultHowToPlay>().DescriptionSkipToggle.gameObject;

@@ -13,7 +13,7 @@ public class TargetTests
     // Into the event from the single menu (difficulty 0), the how-to demo run to its end.
     private static Play Open(int ev, params string[] demo)
     {
-        var play = new Play(p => { UnityEngine.Random.InitState(13); AllGameDifinition.nowStaminaValue = 999; AllGameDifinition.trainingFlag = false; });
+        var play = new Play(p => { UnityEngine.Random.InitState(13); });
         play.Do("Title.GoMenu", "wait 3", "Menu.OpenSingleMenuCanvas", "SingleMenu.SinglePlayStart " + ev, "wait 12");
         play.Do(demo);
         Assert.True(play.Get<Toggle>("DescriptionSkipToggle").gameObject.activeSelf);

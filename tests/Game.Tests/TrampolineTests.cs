@@ -7,7 +7,7 @@ using Xunit;
 
 public class TrampolineTests
 {
-    private static readonly Action<Play> Fresh = p => { UnityEngine.Random.InitState(2); AllGameDifinition.nowStaminaValue = 999; AllGameDifinition.trainingFlag = false; };
+    private static readonly Action<Play> Fresh = p => { UnityEngine.Random.InitState(2); };
 
     // Into the event from the single menu; the demo's 9 landings show the skip toggle (first visit).
     private static TrampolineGameController Open(Play play)
