@@ -795,6 +795,10 @@ public class CanoeGameController : MonoBehaviour
         {
             _setDecathlonTotalPoint();
         }
+        else
+        {
+            SingletonMonoBehaviour<SetPlayerStatus>.Instance.SetExp(resultPoint);
+        }
         // ランキング更新
         string userName = PlayerPrefs.GetString(Constants.userNameKey, null);
         if (isBestUpdate && isDecathlonBestUpdate)

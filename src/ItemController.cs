@@ -29,15 +29,16 @@ public class ItemController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+    }
+
+    void OnEnable()
+    {
         // アイテムを１つも使わないボタンを追加
         useButton.interactable = false;
 
         // 0 means no item is chosen. useButton stays disabled until SelectItem highlights an item.
         itemType = 0;
-    }
 
-    void OnEnable()
-    {
         //アイテムリストを取得して、ボタン状態を設定していく
         _setItemStatus();
 

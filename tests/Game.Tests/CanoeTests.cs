@@ -67,6 +67,7 @@ public class CanoeTests
         Assert.Equal(7700, PlayerPrefs.GetInt(Constants.canoeBestScorePointKey));
         Assert.Equal(1, PlayerPrefs.GetInt("ShootingRockStatus"));
         Assert.Equal("503 P", AllGameDifinition.pointString); // (7700 - 7000) / 200 + 500
+        Assert.Equal(500 + 503, PlayerPrefs.GetInt(Constants.totalExpRemain)); // the day's login bonus and this run
         float ranked = -1;
         new NCMBQuery<NCMBObject>("highScore").FindAsync((List<NCMBObject> l, NCMBException e) => ranked = Convert.ToSingle(l[0][Constants.rankingScoreKeyCanoe]));
         Engine.Frame();
