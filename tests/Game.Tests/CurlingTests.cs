@@ -99,7 +99,7 @@ public class CurlingTests
         Assert.Equal(0, Throw(play, 120)); // short of the house: the other side's stones are nearest
         Assert.Equal("0 P", Text(play, "firstResultText"));
         int second = Throw(play, 205); // on the button
-        Assert.True(second >= 270); // before the end's winner was reset: 0
+        Assert.True(second >= 270);
         Assert.Equal(second + " P", Text(play, "secondResultText"));
         Throw(play, 205, -150);
         play.Do("wait 6");

@@ -22,26 +22,7 @@ public class DecathlonTests
     }
 
     // The played events' sequences (from RunningTests, JumpTests, TargetTests), each to its end.
-    private static void Running(Play play)
-    {
-        play.Do("set Toggle@DescriptionSkipToggle.isOn true", "RunningGameController.GameStart", "RunningPlayer.StopHandUpAnimation",
-            "RunningEnemyPlayer.StopHandUpAnimation", "wait 2", "RunningPlayer.StopStartAnimation", "RunningEnemyPlayer.StopStartAnimation", "wait 3.9");
-        Engine.RealTime = true; // from START to the goal on the wall clock
-        try
-        {
-            while (!play.Log.Contains("set running status : True")) play.Do("wait 0.02");
-            RunTo(play, "Player", i => { if (i % 45 == 0) play.Do("RunningGameController.StopTimingSlider"); });
-        }
-        finally { Engine.RealTime = false; }
-        RunTo(play, "EnemyPlayer", i => { });
-    }
-
-    private static void RunTo(Play play, string runner, Action<int> act)
-    {
-        var g = GameObject.Find(runner);
-        for (int i = 0; g.transform.position.x < 170f && i < 2000; i++) { act(i); play.Do("wait 0.02"); }
-        play.Do("hit groundGoalObj(Clone) " + runner);
-    }
+    private static void Running(Play play) { play.Run100(); }
 
     private static void LongJump(Play play)
     {

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using NCMB;
 using StubEngine;
 using UnityEngine;
 using Xunit;
@@ -56,6 +57,70 @@ public class Play : IDisposable
     }
 
     public string Scene { get { return Engine.ActiveScene; } }
+
+    // Runs frames until done holds (3000 at most) and checks that it does.
+    public static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 3000 && !done(); i++) Engine.Frame();
+        Assert.True(done());
+    }
+
+    // The first record's value under key on the ranking store (null where it has none).
+    public static object Ranked(string key)
+    {
+        object v = null;
+        new NCMBQuery<NCMBObject>("highScore").FindAsync((List<NCMBObject> l, NCMBException e) => { if (l.Count > 0 && l[0].ContainsKey(key)) v = l[0][key]; });
+        Engine.Frame();
+        return v;
+    }
+
+    // In a race (ev "Running" or "Hurdle"): the demo skipped, the start button and the walk-in's
+    // animation events, up to the end of the countdown; or walks times that with a tap during the
+    // countdown (a false start).
+    public void Walk(string ev, int walks = 1)
+    {
+        Do("set Toggle@DescriptionSkipToggle.isOn true");
+        for (int k = 0; k < walks; k++)
+        {
+            Do(ev + "GameController.GameStart", ev + "Player.StopHandUpAnimation", ev + "EnemyPlayer.StopHandUpAnimation", "wait 2",
+                ev + "Player.StopStartAnimation", ev + "EnemyPlayer.StopStartAnimation");
+            Do(walks > 1 ? new[] { "wait 2", ev + "GameController.RunButtonClick", "wait 3" } : new[] { "wait 3.9" });
+        }
+    }
+
+    // The last of the countdown; from START (its game time is returned) frames keep to the wall clock.
+    public float RaceStart()
+    {
+        Engine.RealTime = true;
+        while (!Log.Contains("set running status : True")) Do("wait 0.02");
+        return Time.time;
+    }
+
+    // Runs frames (doing act before each) until the runner passes x, then raises the goal contact.
+    public float RunTo(string runner, float x, Action<int> act)
+    {
+        var g = GameObject.Find(runner);
+        for (int i = 0; g.transform.position.x < x && i < 2000; i++) { act(i); Do("wait 0.02"); }
+        Do("hit groundGoalObj(Clone) " + runner);
+        Engine.RealTime = false;
+        return Time.time;
+    }
+
+    // The 100 m from the demo's skip to both runners' goals, with timing taps every 0.9 s that land
+    // the sweeping slider near 50 (Excellent); the player's START and goal times are returned.
+    public (float start, float goal) Run100()
+    {
+        Walk("Running");
+        float start = 0, goal = 0;
+        try
+        {
+            start = RaceStart();
+            goal = RunTo("Player", 170f, i => { if (i % 45 == 0) Do("RunningGameController.StopTimingSlider"); });
+        }
+        finally { Engine.RealTime = false; }
+        RunTo("EnemyPlayer", 170f, i => { });
+        return (start, goal);
+    }
 
     public void NoExceptions()
     {

@@ -8,38 +8,12 @@ using Xunit;
 
 public class RunningTests
 {
-    // From the menu into event n ("Running" 1 or "Hurdle" 8) with the demo skipped (after demo
-    // seconds: on a first visit the skip toggle shows only when the demo is over), the start button
-    // and the walk-in's animation events, up to the end of the countdown; or walks times that with a
-    // tap during the countdown (a false start).
+    // From the menu into event n ("Running" 1 or "Hurdle" 8), after demo seconds (on a first visit
+    // the skip toggle shows only when the demo is over), then the walk-in (see Play.Walk).
     private static void Enter(Play play, int n, string ev, int walks = 1, int demo = 0)
     {
-        play.Do("Title.GoMenu", "wait 3", "Menu.OpenSingleMenuCanvas", "SingleMenu.SinglePlayStart " + n, "wait " + (4 + demo),
-            "set Toggle@DescriptionSkipToggle.isOn true");
-        for (int k = 0; k < walks; k++)
-        {
-            play.Do(ev + "GameController.GameStart", ev + "Player.StopHandUpAnimation", ev + "EnemyPlayer.StopHandUpAnimation", "wait 2",
-                ev + "Player.StopStartAnimation", ev + "EnemyPlayer.StopStartAnimation");
-            play.Do(walks > 1 ? new[] { "wait 2", ev + "GameController.RunButtonClick", "wait 3" } : new[] { "wait 3.9" });
-        }
-    }
-
-    // The last of the countdown; from START (its game time is returned) frames keep to the wall clock.
-    private static float Start(Play play)
-    {
-        Engine.RealTime = true;
-        while (!play.Log.Contains("set running status : True")) play.Do("wait 0.02");
-        return Time.time;
-    }
-
-    // Runs frames (doing act before each) until the runner passes x, then raises the goal contact.
-    private static float RunTo(Play play, string runner, float x, Action<int> act)
-    {
-        var g = GameObject.Find(runner);
-        for (int i = 0; g.transform.position.x < x && i < 2000; i++) { act(i); play.Do("wait 0.02"); }
-        play.Do("hit groundGoalObj(Clone) " + runner);
-        Engine.RealTime = false;
-        return Time.time;
+        play.Do("Title.GoMenu", "wait 3", "Menu.OpenSingleMenuCanvas", "SingleMenu.SinglePlayStart " + n, "wait " + (4 + demo));
+        play.Walk(ev, walks);
     }
 
     // The saved best (seconds and milliseconds) is the time from START to the goal; the result, the
@@ -66,17 +40,9 @@ public class RunningTests
     public void TimedRunIsScoredFromStartToGoalSavedAndPassed()
     {
         using var play = new Play(p => PlayerPrefs.SetInt(Constants.howToPlayShownRunning, 1));
-        Enter(play, 1, "Running");
+        play.Do("Title.GoMenu", "wait 3", "Menu.OpenSingleMenuCanvas", "SingleMenu.SinglePlayStart 1", "wait 4");
         int exp = PlayerPrefs.GetInt(Constants.totalExpRemain);
-        float start = 0, goal = 0;
-        try
-        {
-            start = Start(play);
-            // Timing taps every 0.9 s land the sweeping slider near 50 (Excellent).
-            goal = RunTo(play, "Player", 170f, i => { if (i % 45 == 0) play.Do("RunningGameController.StopTimingSlider"); });
-        }
-        finally { Engine.RealTime = false; }
-        RunTo(play, "EnemyPlayer", 170f, i => { });
+        var (start, goal) = play.Run100();
         play.Do("wait 5");
         Assert.InRange(goal - start, 10f, 12.9f); // difficulty 0 (the menu's first choice): pass under 13 s
         Assert.Equal(GameObject.Find("Player").transform.position.x, Camera.main.transform.position.x, 3);
@@ -123,9 +89,9 @@ public class RunningTests
             if (heights.Count < hurdles.Count && p.position.x >= hurdles[heights.Count]) heights.Add(p.position.y);
         };
         float start = 0, goal = 0;
-        try { start = Start(play); goal = RunTo(play, "Player", 240f, act); }
+        try { start = play.RaceStart(); goal = play.RunTo("Player", 240f, act); }
         finally { Engine.RealTime = false; }
-        RunTo(play, "EnemyPlayer", 240f, act);
+        play.RunTo("EnemyPlayer", 240f, act);
         play.Do("wait 5");
         Assert.Equal(10, heights.Count(y => y > 0.8f));
         Assert.Empty(lines);
