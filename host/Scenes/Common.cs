@@ -69,8 +69,9 @@ public static partial class SceneTable
         Prefab("Menu/PlayPatternDialogForTitle", () =>
         {
             var g = Obj("PlayPatternDialogForTitle", typeof(Canvas));
-            Obj(g, "FirstDialog", typeof(FirstDialog));
-            Obj(g, "RunSettingDropdown", typeof(Dropdown)); // its change calls FirstDialog.OnValueChanged
+            var d = Obj(g, "FirstDialog", typeof(FirstDialog)).GetComponent<FirstDialog>();
+            var run = Obj(g, "RunSettingDropdown", typeof(Dropdown)).GetComponent<Dropdown>();
+            run.onValueChanged.Bind(d, run, (f, dd) => f.OnValueChanged(dd)); // its change calls FirstDialog.OnValueChanged with the dropdown
             return g;
         });
         Prefab("Menu/ButtonPositionCanvasForTitle", () => ButtonLayout(null, "ButtonPositionCanvasForTitle", true));
@@ -78,8 +79,8 @@ public static partial class SceneTable
         Prefab("Menu/DialogCanvasTate", () => OptionDialog("DialogCanvasTate"));
     }
 
-    // The options dialog: the volume sliders (their change sets AudioAdjuster.BgmVolume / SeVolume)
-    // and the button layout.
+    // The options dialog: the volume sliders (bound to AudioAdjuster.BgmVolume / SeVolume) and the
+    // button layout.
     private static GameObject OptionDialog(string name)
     {
         var g = Obj(name, typeof(Canvas));
@@ -87,12 +88,14 @@ public static partial class SceneTable
         a.mixer = audioMixer;
         a.BgmSlider = Obj(g, "BgmSlider", typeof(Slider)).GetComponent<Slider>();
         a.SeSlider = Obj(g, "SeSlider", typeof(Slider)).GetComponent<Slider>();
+        a.BgmSlider.onValueChanged.Bind(a, (x, v) => x.BgmVolume = v);
+        a.SeSlider.onValueChanged.Bind(a, (x, v) => x.SeVolume = v);
         ButtonLayout(g, "ButtonPositionCanvas", false);
         return g;
     }
 
     // The button layout pages (run and jump, timing, right-left), each button with its drag script and
-    // size slider (whose change calls the script's UpdateScaling).
+    // size slider (bound to the script's UpdateScaling); the reverse toggle is bound to UpdateReverse.
     private static GameObject ButtonLayout(GameObject parent, string name, bool title)
     {
         var g = Obj(parent, name, typeof(Canvas));
@@ -103,9 +106,13 @@ public static partial class SceneTable
         var page = Obj(g, "RunJumpButtonCanvas", typeof(Canvas));
         d.runJumpButtonCanvas = page.GetComponent<Canvas>();
         d.RunButton = Obj(page, "RunButton", typeof(Button), typeof(RunButtonPosition)).GetComponent<Button>();
-        d.RunButton.GetComponent<RunButtonPosition>().sizeSlider = Obj(page, "RunSizeSlider", typeof(Slider)).GetComponent<Slider>();
+        var rb = d.RunButton.GetComponent<RunButtonPosition>();
+        rb.sizeSlider = Obj(page, "RunSizeSlider", typeof(Slider)).GetComponent<Slider>();
+        rb.sizeSlider.onValueChanged.Bind(rb, (b, v) => b.UpdateScaling());
         d.JumpButton = Obj(page, "JumpButton", typeof(Button), typeof(JumpButtonPosition)).GetComponent<Button>();
-        d.JumpButton.GetComponent<JumpButtonPosition>().sizeSlider = Obj(page, "JumpSizeSlider", typeof(Slider)).GetComponent<Slider>();
+        var jb = d.JumpButton.GetComponent<JumpButtonPosition>();
+        jb.sizeSlider = Obj(page, "JumpSizeSlider", typeof(Slider)).GetComponent<Slider>();
+        jb.sizeSlider.onValueChanged.Bind(jb, (b, v) => b.UpdateScaling());
         page = Obj(g, "TimingButtonCanvas", typeof(Canvas));
         d.timingButtonCanvas = page.GetComponent<Canvas>();
         d.TimingObj = Obj(page, "TimingButton", typeof(TimingButtonPosition));
@@ -114,7 +121,9 @@ public static partial class SceneTable
         d.rightLeftObj = Obj(page, "RightAndLeftButton", typeof(RightAndLeftButtonPosition));
         var rl = d.rightLeftObj.GetComponent<RightAndLeftButtonPosition>();
         rl.sizeSlider = Obj(page, "RightLeftSizeSlider", typeof(Slider)).GetComponent<Slider>();
+        rl.sizeSlider.onValueChanged.Bind(rl, (b, v) => b.UpdateScaling());
         rl.reverseToggle = Obj(page, "ReverseToggle", typeof(Toggle)).GetComponent<Toggle>();
+        rl.reverseToggle.onValueChanged.Bind(rl, (b, on) => b.UpdateReverse());
         return g;
     }
 }

@@ -14,6 +14,7 @@ public static partial class SceneTable
             c.DescriptionCanvas = how.transform.parent.GetComponent<Canvas>();
             c.DescriptionSkipToggle = how.GetComponent<LongJumpHowToPlay>().DescriptionSkipToggle = SkipToggle(how, c.SkipDescription);
             c.PauseCanvas = PauseMenu(c.DescriptionCanvas);
+            c.JumpButton = Placed<Button>(c.playerObj, "JumpButton", b => b.isJumpButton = true);
         });
         Scene("TrippleJump", () =>
         {
@@ -23,6 +24,7 @@ public static partial class SceneTable
             c.DescriptionCanvas = how.transform.parent.GetComponent<Canvas>();
             c.DescriptionSkipToggle = how.DescriptionSkipToggle = SkipToggle(g, c.SkipDescription);
             PauseMenu(null);
+            c.JumpButton = Placed<Button>(c.playerObj, "JumpButton", b => b.isJumpButton = true);
             // The demo's athlete meets the demo's jump line and lands on its ground (contacts raised by hit).
             how.player = Tagged("Player", Obj(g, "DemoPlayer", typeof(Rigidbody2D), typeof(Animator)));
             Obj(g, "DemoJumpLine", typeof(TrippleJumpHowToPlayTrigger)).GetComponent<TrippleJumpHowToPlayTrigger>().howToPlay = how;
@@ -43,6 +45,7 @@ public static partial class SceneTable
         var run = p.GetComponent<PlayerRun>();
         run.timingSlider = Obj(p, "timingSlider", typeof(Slider)).GetComponent<Slider>();
         run.timingSlider.maxValue = 100f;
+        RunButtons(run);
         var cam = MainCamera(typeof(MoveToPlayer)).GetComponent<MoveToPlayer>();
         cam.player = p;
         cam.enabled = false;

@@ -14,6 +14,8 @@ public static partial class SceneTable
             follow.enabled = false; // turned on when the description ends
             var player = VaultAthlete(null, "player", new Vector3(-6.81f, -1.5f, 0f));
             follow.player = player.gameObject;
+            RunButtons(player.GetComponent<PlayerRun>());
+            Placed<Button>(player.gameObject, "JumpButton", b => b.isJumpButton = true); // the jump button (no script holds it)
             // The description canvas: the demo athlete, its controller and the demo's trigger zones.
             var desc = Obj("DescriptionCanvas", typeof(Canvas));
             var demo = VaultAthlete(desc, "playerDesc", new Vector3(193f, -1.5f, 0f));

@@ -29,6 +29,7 @@ public static partial class SceneTable
             c.DescriptionCanvas = how.transform.parent.GetComponent<Canvas>();
             c.DescriptionSkipToggle = demo.DescriptionSkipToggle = RaceSkipToggle(how.transform.parent.gameObject, c.SkipDescription);
             c.PauseCanvas = RacePauseMenu();
+            Placed<Button>(c.playerObj, "JumpButton", b => b.isJumpButton = true); // the jump button (no script holds it)
             // The demo's runner meets the demo's hurdle (contact raised by hit).
             demo.player = Tagged("Player", Obj(how, "DemoPlayer", typeof(Rigidbody2D), typeof(Animator)));
             Obj(how, "DemoHurdle", typeof(HurdleHowToPlayTrigger)).GetComponent<HurdleHowToPlayTrigger>().howToPlay = demo;
@@ -59,12 +60,7 @@ public static partial class SceneTable
         var run = p.GetComponent<PlayerRun>();
         run.timingSlider = Obj(p, "timingSlider", typeof(Slider)).GetComponent<Slider>();
         run.timingSlider.maxValue = 100f;
-        // The run-mode buttons, each placed by SetButtonPosition from the layout saved at the title.
-        run.runButton = Placed<Button>(p, "runButton", b => b.isRunButton = true);
-        run.timingTapButton = Placed<Button>(p, "timingTapButton", b => b.isTimingButton = true);
-        run.rightTapImage = Placed<Image>(p, "rightTapImage", b => b.isRightButton = true);
-        run.leftTapImage = Placed<Image>(p, "leftTapImage", b => b.isLeftButton = true);
-        run.timingSlider.gameObject.AddComponent<SetButtonPosition>().isTimingSlider = true;
+        RunButtons(run);
         Runner("EnemyPlayer", enemy);
         var cam = MainCamera(typeof(MoveToPlayer)).GetComponent<MoveToPlayer>();
         cam.player = p;
@@ -74,6 +70,17 @@ public static partial class SceneTable
         desc.SetActive(false);
         how = Obj(desc, "GameObject", howToPlay);
         return gc;
+    }
+
+    // PlayerRun's run-mode buttons, each placed by SetButtonPosition from the layout saved at the title.
+    private static void RunButtons(PlayerRun run)
+    {
+        var p = run.gameObject;
+        run.runButton = Placed<Button>(p, "runButton", b => b.isRunButton = true);
+        run.timingTapButton = Placed<Button>(p, "timingTapButton", b => b.isTimingButton = true);
+        run.rightTapImage = Placed<Image>(p, "rightTapImage", b => b.isRightButton = true);
+        run.leftTapImage = Placed<Image>(p, "leftTapImage", b => b.isLeftButton = true);
+        run.timingSlider.gameObject.AddComponent<SetButtonPosition>().isTimingSlider = true;
     }
 
     private static T Placed<T>(GameObject parent, string name, Action<SetButtonPosition> kind) where T : Component

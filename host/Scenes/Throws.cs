@@ -31,6 +31,8 @@ public static partial class SceneTable
             var run = player.GetComponent<PlayerRun>();
             run.timingSlider = Obj(player, "timingSlider", typeof(Slider)).GetComponent<Slider>();
             run.timingSlider.maxValue = 100f;
+            RunButtons(run);
+            c.ThrowButton = Placed<Button>(player, "ThrowButton", b => b.isJumpButton = true);
             var how = ThrowDescription(out c.DescriptionCanvas, out c.DescriptionSkipToggle, c.SkipDescription);
             // The pause menu (its close tells the controller SendClosePauseCanvas; its help is the description).
             var pause = Obj("PauseCanvasController", typeof(PauseCanvasController)).GetComponent<PauseCanvasController>();

@@ -66,15 +66,15 @@ public class AccountTests
         Assert.Equal("Runner", PlayerPrefs.GetString(Constants.userNameKey));
         Assert.True(CanLogIn("Runner", "pw"));
 
-        play.Do("FirstDialog.GoNextButtonPositionCanvas", "set Dropdown@RunSettingDropdown.value 1", "FirstDialog.OnValueChanged RunSettingDropdown");
+        play.Do("FirstDialog.GoNextButtonPositionCanvas", "set Dropdown@RunSettingDropdown.value 1");
         Assert.Equal("Tap the button continuously to accelerate.", play.Get<Text>("runSettingText").text);
         play.Do("FirstDialog.SaveRunSettings");
         Assert.Equal(1, PlayerPrefs.GetInt(Constants.runSettingType));
 
-        play.Do("drag RunButtonPosition 700 -300 500 -200", "set Slider@RunSizeSlider.value 0.75", "RunButtonPosition.UpdateScaling",
-            "drag JumpButtonPosition -700 -300 -600 -250", "FirstDialog.GoToRightCanvas", "drag TimingButtonPosition 821 0 800 100",
-            "FirstDialog.GoToRightCanvas", "drag RightAndLeftButtonPosition 604 -249 550 -200", "set Slider@RightLeftSizeSlider.value 0.75",
-            "RightAndLeftButtonPosition.UpdateScaling", "set Toggle@ReverseToggle.isOn true", "FirstDialog.SaveButtonPosition");
+        play.Do("drag RunButtonPosition 700 -300 500 -200", "set Slider@RunSizeSlider.value 0.75", "drag JumpButtonPosition -700 -300 -600 -250",
+            "set Slider@JumpSizeSlider.value 0.25", "FirstDialog.GoToRightCanvas", "drag TimingButtonPosition 821 0 800 100", "FirstDialog.GoToRightCanvas",
+            "drag RightAndLeftButtonPosition 604 -249 550 -200", "set Slider@RightLeftSizeSlider.value 0.75", "set Toggle@ReverseToggle.isOn true",
+            "FirstDialog.SaveButtonPosition");
         Assert.Equal(new[] { 500f, -200f, 450f, 450f, -600f, -250f, 800f, 100f, 550f, -200f, 1.5f },
             new[] { Constants.runButtonPosX, Constants.runButtonPosY, Constants.runButtonScaleX, Constants.runButtonScaleY, Constants.jumpButtonPosX,
                 Constants.jumpButtonPosY, Constants.timingButtonPosX, Constants.timingButtonPosY, Constants.rightLeftButtonPosX,
@@ -96,6 +96,14 @@ public class AccountTests
         var right = play.Get<SetButtonPosition>("rightTapImage");
         Assert.Equal(new Vector3(775f, -293.75f, 0f), right.transform.localPosition);
         Assert.Equal(new Vector2(450f, 450f), right.GetComponent<RectTransform>().sizeDelta);
+
+        // The long jump places its jump button where it was dragged and sized.
+        AllGameDifinition.playList = new[] { 2 };
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Loading");
+        play.Do("wait 4");
+        var jump = play.Get<SetButtonPosition>("JumpButton");
+        Assert.Equal(new Vector3(-600f, -250f, 0f), jump.transform.localPosition);
+        Assert.Equal(new Vector2(150f, 150f), jump.GetComponent<RectTransform>().sizeDelta);
         play.NoExceptions();
     }
 
@@ -155,7 +163,7 @@ public class AccountTests
         Assert.Equal((-35f, 10f), (Db("BgmVolume"), Db("SeVolume")));
 
         play.Do("Title.GoMenu", "wait 3", "Menu.OpenOptionDialot",
-            "set Slider@BgmSlider.value 0.25", "set AudioAdjuster.BgmVolume 0.25", "set Slider@SeSlider.value 0", "set AudioAdjuster.SeVolume 0");
+            "set Slider@BgmSlider.value 0.25", "set Slider@SeSlider.value 0");
         Assert.Same(mixer, play.Get<AudioAdjuster>().mixer);
         Assert.Equal((-57.5f, -80f), (Db("BgmVolume"), Db("SeVolume")));
         play.Do("AudioAdjuster.SetVolume");

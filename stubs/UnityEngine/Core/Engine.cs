@@ -655,8 +655,8 @@ namespace StubEngine
                 {
                     if (f.IsInitOnly || (!stub && !Serialized(f))) continue;
                     object v = f.GetValue(from);
-                    // Listeners added by code are not part of the copy, as in the engine.
-                    if (v != null && v.GetType().Namespace == "UnityEngine.Events") v = Activator.CreateInstance(v.GetType());
+                    // Listeners added by code are not part of the copy, as in the engine; the scene's bindings are.
+                    if (v is UnityEngine.Events.IInstantiateCopy e) v = e.CopyFor(o => (Object)Remap(o, map));
                     f.SetValue(to, Remap(v, map));
                 }
             }
