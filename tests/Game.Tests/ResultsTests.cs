@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NCMB;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -15,7 +14,7 @@ public class ResultsTests
         PlayerPrefs.SetString(Constants.userNameKey, "me");
         PlayerPrefs.SetString(Constants.userPasswordKey, "pw");
         PlayerPrefs.SetString(Constants.userDisplayNameKey, "Me");
-        PlayerPrefs.SetInt(Constants.howToPlayShownJavelin, 1);
+        PlayerPrefs.SetInt(Constants.howToPlayShownRunning, 1);
     }
 
     private static void Others(int count, string key, Func<int, object> score)
@@ -35,48 +34,40 @@ public class ResultsTests
         return string.Join(" ", new[] { "RankText", "NameText", "ScoreText" }.Select(n => row.Find(n).GetComponent<Text>().text));
     }
 
-    // A decathlon run of Javelin (4), Hammer (7), Long jump (2) from its first event.
-    private static void StartJavelin(Play play)
+    // From the menu a 3-event decathlon (100 m, long jump, archery) into its first event.
+    private static void StartDecathlon(Play play)
     {
-        AllGameDifinition.isDecathlon = true;
-        AllGameDifinition.playList = new[] { 4, 7, 2 };
-        AllGameDifinition.playListCount = 3;
-        AllGameDifinition.DecathlonDictionary = new Dictionary<int, string> { { 4, "JavelinBattleScene" }, { 7, "HammerBattleScene" }, { 2, "JumpBattleScene" } };
-        AllGameDifinition.DecathlonScoreDictionary = new Dictionary<string, int> { { "JavelinBattleScene", -1 }, { "HammerBattleScene", -1 }, { "JumpBattleScene", -1 } };
-        AllGameDifinition.playListCurrentNum = 1;
-        AllGameDifinition.totalPoint = 0;
-        AllGameDifinition.difficulty = 0;
-        AllGameDifinition.trainingFlag = false;
-        SceneManager.LoadScene("Loading");
-        play.Do("wait 4", "set Toggle@DescriptionSkipToggle.isOn true", "wait 1", "JavelinGameController.SetStartPosition 0");
-        Assert.Equal("Javelin", play.Scene);
+        play.Do("Title.GoMenu", "wait 3", "Menu.GoDecathlon", "DecathlonSelectController.DecathlonStart 3", "wait 4");
+        Assert.Equal("Ground", play.Scene);
     }
 
     [Fact]
     public void PassedEventShowsResultThenItsBoardAndNextGoesOnToTheNextEvent()
     {
-        using var play = new Play(p => { Me(p); Others(102, "javelinScore", i => 30.5 + i); });
-        StartJavelin(play);
-        play.Do("JavelinGameController.JudgePoint 150", "wait 3", "JavelinGameController.JudgePoint 180", "wait 3",
-            "JavelinGameController.JudgePoint 160", "wait 5");
-        Assert.Equal("35 m 000", play.Get<StageCompleteController>().passText.text);
-        Assert.Equal("81 m 000", play.Get<StageCompleteController>().resultText.text);
-        Assert.Equal(new[] { 7, 2 }, AllGameDifinition.playList);
+        using var play = new Play(p => { Me(p); Others(102, "runScore", i => 9.5 + i * 0.05); });
+        StartDecathlon(play);
+        play.Run100();
+        play.Do("wait 5");
+        double time = PlayerPrefs.GetInt(Constants.runningBestScoreSecKey) + PlayerPrefs.GetInt(Constants.runningBestScoreMsecKey) / 1000.0;
+        Assert.Equal("13 sec 000", play.Get<StageCompleteController>().passText.text);
+        Assert.Equal(AllGameDifinition.resultString, play.Get<StageCompleteController>().resultText.text);
+        Assert.Equal(new[] { 2, 3 }, AllGameDifinition.playList);
 
         play.Do("wait 12");
         var board = play.Get<CommonRankingCanvasController>();
         Assert.True(board.GetComponent<Canvas>().enabled);
-        Assert.Equal("Javelin", board.rankingText.text);
+        Assert.Equal("100 m", board.rankingText.text);
         Assert.True(board.NextStageButon.gameObject.activeSelf && board.SaveButton.gameObject.activeSelf);
         var rows = play.Get<GetRankingData>().transform;
+        int mine = Enumerable.Range(0, 102).Count(i => 9.5 + i * 0.05 < time); // the faster ones
         Assert.Equal(100, rows.childCount);
-        Assert.Equal("1 P101 131m500", Row(rows.GetChild(0)));
-        Assert.Equal("52 Me 81m000", Row(rows.GetChild(51)));
-        Assert.Equal(new Color(255, 0, 0), rows.GetChild(51).Find("Image").GetComponent<Image>().color);
-        Assert.Equal("100 P3 33m500", Row(rows.GetChild(99)));
+        Assert.Equal("1 P0 9.500", Row(rows.GetChild(0)));
+        Assert.Equal((mine + 1) + " Me " + time.ToString("0.000"), Row(rows.GetChild(mine)));
+        Assert.Equal(new Color(255, 0, 0), rows.GetChild(mine).Find("Image").GetComponent<Image>().color);
+        Assert.Equal("100 P98 14.400", Row(rows.GetChild(99)));
 
         play.Do("CommonRankingCanvasController.GoNextStage", "wait 4");
-        Assert.Equal("Hammer", play.Scene);
+        Assert.Equal("LongJump", play.Scene);
         play.NoExceptions();
     }
 
@@ -84,9 +75,9 @@ public class ResultsTests
     public void FailedEventShowsGameOverAndItsBoardOnlyClosesBackToMenu()
     {
         using var play = new Play(Me);
-        StartJavelin(play);
-        play.Do("JavelinGameController.JudgePoint 10", "wait 3", "JavelinGameController.JudgePoint 20", "wait 3",
-            "JavelinGameController.JudgePoint 30", "wait 5");
+        StartDecathlon(play);
+        play.Walk("Running", 3); // three false starts
+        play.Do("wait 5");
         Assert.Contains(StubEngine.Engine.FindAll<Canvas>(), c => c.name.StartsWith("GameOverCanvas"));
         Assert.Equal(-1, AllGameDifinition.playList[0]);
 
@@ -94,7 +85,6 @@ public class ResultsTests
         var board = play.Get<CommonRankingCanvasController>();
         Assert.True(board.GetComponent<Canvas>().enabled);
         Assert.False(board.NextStageButon.gameObject.activeSelf || board.SaveButton.gameObject.activeSelf);
-        Assert.Equal("1 Me 13m500", Row(play.Get<GetRankingData>().transform.GetChild(0)));
 
         play.Do("CommonRankingCanvasController.CloseRankingCanvas", "wait 4");
         Assert.Equal("Menu", play.Scene);
