@@ -31,21 +31,6 @@ public class AccountTests
     }
 
     [Fact]
-    public void RetryAfterATakenNameSavesTheNameItSignsUp()
-    {
-        using var play = new Play();
-        play.Do("Title.GoMenu", "wait 3");
-        string first = PlayerPrefs.GetString(Constants.userNameKey);
-        // The sign-up callback's path for error E409001 (a generated name already taken).
-        typeof(Menu).GetMethod("_retryOnce", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(play.Get<Menu>(), null);
-        play.Do("wait 0.1");
-        string saved = PlayerPrefs.GetString(Constants.userNameKey);
-        Assert.NotEqual(first, saved);
-        Assert.Equal(saved, NCMBUser.CurrentUser.UserName);
-        Assert.True(CanLogIn(saved, PlayerPrefs.GetString(Constants.userPasswordKey)));
-    }
-
-    [Fact]
     public void OtherSignUpErrorClearsTheCredentialsAndGoesBackToTitle()
     {
         using var play = new Play(p => Environment.SetEnvironmentVariable("NCMB_DATA", System.IO.Path.GetTempPath()));

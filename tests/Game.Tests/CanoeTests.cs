@@ -21,12 +21,6 @@ public class CanoeTests
         return play;
     }
 
-    private static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 3000 && !done(); i++) Engine.Frame();
-        Assert.True(done());
-    }
-
     private static bool Active(string name) { return Engine.FindAll<Transform>().Exists(t => t.name == name); }
 
     // A gate come down to the canoe (y -3) and not passed yet.
@@ -44,17 +38,17 @@ public class CanoeTests
         Assert.Equal("150", Score(play));
         for (int g = 0; g < 7; g++)
         {
-            Until(GateAtCanoe);
+            Play.Until(GateAtCanoe);
             play.Do("hit Player GateSuccess", "wait 1.1");
             if (g == 0)
             {
-                Until(() => Active("ItemEnemy"));
+                Play.Until(() => Active("ItemEnemy"));
                 play.Do("wait 0.5", "hit PlayerBullet(Clone) ItemEnemy", "wait 1.1", "hit Player Item(Clone)", "wait 1.1");
                 Assert.Contains("item get : 1", play.Log);
             }
             if (g == 3)
             {
-                Until(() => Active("Enemy"));
+                Play.Until(() => Active("Enemy"));
                 play.Do("CanoeGameController.LaserBeam");
                 for (int i = 0; i < 4; i++) play.Do("hit playerLaserBeam Enemy");
                 Assert.False(Active("Enemy"));
@@ -62,16 +56,13 @@ public class CanoeTests
             }
         }
         Assert.Equal("7700", Score(play)); // 3 x 50 + 7 gates x 500 + carrier 50 + item 2000 + boss 2000
-        Until(() => Engine.FindAll<CanoeTrigger>().Exists(t => t.triggerType == 3 && t.transform.position.y < -2.5f));
+        Play.Until(() => Engine.FindAll<CanoeTrigger>().Exists(t => t.triggerType == 3 && t.transform.position.y < -2.5f));
         play.Do("hit Player GoalLine", "wait 10");
         Assert.Equal(7700, PlayerPrefs.GetInt(Constants.canoeBestScorePointKey));
         Assert.Equal(1, PlayerPrefs.GetInt("ShootingRockStatus"));
         Assert.Equal("503 P", AllGameDifinition.pointString); // (7700 - 7000) / 200 + 500
         Assert.Equal(500 + 503, PlayerPrefs.GetInt(Constants.totalExpRemain)); // the day's login bonus and this run
-        float ranked = -1;
-        new NCMBQuery<NCMBObject>("highScore").FindAsync((List<NCMBObject> l, NCMBException e) => ranked = Convert.ToSingle(l[0][Constants.rankingScoreKeyCanoe]));
-        Engine.Frame();
-        Assert.Equal(7700, ranked);
+        Assert.Equal(7700, Convert.ToSingle(Play.Ranked(Constants.rankingScoreKeyCanoe)));
         Assert.Contains("stage complete controller", play.Log);
         play.NoExceptions();
     }
@@ -83,7 +74,7 @@ public class CanoeTests
         play.Do("CanoeGameController.OpenPauseCanvas", "wait 6");
         Assert.False(Active("Gate(Clone)"));
         play.Do("CanoeGameController.ClosePauseCanvas", "wait 4", "hit PlayerBullet(Clone) EnemyA2", "wait 1.1");
-        Until(GateAtCanoe);
+        Play.Until(GateAtCanoe);
         play.Do("hit Player LeftGate", "wait 1.1");
         Assert.Equal("0", Score(play)); // 50 - 500, not below 0
         play.Do("key RightArrow", "key RightArrow", "key UpArrow");

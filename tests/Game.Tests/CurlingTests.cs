@@ -9,12 +9,6 @@ using Xunit;
 
 public class CurlingTests
 {
-    private static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 2500 && !done(); i++) Engine.Frame();
-        Assert.True(done());
-    }
-
     private static Play Open(Action<Play> prefs)
     {
         var play = new Play(prefs);
@@ -35,12 +29,12 @@ public class CurlingTests
         Func<bool> over = () => play.Log.Contains("next stage?") || play.Log.Count(l => l == "restart game") > restarts;
         foreach (var (floor, x) in new[] { ("CurlingFloor2", 0f), ("CurlingFloor3", 15f), ("CurlingFloor4", 30f) })
         {
-            Until(() => Stone.position.x >= x || over());
+            Play.Until(() => Stone.position.x >= x || over());
             if (over()) break;
             play.Do("hit " + floor + " Curling");
             if (sweeps > 0 && x == 0f) play.Do("drag CurlingSweeping 400 400" + string.Concat(Enumerable.Repeat(" 400 440 400 400", sweeps)));
         }
-        Until(over);
+        Play.Until(over);
         int expected = Expected();
         if (!play.Log.Contains("next stage?")) play.Do("wait 3.1");
         return expected;
@@ -66,7 +60,7 @@ public class CurlingTests
         Assert.Equal("Curling", play.Scene);
         var skip = play.Get<CurlingController>().DescriptionSkipToggle;
         Assert.False(skip.gameObject.activeSelf);
-        Until(() => skip.gameObject.activeSelf);
+        Play.Until(() => skip.gameObject.activeSelf);
         play.Do("set Toggle@DescriptionSkipToggle.isOn true", "CurlingController.GameStart");
         int exp = PlayerPrefs.GetInt(Constants.totalExpRemain);
         int first = Throw(play, 205), second = Throw(play, 205, 0, 6); // straight to the button; swept up
@@ -84,10 +78,7 @@ public class CurlingTests
         Assert.Equal(exp + total / 60 + 500, PlayerPrefs.GetInt(Constants.totalExpRemain));
         Assert.Equal(total + " P", AllGameDifinition.resultString);
         Assert.NotNull(play.Get<StageCompleteController>());
-        object ranked = null;
-        new NCMBQuery<NCMBObject>("highScore").FindAsync((List<NCMBObject> l, NCMBException e) => ranked = l[0][Constants.rankingScoreKeyCurling]);
-        Engine.Frame();
-        Assert.Equal(total, Convert.ToInt32(ranked));
+        Assert.Equal(total, Convert.ToInt32(Play.Ranked(Constants.rankingScoreKeyCurling)));
         play.NoExceptions();
     }
 

@@ -21,23 +21,9 @@ public class TargetTests
         return play;
     }
 
-    private static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 3000 && !done(); i++) Engine.Frame();
-        Assert.True(done());
-    }
-
     private static List<int> Points(Play play, string prefix)
     {
         return play.Log.Where(l => l.StartsWith(prefix)).Select(l => (int)float.Parse(l.Substring(prefix.Length).Split(' ')[0], CultureInfo.InvariantCulture)).ToList();
-    }
-
-    private static float Ranked(string key)
-    {
-        float v = -1;
-        new NCMBQuery<NCMBObject>("highScore").FindAsync((List<NCMBObject> l, NCMBException e) => { if (l.Count > 0 && l[0].ContainsKey(key)) v = Convert.ToSingle(l[0][key]); });
-        Engine.Frame();
-        return v;
     }
 
     [Fact]
@@ -64,7 +50,7 @@ public class TargetTests
         Assert.Equal(total.ToString(), play.Get<Text>("totalPointText").text);
         Assert.Equal(total, PlayerPrefs.GetInt(Constants.archeryBestScoreKey));
         Assert.Equal(exp + total / 100 + 400, PlayerPrefs.GetInt(Constants.totalExpRemain));
-        Assert.Equal(total, Ranked(Constants.rankingScoreKeyArchery));
+        Assert.Equal(total, Convert.ToInt32(Play.Ranked(Constants.rankingScoreKeyArchery)));
         Assert.Equal(1, PlayerPrefs.GetInt("JavelinButtonRockStatus"));
         Assert.Contains("stage complete controller", play.Log);
         play.NoExceptions();
@@ -94,10 +80,10 @@ public class TargetTests
         play.Do("ShootingGameController.GameStart");
         for (int i = 0; i < 10; i++)
         {
-            Until(() => Engine.FindAll<ShootingTarget>().Count > 0);
+            Play.Until(() => Engine.FindAll<ShootingTarget>().Count > 0);
             play.Do("hit RockOnImage ShootingTarget(Clone)", "hit RockOnImage ShootingTarget(Clone) stay", "ShootingStartBullet.StartBullet", "hit RockOnImage ShootingTarget(Clone) exit");
         }
-        Until(() => Engine.FindAll<ShootingBossController>().Count > 0);
+        Play.Until(() => Engine.FindAll<ShootingBossController>().Count > 0);
         play.Do("ShootingStartBullet.StartBullet", "hit RockOnImage BossTarget1", "hit RockOnImage BossTarget1 stay");
         play.Do("ShootingStartBullet.StartBullet", "ShootingStartBullet.StartBullet", "ShootingStartBullet.StartBullet", "wait 2");
         int total = Points(play, "point : ").Sum();
@@ -107,7 +93,7 @@ public class TargetTests
         Assert.Equal((total + 1000).ToString(), play.Get<Text>("shootingMiniPointText").text);
         Assert.Equal(total, PlayerPrefs.GetInt(Constants.shootingBestScoreKey));
         Assert.Equal(exp + (total - 1500) / 25 + 400, PlayerPrefs.GetInt(Constants.totalExpRemain));
-        Assert.Equal(total, Ranked(Constants.rankingScoreKeyShooting));
+        Assert.Equal(total, Convert.ToInt32(Play.Ranked(Constants.rankingScoreKeyShooting)));
         Assert.Equal(1, PlayerPrefs.GetInt("TrampolineRockStatus"));
         Assert.Contains("stage complete controller", play.Log);
         play.NoExceptions();

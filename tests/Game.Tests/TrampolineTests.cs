@@ -44,14 +44,6 @@ public class TrampolineTests
         Assert.Equal(Math.Max(0f, GameObject.Find(pair).transform.position.y + 4f - 6f), cam.y, 3);
     }
 
-    private static object Ranked(string key)
-    {
-        object v = null;
-        new NCMBQuery<NCMBObject>("highScore").FindAsync((List<NCMBObject> l, NCMBException e) => { if (l.Count > 0 && l[0].ContainsKey(key)) v = l[0][key]; });
-        Engine.Frame();
-        return v;
-    }
-
     [Fact]
     public void SevenJumpsAreGradedByTheLandingAngleTheRotationsAndTheActionThenPass()
     {
@@ -77,7 +69,7 @@ public class TrampolineTests
         play.Do("wait 3");
         Assert.Equal(6000, PlayerPrefs.GetInt(Constants.trampolineBestScoreKey));
         Assert.Equal(exp + (6000 - 4000) / 40 + 300, PlayerPrefs.GetInt(Constants.totalExpRemain));
-        Assert.Equal(6000, Convert.ToInt32(Ranked(Constants.rankingScoreKeyTrampoline)));
+        Assert.Equal(6000, Convert.ToInt32(Play.Ranked(Constants.rankingScoreKeyTrampoline)));
         Assert.Equal(("4000 P", "6000 P ", "350 P"), (AllGameDifinition.passString, AllGameDifinition.resultString, AllGameDifinition.pointString));
         Assert.Contains("stage complete controller", play.Log);
         play.NoExceptions();
