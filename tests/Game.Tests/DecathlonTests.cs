@@ -58,15 +58,8 @@ public class DecathlonTests
 
     private static void Archery(Play play)
     {
-        play.Do("wait 12", "set Toggle@DescriptionSkipToggle.isOn true", "ArcheryGameController2.GameStart");
-        foreach (var r in new[] { "680 388/1.3/", "610 380/1.3/", "668 376/0.7/", "668 376/0.3/", "610 380/1.3/", "668 376/0/Mushroom", "668 376/0/ApplePeople" })
-        {
-            var a = r.Split('/');
-            if (a[0] != "680 388") play.Do("ArcheryGameController2.NextPlay");
-            play.Do("drag ArcheryRockOnMove 667 375 " + a[0] + " hold", "wait " + a[1]);
-            if (a[2] != "") play.Do("hit RockOnTrigger " + a[2], "hit RockOnTrigger " + a[2] + " stay");
-            play.Do("drop ArcheryRockOnMove", "wait 2");
-        }
+        play.Do("wait 12", "set Toggle@DescriptionSkipToggle.isOn true");
+        play.Archery();
     }
 
     [Fact]

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using NCMB;
 using StubEngine;
@@ -57,6 +58,21 @@ public class Play : IDisposable
     }
 
     public string Scene { get { return Engine.ActiveScene; } }
+
+    // Archery from its start: rounds 1, 2, 3, 4, 5, 8 and 12, the aim dragged and held, or an item
+    // touched while held.
+    public void Archery()
+    {
+        Do("ArcheryGameController2.GameStart");
+        var rounds = new[] { "680 388/1.3/", "610 380/1.3/", "668 376/0.7/", "668 376/0.3/", "610 380/1.3/", "668 376/0/Mushroom", "668 376/0/ApplePeople" };
+        foreach (var r in rounds.Select(r => r.Split('/')))
+        {
+            if (r[0] != "680 388") Do("ArcheryGameController2.NextPlay");
+            Do("drag ArcheryRockOnMove 667 375 " + r[0] + " hold", "wait " + r[1]);
+            if (r[2] != "") Do("hit RockOnTrigger " + r[2], "hit RockOnTrigger " + r[2] + " stay");
+            Do("drop ArcheryRockOnMove", "wait 2");
+        }
+    }
 
     // Runs frames until done holds (3000 at most) and checks that it does.
     public static void Until(Func<bool> done)

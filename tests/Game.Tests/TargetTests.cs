@@ -32,16 +32,7 @@ public class TargetTests
         using var play = Open(3);
         Assert.Equal("Archery2", play.Scene);
         int exp = PlayerPrefs.GetInt(Constants.totalExpRemain);
-        play.Do("ArcheryGameController2.GameStart");
-        // Rounds 1, 2, 3, 4, 5, 8, 12: the aim dragged and held, or an item touched while held.
-        var rounds = new[] { "680 388/1.3/", "610 380/1.3/", "668 376/0.7/", "668 376/0.3/", "610 380/1.3/", "668 376/0/Mushroom", "668 376/0/ApplePeople" };
-        foreach (var r in rounds.Select(r => r.Split('/')))
-        {
-            if (r[0] != "680 388") play.Do("ArcheryGameController2.NextPlay");
-            play.Do("drag ArcheryRockOnMove 667 375 " + r[0] + " hold", "wait " + r[1]);
-            if (r[2] != "") play.Do("hit RockOnTrigger " + r[2], "hit RockOnTrigger " + r[2] + " stay");
-            play.Do("drop ArcheryRockOnMove", "wait 2");
-        }
+        play.Archery();
         var points = Points(play, "point : ");
         Assert.Equal(new[] { 598, 412, 356, 0, 412 }, points.Take(5)); // centre +100; mini targets x4; the fast one missed
         Assert.InRange(points[5], 550, 850);
