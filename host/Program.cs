@@ -139,7 +139,7 @@ public static class Commands
         foreach (var (self, with) in new[] { (a, b), (b, a) })
         {
             var col = with.GetComponent<Collider2D>() ?? with.AddComponent<BoxCollider2D>();
-            if (kind == "collision") Engine.Raise(self, "OnCollisionEnter2D", new Collision2D(col, self.GetComponent<Collider2D>()));
+            if (kind == "collision") Engine.Raise(self, "OnCollisionEnter2D", new Collision2D());
             else Engine.Raise(self, kind == "exit" ? "OnTriggerExit2D" : kind == "stay" ? "OnTriggerStay2D" : "OnTriggerEnter2D", col);
         }
     }

@@ -21,9 +21,6 @@ public class DummyCamera : MonoBehaviour {
 	}
 
 	void Update() {
-		if (trampoline == null || player == null) {
-			return;
-		}
 		float height = player.position.y - trampoline.position.y - followHeight;
 		if (height < 0f) {
 			height = 0f;

@@ -11,13 +11,7 @@ using UnityEngine;
 public static class Invoker {
 
 	public static void InvokeDelayed(Action action, float seconds) {
-		MonoBehaviour owner = action.Target as MonoBehaviour;
-		if (owner == null) {
-			// コルーチンを動かすMonoBehaviourがない
-			Debug.LogError("Invoker : " + action.Method.Name + " is not a method of a MonoBehaviour");
-			return;
-		}
-		owner.StartCoroutine(_invokeDelayed(action, seconds));
+		((MonoBehaviour)action.Target).StartCoroutine(_invokeDelayed(action, seconds));
 	}
 
 	private static IEnumerator _invokeDelayed(Action action, float seconds) {

@@ -26,7 +26,7 @@ public class ObjectPool : MonoBehaviour {
 		}
 		// 使われていないオブジェクトを返す
 		foreach (GameObject obj in pool) {
-			if (obj != null && !obj.activeSelf) {
+			if (!obj.activeSelf) {
 				return obj;
 			}
 		}

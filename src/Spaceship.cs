@@ -1,7 +1,6 @@
 /*
  * Base of the canoe game's ships. OnEnable (which a subclass calls after setting canShoot and the
- * shot delay) picks up the animator and the shot positions, which are the ship's children, or the
- * ship itself when it has none, and when canShoot is set fires one pooled bullet from every shot
+ * shot delay) picks up the animator, and when canShoot is set fires one pooled bullet from every shot
  * position each shotDelay seconds, the first after one delay (the subclass places the ship after
  * calling OnEnable). Explode leaves a pooled explosion where the ship is.
  */
@@ -27,18 +26,7 @@ public class Spaceship : MonoBehaviour {
 
 	protected virtual void OnEnable() {
 		animator = GetComponent<Animator>();
-		// 撃つ位置の指定がなければ子オブジェクトの位置から撃つ
-		if (shotPositions == null || shotPositions.Length == 0) {
-			if (transform.childCount == 0) {
-				shotPositions = new Transform[] { transform };
-			} else {
-				shotPositions = new Transform[transform.childCount];
-				for (int i = 0; i < transform.childCount; i++) {
-					shotPositions[i] = transform.GetChild(i);
-				}
-			}
-		}
-		if (canShoot && bullet != null) {
+		if (canShoot) {
 			StartCoroutine(Shot());
 		}
 	}
@@ -61,9 +49,6 @@ public class Spaceship : MonoBehaviour {
 
 	// 爆発を作る
 	public void Explode() {
-		if (explosion == null) {
-			return;
-		}
 		GameObject explode = ObjectPool.current.GetObject(explosion);
 		explode.transform.position = transform.position;
 		explode.SetActive(true);

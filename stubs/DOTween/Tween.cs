@@ -153,7 +153,6 @@ namespace DG.Tweening
     {
         readonly List<float> starts = new List<float>();
         readonly List<Tween> items = new List<Tween>();
-        internal float lastStart;            // where the last appended tween begins (for Join)
 
         internal Sequence()
         {
@@ -174,7 +173,6 @@ namespace DG.Tweening
             if (t.loops < 0) t.loops = 1;    // no infinite loops inside a Sequence
             starts.Add(at);
             items.Add(t);
-            lastStart = at;
             duration = Math.Max(duration, (float)(at + t.FullDuration));
         }
 

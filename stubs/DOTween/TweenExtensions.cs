@@ -1,5 +1,5 @@
 // Stand-in for DG.Tweening.TweenSettingsExtensions / TweenExtensions (DOTween library): the chained
-// settings (SetEase, SetLoops, OnComplete), Sequence building (Append, AppendInterval, Join) and control
+// settings (SetEase, SetLoops, OnComplete), Sequence building (Append, AppendInterval) and control
 // (Play, Pause, Kill). Like the library's, they do nothing on a null or killed tween. A tween that cannot
 // be added to a Sequence (null, killed or already started Sequence) keeps playing on its own.
 namespace DG.Tweening
@@ -31,12 +31,6 @@ namespace DG.Tweening
         public static Sequence Append(this Sequence s, Tween t)
         {
             if (s != null && s.CanAdd(t)) s.Insert(s.duration, t);
-            return s;
-        }
-
-        public static Sequence Join(this Sequence s, Tween t)
-        {
-            if (s != null && s.CanAdd(t)) s.Insert(s.lastStart, t);
             return s;
         }
 

@@ -24,7 +24,7 @@ namespace NCMB
             get
             {
                 if (!data.TryGetValue(key, out object value))
-                    throw new KeyNotFoundException("The given key '" + key + "' was not present in the NCMBObject.");
+                    throw new KeyNotFoundException("this " + className + " record has no value for " + key);
                 return value;
             }
             set
@@ -39,7 +39,7 @@ namespace NCMB
 
         public void Add(string key, object value)
         {
-            if (data.ContainsKey(key)) throw new ArgumentException("Key already exists: " + key);
+            if (data.ContainsKey(key)) throw new ArgumentException("this " + className + " record already has a value for " + key);
             this[key] = value;
         }
 
@@ -60,7 +60,7 @@ namespace NCMB
                 JsonObject root = NCMBStore.Load();
                 JsonArray records = NCMBStore.Records(root, className);
                 JsonObject rec = insert ? new JsonObject { ["objectId"] = id } : NCMBStore.FindById(records, id);
-                if (rec == null) { error = new NCMBException("E404001", "No data available: " + className + "/" + id); return; }
+                if (rec == null) { error = new NCMBException("E404001", "no " + className + " record with id " + id); return; }
                 error = Validate(records, id, insert);
                 if (error != null) return;
                 foreach (string key in insert ? (IEnumerable<string>)data.Keys : dirty)

@@ -25,7 +25,7 @@ namespace NCMB
             get => limit;
             set
             {
-                if (value < 1 || value > 1000) throw new ArgumentOutOfRangeException(nameof(Limit), "Limit must be 1 to 1000.");
+                if (value < 1 || value > 1000) throw new ArgumentOutOfRangeException(nameof(Limit), "a query returns at least 1 and at most 1000 records");
                 limit = value;
             }
         }

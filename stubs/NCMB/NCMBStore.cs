@@ -68,7 +68,7 @@ namespace NCMB
             try { call(); return null; }
             catch (Exception e) when (e is IOException || e is JsonException || e is UnauthorizedAccessException)
             {
-                return new NCMBException("E500001", "Internal server error: " + e.Message);
+                return new NCMBException("E500001", "the data file could not be read or written (" + e.Message + ")");
             }
         }
 
@@ -86,7 +86,7 @@ namespace NCMB
                 case int _: case long _: case short _: case byte _: case sbyte _: case ushort _: case uint _:
                     return JsonValue.Create(Convert.ToInt64(value));
                 case ulong u: return JsonValue.Create(u);
-                default: throw new ArgumentException("NCMB cannot store a value of type " + value.GetType());
+                default: throw new ArgumentException("the backend holds no value of type " + value.GetType());
             }
         }
 

@@ -30,12 +30,12 @@ namespace NCMB
         internal override NCMBException Validate(JsonArray records, string objectId, bool insert)
         {
             if (insert && (string.IsNullOrEmpty(UserName) || !(data.TryGetValue("password", out object pw) && pw is string p && p.Length > 0)))
-                return new NCMBException("E400002", "userName and password are required.");
+                return new NCMBException("E400002", "a new user needs both a name and a password");
             if (!insert && !dirty.Contains("userName")) return null;
             foreach (JsonNode node in records)
                 if (node is JsonObject rec && NCMBStore.FromNode(rec["userName"]) as string == UserName
                     && NCMBStore.FromNode(rec["objectId"]) as string != objectId)
-                    return new NCMBException("E409001", "userName is duplication.");
+                    return new NCMBException("E409001", "another user already has the name " + UserName);
             return null;
         }
 
@@ -50,7 +50,7 @@ namespace NCMB
                         user = (NCMBUser)FromRecord("user", rec);
             });
             if (error == null && user == null)
-                error = new NCMBException("E401002", "Authentication error with ID/PASS incorrect.");
+                error = new NCMBException("E401002", "no user has this name and password");
             StubEngine.Engine.Post(() =>
             {
                 if (error == null) CurrentUser = user;

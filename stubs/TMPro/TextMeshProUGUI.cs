@@ -1,12 +1,8 @@
 // Stand-in for TMPro.TextMeshProUGUI (TextMesh Pro): src/ only imports the TMPro namespace and uses
-// none of its types, so this one text component (its string, colour from Graphic) is all it holds.
+// none of its types or members; this empty text component is what gives the namespace.
 using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TextMeshProUGUI : Graphic
-    {
-        private string m_Text = "";
-        public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-    }
+    public class TextMeshProUGUI : Graphic { }
 }

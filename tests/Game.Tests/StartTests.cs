@@ -40,8 +40,8 @@ public class StartTests
             new NCMBUser { UserName = "runner1", Password = "pw1" }.SignUpAsync(e => { });
         });
         play.Do("wait 0.1");
-        Assert.Equal(2, play.Log.FindAll(l => l.StartsWith("UserAuth login error : NCMBException E401002")).Count);
-        Assert.Contains("UserAuth signUp error : NCMBException E409001: userName is duplication.", play.Log);
+        Assert.Equal(2, play.Log.FindAll(l => l.StartsWith("UserAuth login error : ") && l.Contains("E401002")).Count);
+        Assert.Contains(play.Log, l => l.StartsWith("UserAuth signUp error : ") && l.Contains("E409001"));
         Assert.Null(NCMBUser.CurrentUser);
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.AudioSource, UnityEngine.AudioClip and UnityEngine.Audio.AudioMixer (Unity
-// engine): sources and mixers keep their state and values; nothing is played.
+// engine): a mixer keeps its values; nothing is played.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,11 +9,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
 
-        // A disabled or inactive source, or one without a clip, does not start, as in the engine.
-        public void Play() { isPlaying = clip != null && isActiveAndEnabled; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip oneShot) { }
     }
 }

@@ -19,19 +19,6 @@ namespace UnityEngine
         public float radius = 0.5f;
     }
 
-    // What a receiver of OnCollisionEnter2D is told: the other body's collider, object and rigidbody.
-    public class Collision2D
-    {
-        public Collision2D(Collider2D collider, Collider2D otherCollider)
-        {
-            this.collider = collider;
-            this.otherCollider = otherCollider;
-        }
-
-        public Collider2D collider { get; }
-        public Collider2D otherCollider { get; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.GetComponent<Rigidbody2D>() : null; } }
-    }
+    // What a receiver of OnCollisionEnter2D is handed; the scripts read nothing from it.
+    public class Collision2D { }
 }

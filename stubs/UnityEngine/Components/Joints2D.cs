@@ -4,7 +4,6 @@ namespace UnityEngine
 {
     public struct JointAngleLimits2D
     {
-        public float min;
         public float max;
     }
 

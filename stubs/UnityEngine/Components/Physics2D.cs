@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Physics2D and UnityEngine.LayerMask (Unity engine): world gravity, the
-// layer-collision ignore table, and layer names (the engine's built-in ones; other names are given
+// layer-collision switch (there is no collision detection, so nothing is kept), and layer names (the engine's built-in ones; other names are given
 // free user layers on first use, as the project's settings would have defined them).
 using System;
 using System.Collections.Generic;
@@ -9,24 +9,15 @@ namespace UnityEngine
     public static class Physics2D
     {
         public static Vector2 gravity = new Vector2(0f, -9.81f);
-        private static readonly bool[,] ignored = new bool[32, 32];
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
             Check(layer1); Check(layer2);
-            ignored[layer1, layer2] = ignore;
-            ignored[layer2, layer1] = ignore;
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            Check(layer1); Check(layer2);
-            return ignored[layer1, layer2];
         }
 
         private static void Check(int layer)
         {
-            if (layer < 0 || layer > 31) throw new ArgumentOutOfRangeException("layer", "Layer numbers must be between 0 and 31.");
+            if (layer < 0 || layer > 31) throw new ArgumentOutOfRangeException("layer", "no layer " + layer + ": there are 32 layers, 0 to 31");
         }
     }
 

@@ -11,7 +11,6 @@ namespace UnityEngine
         public Material sharedMaterial
         {
             get { if (material == null) material = new Material { name = "Default-Material" }; return material; }
-            set { material = value; }
         }
     }
 

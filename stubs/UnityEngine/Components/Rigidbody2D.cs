@@ -7,7 +7,7 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints2D
     {
-        None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7
+        None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4
     }
 
     public enum ForceMode2D { Force = 0, Impulse = 1 }

@@ -8,7 +8,6 @@ namespace UnityEngine
         public static Action<string> Sink = Console.WriteLine;
 
         public static void Log(object message) { Sink(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Sink("Warning: " + message); }
         public static void LogError(object message) { Sink("Error: " + message); }
         public static void LogException(Exception e) { Sink("Exception: " + e); }
     }

@@ -135,7 +135,7 @@ namespace StubEngine
                     if (mb.started || mb.destroyed || !mb.isActiveAndEnabled) continue;
                     mb.started = true;
                     object r = Call(mb, "Start");
-                    if (r is IEnumerator e) StartCoroutine(mb, e, null);
+                    if (r is IEnumerator e) StartCoroutine(mb, e);
                 }
             }
         }
@@ -205,7 +205,7 @@ namespace StubEngine
             bool received = false;
             foreach (var c in go.components.ToArray())
                 if (c is MonoBehaviour mb && !mb.destroyed && FindMethod(mb.GetType(), name) != null) { received = true; Call(mb, name, value); }
-            if (!received) Debug.LogError("SendMessage " + name + " has no receiver!");
+            if (!received) Debug.LogError("SendMessage: no script on " + go.name + " has a method " + name);
         }
 
         // ---- lifecycle --------------------------------------------------------------------------
@@ -317,15 +317,15 @@ namespace StubEngine
 
         // ---- coroutines and invokes -------------------------------------------------------------
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("StartCoroutine on " + owner.name + ": its object is inactive, so the coroutine does not run");
                 return null;
             }
-            var c = new Coroutine(owner, routine, name);
+            var c = new Coroutine(owner, routine);
             owner.coroutines.Add(c);
             coroutines.Add(c);
             Step(c);
@@ -376,7 +376,7 @@ namespace StubEngine
         {
             internal int frame = FrameCount;
             internal bool endOfFrame;
-            internal double until = -1, untilUnscaled = -1;
+            internal double until = -1;
             internal Coroutine other;
             internal AsyncOperation op;
             internal CustomYieldInstruction custom;
@@ -436,11 +436,6 @@ namespace StubEngine
         {
             foreach (var g in live) if (g.tag == tag && g.activeInHierarchy && !g.destroyed) return g;
             return null;
-        }
-
-        internal static GameObject[] FindAllWithTag(string tag)
-        {
-            return live.FindAll(g => g.tag == tag && g.activeInHierarchy && !g.destroyed).ToArray();
         }
 
         internal static Object FindObjectOfType(Type type)
@@ -583,7 +578,7 @@ namespace StubEngine
 
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original == null) throw new ArgumentException("Instantiate was given null instead of an object to copy");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
             if (src == null)
             {

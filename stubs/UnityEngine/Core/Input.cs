@@ -4,15 +4,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
     public enum KeyCode { None = 0, Space = 32, P = 112, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323 }
-    public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+    public enum DeviceOrientation { LandscapeLeft = 3 }
 
     public struct Touch
     {
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
     }
 
     public static class Input
@@ -22,10 +21,10 @@ namespace UnityEngine
         private static Touch touch;
 
         public static Vector3 mousePosition { get; set; }
-        public static Vector3 acceleration { get; set; }
-        public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.LandscapeLeft;
+        // The device lies still, held landscape.
+        public static Vector3 acceleration { get; }
+        public static DeviceOrientation deviceOrientation { get; } = DeviceOrientation.LandscapeLeft;
 
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetKey(string name) { return held.Contains(KeyOf(name)); }

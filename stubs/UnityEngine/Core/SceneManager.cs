@@ -41,7 +41,6 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public string name { get; internal set; }
         public int buildIndex { get; internal set; }
     }
 
@@ -59,7 +58,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene()
         {
-            return new Scene { name = Engine.ActiveScene, buildIndex = new List<string>(Engine.Scenes.Keys).IndexOf(Engine.ActiveScene) };
+            return new Scene { buildIndex = new List<string>(Engine.Scenes.Keys).IndexOf(Engine.ActiveScene) };
         }
     }
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get { return Step; } }
         public static float time { get { return (float)now; } }
         public static float unscaledTime { get { return (float)unscaledNow; } }
-        public static float realtimeSinceStartup { get { return (float)unscaledNow; } }
-        public static int frameCount { get { return StubEngine.Engine.FrameCount; } }
         internal static double timeAsDouble { get { return now; } }
 
         internal static void Advance()

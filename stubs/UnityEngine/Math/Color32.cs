@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine.Color32 (Unity engine): an RGBA colour of bytes (0..255), convertible to and
-// from Color (channel / 255; back with clamping to 0..1 and rounding).
-using System;
+// Stand-in for UnityEngine.Color32 (Unity engine): an RGBA colour of bytes (0..255), convertible to
+// Color (channel / 255).
 using System.Globalization;
 
 namespace UnityEngine
@@ -15,10 +14,6 @@ namespace UnityEngine
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-
-        public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-
-        private static byte ToByte(float channel) => (byte)MathF.Round(Mathf.Clamp01(channel) * 255f);
 
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);
     }

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public struct Quaternion : IEquatable<Quaternion>
     {
-        public const float kEpsilon = 1e-6f;
         public float x;
         public float y;
         public float z;
@@ -71,15 +70,6 @@ namespace UnityEngine
             return f >= 360f ? f - 360f : f;
         }
 
-        public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-
-        public static Quaternion Inverse(Quaternion q)
-        {
-            float n = Dot(q, q);
-            if (n == 0f) return q;
-            return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-        }
-
         // lhs * rhs rotates by rhs first, then by lhs.
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs) => new Quaternion(
             lhs.w * rhs.x + lhs.x * rhs.w + lhs.y * rhs.z - lhs.z * rhs.y,
@@ -98,10 +88,6 @@ namespace UnityEngine
                 p.y + q.w * ty + (q.z * tx - q.x * tz),
                 p.z + q.w * tz + (q.x * ty - q.y * tx));
         }
-
-        // Same rotation up to float error (dot product above 1 - 1e-6), as the engine compares.
-        public static bool operator ==(Quaternion lhs, Quaternion rhs) => Dot(lhs, rhs) > 1f - kEpsilon;
-        public static bool operator !=(Quaternion lhs, Quaternion rhs) => !(lhs == rhs);
 
         public bool Equals(Quaternion other) => x == other.x && y == other.y && z == other.z && w == other.w;
         public override bool Equals(object other) => other is Quaternion q && Equals(q);

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Canvas and UnityEngine.CanvasGroup (Unity engine, namespace UnityEngine):
-// a Canvas is shown while its object is active and it is enabled (Behaviour.enabled); a CanvasGroup
-// keeps whether its children take pointer input. Nothing is drawn.
+// a Canvas is shown while its object is active and it is enabled (Behaviour.enabled); the scripts set
+// whether a CanvasGroup's children take pointer input, which nothing here reads. Nothing is drawn.
 namespace UnityEngine
 {
     public sealed class Canvas : Behaviour
@@ -9,7 +9,6 @@ namespace UnityEngine
 
     public sealed class CanvasGroup : Behaviour
     {
-        private bool m_BlocksRaycasts = true;
-        public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
+        public bool blocksRaycasts = true;
     }
 }

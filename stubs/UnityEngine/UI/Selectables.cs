@@ -8,79 +8,73 @@ namespace UnityEngine.UI
 {
     public class Selectable : MonoBehaviour
     {
-        private bool m_Interactable = true;
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+        public bool interactable { get; set; } = true;
     }
 
     public class Button : Selectable
     {
-        private UnityEvent m_OnClick = new UnityEvent();
-        public UnityEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
     }
 
     public class Toggle : Selectable
     {
-        private bool m_IsOn;
-        private UnityEvent<bool> m_OnValueChanged = new UnityEvent<bool>();
+        private bool on;
 
-        public UnityEvent<bool> onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public UnityEvent<bool> onValueChanged { get; } = new UnityEvent<bool>();
         public bool isOn
         {
-            get { return m_IsOn; }
+            get { return on; }
             set
             {
-                if (m_IsOn == value) return;
-                m_IsOn = value;
-                m_OnValueChanged.Invoke(value);
+                if (on == value) return;
+                on = value;
+                onValueChanged.Invoke(value);
             }
         }
     }
 
     public class Slider : Selectable
     {
-        private float m_MinValue = 0f;
-        private float m_MaxValue = 1f;
-        private float m_Value = 0f;
-        private UnityEvent<float> m_OnValueChanged = new UnityEvent<float>();
+        private float min = 0f;
+        private float max = 1f;
+        private float current = 0f;
 
-        public UnityEvent<float> onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public UnityEvent<float> onValueChanged { get; } = new UnityEvent<float>();
         // Changing a bound pulls the value back inside the range (raising onValueChanged if it moves).
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
+        public float minValue { get { return min; } set { min = value; Set(current); } }
+        public float maxValue { get { return max; } set { max = value; Set(current); } }
         // Kept within minValue..maxValue.
-        public float value { get { return m_Value; } set { Set(value); } }
+        public float value { get { return current; } set { Set(value); } }
 
         private void Set(float input)
         {
-            float v = Math.Min(Math.Max(input, m_MinValue), m_MaxValue);
-            if (v == m_Value) return;
-            m_Value = v;
-            m_OnValueChanged.Invoke(v);
+            float v = Math.Min(Math.Max(input, min), max);
+            if (v == current) return;
+            current = v;
+            onValueChanged.Invoke(v);
         }
     }
 
     public class Dropdown : Selectable
     {
-        private int m_Value;
-        private UnityEvent<int> m_OnValueChanged = new UnityEvent<int>();
+        private int index;
 
-        public UnityEvent<int> onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public UnityEvent<int> onValueChanged { get; } = new UnityEvent<int>();
         // Index of the chosen option.
         public int value
         {
-            get { return m_Value; }
+            get { return index; }
             set
             {
-                if (m_Value == value) return;
-                m_Value = value;
-                m_OnValueChanged.Invoke(value);
+                if (index == value) return;
+                index = value;
+                onValueChanged.Invoke(value);
             }
         }
     }
 
     public class InputField : Selectable
     {
-        private string m_Text = "";
-        public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+        private string str = "";
+        public string text { get { return str; } set { str = value ?? ""; } }
     }
 }
