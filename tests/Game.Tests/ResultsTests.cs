@@ -44,7 +44,7 @@ public class ResultsTests
     [Fact]
     public void PassedEventShowsResultThenItsBoardAndNextGoesOnToTheNextEvent()
     {
-        using var play = new Play(p => { Me(p); Others(102, "runScore", i => 9.5 + i * 0.05); });
+        using var play = new Play(p => { Me(p); Others(102, "runScore", i => 9.5004 + i * 0.05); }); // no tie with a time in whole ms
         StartDecathlon(play);
         play.Run100();
         play.Do("wait 5");
@@ -59,7 +59,7 @@ public class ResultsTests
         Assert.Equal("100 m", board.rankingText.text);
         Assert.True(board.NextStageButon.gameObject.activeSelf && board.SaveButton.gameObject.activeSelf);
         var rows = play.Get<GetRankingData>().transform;
-        int mine = Enumerable.Range(0, 102).Count(i => 9.5 + i * 0.05 < time); // the faster ones
+        int mine = Enumerable.Range(0, 102).Count(i => 9.5004 + i * 0.05 < time); // the faster ones
         Assert.Equal(100, rows.childCount);
         Assert.Equal("1 P0 9.500", Row(rows.GetChild(0)));
         Assert.Equal((mine + 1) + " Me " + time.ToString("0.000"), Row(rows.GetChild(mine)));
