@@ -2,6 +2,7 @@
 // command a line from standard input and runs one frame after each (see README.md for the commands).
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using StubEngine;
 using UnityEngine;
@@ -131,11 +132,12 @@ public static class Commands
         if (hold) held = data; else ((IEndDragHandler)target).OnEndDrag(data);
     }
 
-    // Raises the contact the engine would when the bodies of NAME and OTHER meet.
+    // Raises the contact the engine would when the bodies of NAME and OTHER meet; of several active
+    // objects named NAME, the one nearest OTHER is the one it meets.
     public static void Hit(string name, string other, string kind)
     {
-        var a = Body(name, kind);
         var b = Body(other, kind);
+        var a = Body(name, kind, b.transform.position);
         foreach (var (self, with) in new[] { (a, b), (b, a) })
         {
             var col = with.GetComponent<Collider2D>() ?? with.AddComponent<BoxCollider2D>();
@@ -146,10 +148,13 @@ public static class Commands
 
     // The active object of that name; for an exit also one just deactivated (the engine then raises
     // the exit of its contacts).
-    private static GameObject Body(string name, string kind)
+    private static GameObject Body(string name, string kind, Vector3? near = null)
     {
         var gone = kind == "exit" && !Engine.FindAll<Transform>().Exists(t => t.name == name) ? Engine.FindAll<Transform>(true).Find(t => t.name == name) : null;
-        return gone != null ? gone.gameObject : GameObject.Find(name);
+        if (gone != null) return gone.gameObject;
+        var all = Engine.FindAll<Transform>().FindAll(t => t.name == name);
+        if (near == null || all.Count < 2) return GameObject.Find(name);
+        return all.OrderBy(t => (t.position - near.Value).sqrMagnitude).First().gameObject;
     }
 
     private static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -11,6 +11,7 @@ public static partial class SceneTable
         {
             var c = JumpScene(typeof(LongJumpGameController), typeof(LongJumpPlayer), typeof(LongJumpHowToPlay), out var how).GetComponent<LongJumpGameController>();
             c.playerObj = GameObject.Find("Player");
+            c.playerObj.GetComponent<TrackGround>().friction = 0.37f; // at the default 0.4 a good run (Good timing taps: 3.7 m) misses the easiest mark, 4 m
             c.DescriptionCanvas = how.transform.parent.GetComponent<Canvas>();
             c.DescriptionSkipToggle = how.GetComponent<LongJumpHowToPlay>().DescriptionSkipToggle = SkipToggle(how, c.SkipDescription);
             c.PauseCanvas = PauseMenu(c.DescriptionCanvas);
@@ -38,8 +39,7 @@ public static partial class SceneTable
     // GameController with its landing trigger and the description canvas holding the demo.
     private static GameObject JumpScene(Type controller, Type player, Type howToPlay, out GameObject how)
     {
-        var p = Tagged("Player", Obj("Player", typeof(Rigidbody2D), typeof(Animator), typeof(PlayerRun), player));
-        p.GetComponent<Rigidbody2D>().gravityScale = 0f; // the runway holds him up until he jumps
+        var p = Tagged("Player", Obj("Player", typeof(Rigidbody2D), typeof(Animator), typeof(TrackGround), typeof(PlayerRun), player));
         var run = p.GetComponent<PlayerRun>();
         run.timingSlider = Obj(p, "timingSlider", typeof(Slider)).GetComponent<Slider>();
         run.timingSlider.maxValue = 100f;

@@ -1,6 +1,6 @@
 // Scene table: the pole vault (playList 9) and the Resources prefabs its field and poles come from.
 // The how-to demo (its own athlete "playerDesc" and controller, tagged HowToPlayGameController) sits on
-// the description canvas; the runway that holds an athlete up until he jumps is a frozen y.
+// the description canvas; each athlete rests on the runway (TrackGround) until he jumps.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -72,9 +72,9 @@ public static partial class SceneTable
     private static PoalVaultPlayerController VaultAthlete(GameObject parent, string name, Vector3 at)
     {
         var g = Obj(parent, name, typeof(Rigidbody2D), typeof(HingeJoint2D), typeof(Animator), typeof(SpriteRenderer),
-            typeof(CircleCollider2D), typeof(BoxCollider2D), typeof(PlayerRun), typeof(PoalVaultPlayerController));
+            typeof(CircleCollider2D), typeof(BoxCollider2D), typeof(TrackGround), typeof(PlayerRun), typeof(PoalVaultPlayerController));
         g.transform.position = at;
-        g.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY | RigidbodyConstraints2D.FreezeRotation;
+        g.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
         g.GetComponent<BoxCollider2D>().enabled = false;
         var run = g.GetComponent<PlayerRun>();
         run.timingSlider = Obj(g, "timingSlider", typeof(Slider)).GetComponent<Slider>();

@@ -107,29 +107,3 @@ public static partial class SceneTable
         return pause.PauseCanvas;
     }
 }
-
-// The track under a runner (the engine's resting contact, which the physics stand-in does not
-// detect): holds the body at the height it starts at and, while it is on the track, slows it with
-// the engine's default friction (0.4) against its weight, so a heavier gravity slows it more.
-internal class TrackGround : MonoBehaviour
-{
-    private const float Friction = 0.4f;
-    private Rigidbody2D body;
-    private float y;
-
-    void Awake()
-    {
-        body = GetComponent<Rigidbody2D>();
-        y = transform.position.y;
-    }
-
-    void LateUpdate()
-    {
-        var p = transform.position;
-        var v = body.velocity;
-        if (body.isKinematic || p.y > y || v.y > 0f) return;
-        transform.position = new Vector3(p.x, y, p.z);
-        float slow = Friction * Physics2D.gravity.magnitude * body.gravityScale * Time.deltaTime;
-        body.velocity = new Vector2(Mathf.Abs(v.x) <= slow ? 0f : v.x - Math.Sign(v.x) * slow, 0f);
-    }
-}

@@ -1,6 +1,6 @@
 // Scene table: the throwing events Javelin (playList 4) and Hammer (playList 7) with their Resources
 // prefabs. The GameController object is the landing area (its trigger is hit by the Spear-tagged
-// javelin or hammer); the ground contact that holds a runner up is a frozen y.
+// javelin or hammer); the javelin thrower runs on the runway (TrackGround).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,9 +14,9 @@ public static partial class SceneTable
             var follow = cam.GetComponent<MoveToPlayer>();
             follow.enabled = false; // turned on when the how-to-play ends
             var gc = Tagged("GameController", Obj("GameController", typeof(BoxCollider2D), typeof(JavelinGameController), typeof(StageController)));
-            var player = Tagged("Player", Obj("Player", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Animator), typeof(JavelinPlayer), typeof(PlayerRun)));
+            var player = Tagged("Player", Obj("Player", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Animator), typeof(TrackGround), typeof(JavelinPlayer), typeof(PlayerRun)));
             player.transform.position = new Vector3(-3f, -1.5f, 0f);
-            player.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY | RigidbodyConstraints2D.FreezeRotation;
+            player.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
             var spear = Tagged("Spear", Obj(player, "Spear", typeof(Rigidbody2D), typeof(JavelinSpear)));
             var guage = Obj("circleGuage", typeof(Image)).GetComponent<Image>();
             var c = gc.GetComponent<JavelinGameController>();

@@ -48,8 +48,8 @@ public class DecathlonTests
         play.Do("set Toggle@DescriptionSkipToggle.isOn true", "LongJumpGameController.StartGame", "wait 0.5");
         Tap(play, 50);
         play.Do("hit ground_canJump(Clone) Player");
-        Tap(play, 85);
-        play.Do("LongJumpGameController.PlayerJump", "wait 0.3", "LongJumpGameController.PlayerJump");
+        Tap(play, 88);
+        play.Do("LongJumpGameController.PlayerJump", "LongJumpGameController.PlayerJump");
         Land(play);
         play.Do("wait 3");
         Tap(play, 90);
@@ -62,16 +62,14 @@ public class DecathlonTests
     private static void Tap(Play play, float x)
     {
         var athlete = GameObject.Find("Player").transform;
-        play.Do("set Rigidbody2D@Player.gravityScale 0", "LongJumpGameController.RunButtonClick");
-        for (int i = 0; i < 500 && athlete.position.x < x; i++) play.Do("LongJumpGameController.RunButtonClick", "wait 0.08");
+        for (int i = 0; i < 500 && athlete.position.x < x; i++) play.Do("LongJumpGameController.RunButtonClick", "wait 0.02");
     }
 
     private static void Land(Play play)
     {
         var athlete = GameObject.Find("Player").transform;
-        var body = athlete.GetComponent<Rigidbody2D>();
         play.Do("wait 0.3");
-        for (int i = 0; i < 500 && (body.velocity.y >= 0 || athlete.position.y > 0); i++) play.Do("wait 0.02");
+        for (int i = 0; i < 500 && athlete.position.y > 0; i++) play.Do("wait 0.02");
         play.Do("hit GameController Player");
     }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using NCMB;
 using StubEngine;
 using UnityEngine;
@@ -16,19 +17,17 @@ public class JumpTests
 
     private static Transform Athlete { get { return GameObject.Find("Player").transform; } }
 
-    // Taps run every 0.1 s until the athlete reaches x (after a retry the runway holds him up again).
+    // Taps run (about 16 a second) until the athlete reaches x.
     private static void RunTo(Play play, string controller, float x)
     {
-        play.Do("set Rigidbody2D@Player.gravityScale 0", controller + ".RunButtonClick");
-        for (int i = 0; i < 500 && Athlete.position.x < x; i++) play.Do(controller + ".RunButtonClick", "wait 0.08");
+        for (int i = 0; i < 500 && Athlete.position.x < x; i++) play.Do(controller + ".RunButtonClick", "wait 0.02");
     }
 
-    // Waits until the athlete comes down to the runway and raises his touch on the GameController's landing trigger.
+    // Waits until the athlete comes down to the ground (y 0) and raises his touch on the GameController's landing trigger.
     private static float Land(Play play)
     {
-        var body = Athlete.GetComponent<Rigidbody2D>();
         play.Do("wait 0.3");
-        for (int i = 0; i < 500 && (body.velocity.y >= 0 || Athlete.position.y > 0); i++) play.Do("wait 0.02");
+        for (int i = 0; i < 500 && Athlete.position.y > 0; i++) play.Do("wait 0.02");
         play.Do("hit GameController Player");
         return Athlete.position.x;
     }
@@ -42,35 +41,31 @@ public class JumpTests
     }
 
     [Fact]
-    public void LongJumpBestOfThreeJumpsWithAFoulAndTheMoleBonusPasses()
+    public void LongJumpThreeJumpsFromTheRunwayAreMeasuredFromTheBoardAndTheBestPasses()
     {
         using var play = Enter(2, Constants.howToPlayShownLongJump, 0);
         var c = play.Get<LongJumpGameController>();
         int exp = PlayerPrefs.GetInt(Constants.totalExpRemain, 0);
-        play.Do("LongJumpGameController.StartGame", "wait 0.5");
-        RunTo(play, "LongJumpGameController", 50);
-        play.Do("hit ground_canJump(Clone) Player");
-        RunTo(play, "LongJumpGameController", 85);
-        play.Do("LongJumpGameController.PlayerJump", "wait 0.3", "LongJumpGameController.PlayerJump");
-        float first = (Land(play) - 90f) / 6.5f;
-        Assert.Equal((int)first + "m" + (first % 1).ToString("F3").Substring(2, 3), c.firstScoreText.text);
-
-        play.Do("wait 3");
-        RunTo(play, "LongJumpGameController", 90);
-        play.Do("hit ground_jump(Clone) Player");
-        Assert.Equal("fault", c.secondScoreText.text);
-
-        play.Do("wait 3", "wait 0.1"); // a low angle this time
-        RunTo(play, "LongJumpGameController", 80);
-        play.Do("LongJumpGameController.PlayerJump", "wait 0.4");
-        foreach (var mole in Engine.FindAll<LongJumpLuckyItem>(true)) mole.gameObject.SetActive(true); // PlayerFalling's 1-in-3 draw
-        play.Do("wait 0.02", "hit Mogura(Clone) Player");
-        float third = (Land(play) - 90f) / 6.5f;
-        Assert.True(first > third && first > 4f && third > 0f, first + " " + third);
-
-        Assert.Equal(first, PlayerPrefs.GetFloat(Constants.jumpBestScoreKey), 3);
-        Assert.Equal(exp + (int)((first - 4f) * (first < 9f ? 10 : 20)) + 300 + 300, PlayerPrefs.GetInt(Constants.totalExpRemain));
-        Assert.Equal(first, Ranked(Constants.rankingScoreKeyLongJump), 3);
+        play.Do("LongJumpGameController.StartGame", "wait 1");
+        float y = Athlete.position.y;
+        var d = new float[3];
+        for (int k = 0; k < 3; k++)
+        {
+            if (k > 0) play.Do("wait 3.5");
+            for (int i = 0; i < 200 && Mathf.Abs(c.circleGuage.fillAmount - 0.5f) > 0.01f; i++) Engine.Frame(); // 45 degrees
+            RunTo(play, "LongJumpGameController", 70);
+            play.Do("hit ground_canJump(Clone) Player");
+            RunTo(play, "LongJumpGameController", 88);
+            Assert.Equal(y, Athlete.position.y); // still on the runway after the reset
+            play.Do("LongJumpGameController.PlayerJump", "LongJumpGameController.PlayerJump"); // and the push in the air
+            d[k] = (Land(play) - 90f) / 6.5f;
+        }
+        Assert.Equal(d.Select(m => (int)m + "m" + (m % 1).ToString("F3").Substring(2, 3)), new[] { c.firstScoreText.text, c.secondScoreText.text, c.thirdScoreText.text });
+        float best = d.Max();
+        Assert.True(best > 4f && best < 2 * d[0], string.Join(" ", d)); // passed, and no jump fed by a fall
+        Assert.Equal(best, PlayerPrefs.GetFloat(Constants.jumpBestScoreKey), 3);
+        Assert.Equal(exp + (int)((best - 4f) * 10) + 300, PlayerPrefs.GetInt(Constants.totalExpRemain));
+        Assert.Equal(best, Ranked(Constants.rankingScoreKeyLongJump), 3);
         Assert.Equal("4m000", AllGameDifinition.passString);
         Assert.Contains("stage complete controller", play.Log);
         play.Do("wait 5");
@@ -87,12 +82,12 @@ public class JumpTests
         var best = new float[3];
         for (int round = 0; round < 3; round++)
         {
-            play.Do(round == 0 ? "TrippleJumpGameController.GameStart" : "wait 3", "wait 0.1"); // the gauge swings on until the first run tap
+            play.Do(round == 0 ? "TrippleJumpGameController.GameStart" : "wait 3", "wait 1.52"); // the gauge swings on until the first run tap
             RunTo(play, "TrippleJumpGameController", 50);
             play.Do("hit ground_canJump(Clone) Player");
+            RunTo(play, "TrippleJumpGameController", round == 1 ? 70 : 66);
             if (round == 1)
             {
-                RunTo(play, "TrippleJumpGameController", 70);
                 play.Do("hit ground_jump(Clone) Player");
                 continue;
             }

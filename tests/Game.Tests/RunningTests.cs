@@ -134,21 +134,25 @@ public class RunningTests
     }
 
     [Fact]
-    public void AHurdleHitSlowsTheRunnerUntilHeIsBackOnHisFeet()
+    public void EachHurdleHitSlowsTheRunnerUntilHeIsBackOnHisFeet()
     {
         using var play = new Play(p => PlayerPrefs.SetInt(Constants.howToPlayShownHurdle, 1));
         Enter(play, 8, "Hurdle");
         play.Do("wait 0.2", "HurdleGameController.StopTimingSlider");
         var body = GameObject.Find("Player").GetComponent<Rigidbody2D>();
-        while (body.transform.position.x < 30f) play.Do("wait 0.02"); // the first hurdle, not jumped
-        float before = body.velocity.x;
-        play.Do("hit PlayerHurdle Player", "wait 0.7");
-        float slowed = body.velocity.x;
-        Assert.Equal(270f, Engine.FindAll<HurdleHitTrigger>().First(h => h.isPlayerHurdle).hurdleObj.transform.eulerAngles.z, 3);
-        play.Do("wait 1");
-        Assert.Equal(1f, body.gravityScale);
-        Assert.InRange(slowed, 0f, before - 5f);
-        Assert.True(body.velocity.x > slowed);
+        foreach (float x in new[] { 30f, 70f }) // the first and the third hurdle, not jumped
+        {
+            while (body.transform.position.x < x) play.Do("wait 0.02");
+            float before = body.velocity.x;
+            play.Do("hit PlayerHurdle Player", "wait 0.7");
+            float slowed = body.velocity.x;
+            play.Do("wait 1");
+            Assert.Equal(1f, body.gravityScale);
+            Assert.InRange(slowed, 0f, before / 2);
+            Assert.True(body.velocity.x > slowed);
+        }
+        var knocked = Engine.FindAll<HurdleHitTrigger>().Where(h => h.isPlayerHurdle && h.hurdleObj.transform.eulerAngles.z == 270f);
+        Assert.Equal(new[] { 30f, 70f }, knocked.Select(h => h.transform.position.x));
         play.NoExceptions();
     }
 }

@@ -39,7 +39,7 @@ public class ThrowTests
         Assert.Equal("Javelin", play.Scene);
         play.Do("wait 5", "hit HowToStartLine HowToPlayer", "wait 1");
         Assert.True(play.Get<Toggle>("DescriptionSkipToggle").gameObject.activeSelf);
-        play.Do("set Toggle@DescriptionSkipToggle.isOn true", "JavelinGameController.StartGame", "wait 1");
+        play.Do("set Toggle@DescriptionSkipToggle.isOn true", "JavelinGameController.StartGame", "wait 1.52"); // the gauge at 45 degrees
         int exp = PlayerPrefs.GetInt(Constants.totalExpRemain);
         var player = play.Get<JavelinPlayer>().transform;
         var spear = play.Get<JavelinSpear>().transform;
@@ -49,7 +49,7 @@ public class ThrowTests
             Until(() => { if (run == 0) play.Do("JavelinGameController.RunButtonClick"); return player.position.x > 10f; });
             play.Do("hit groundObj(Clone) Player");
             Assert.True(play.Get<Button>("ThrowButton").interactable);
-            Until(() => player.position.x > (run == 2 ? 60f : 55f));
+            Until(() => { if (run == 0) play.Do("JavelinGameController.RunButtonClick"); return player.position.x > (run == 2 ? 60f : 58f); });
             if (run == 2) { play.Do("hit groundStartObj(Clone) Player"); break; }
             play.Do("JavelinGameController.JavelinThrow");
             Until(() => spear.position.y < player.position.y);
