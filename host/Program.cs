@@ -154,7 +154,7 @@ public static class Commands
         if (gone != null) return gone.gameObject;
         var all = Engine.FindAll<Transform>().FindAll(t => t.name == name);
         if (near == null || all.Count < 2) return GameObject.Find(name);
-        return all.OrderBy(t => (t.position - near.Value).sqrMagnitude).First().gameObject;
+        return all.OrderBy(t => (t.position - near.Value).magnitude).First().gameObject;
     }
 
     private static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
