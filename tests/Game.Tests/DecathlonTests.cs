@@ -27,31 +27,17 @@ public class DecathlonTests
     private static void LongJump(Play play)
     {
         play.Do("set Toggle@DescriptionSkipToggle.isOn true", "LongJumpGameController.StartGame", "wait 0.5");
-        Tap(play, 50);
+        play.RunUpTo("LongJumpGameController", 50);
         play.Do("hit ground_canJump(Clone) Player");
-        Tap(play, 88);
+        play.RunUpTo("LongJumpGameController", 88);
         play.Do("LongJumpGameController.PlayerJump", "LongJumpGameController.PlayerJump");
-        Land(play);
+        play.Land();
         play.Do("wait 3");
-        Tap(play, 90);
+        play.RunUpTo("LongJumpGameController", 90);
         play.Do("hit ground_jump(Clone) Player", "wait 3", "wait 0.1");
-        Tap(play, 80);
+        play.RunUpTo("LongJumpGameController", 80);
         play.Do("LongJumpGameController.PlayerJump", "wait 0.4");
-        Land(play);
-    }
-
-    private static void Tap(Play play, float x)
-    {
-        var athlete = GameObject.Find("Player").transform;
-        for (int i = 0; i < 500 && athlete.position.x < x; i++) play.Do("LongJumpGameController.RunButtonClick", "wait 0.02");
-    }
-
-    private static void Land(Play play)
-    {
-        var athlete = GameObject.Find("Player").transform;
-        play.Do("wait 0.3");
-        for (int i = 0; i < 500 && athlete.position.y > 0; i++) play.Do("wait 0.02");
-        play.Do("hit GameController Player");
+        play.Land();
     }
 
     private static void Archery(Play play)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using NCMB;
@@ -17,29 +18,6 @@ public class JumpTests
 
     private static Transform Athlete { get { return GameObject.Find("Player").transform; } }
 
-    // Taps run (about 16 a second) until the athlete reaches x.
-    private static void RunTo(Play play, string controller, float x)
-    {
-        for (int i = 0; i < 500 && Athlete.position.x < x; i++) play.Do(controller + ".RunButtonClick", "wait 0.02");
-    }
-
-    // Waits until the athlete comes down to the ground (y 0) and raises his touch on the GameController's landing trigger.
-    private static float Land(Play play)
-    {
-        play.Do("wait 0.3");
-        for (int i = 0; i < 500 && Athlete.position.y > 0; i++) play.Do("wait 0.02");
-        play.Do("hit GameController Player");
-        return Athlete.position.x;
-    }
-
-    private static float Ranked(string key)
-    {
-        float score = -1;
-        new NCMBQuery<NCMBObject>("highScore").FindAsync((List<NCMBObject> l, NCMBException e) => score = System.Convert.ToSingle(l[0][key]));
-        Engine.Frame();
-        return score;
-    }
-
     [Fact]
     public void LongJumpThreeJumpsFromTheRunwayAreMeasuredFromTheBoardAndTheBestPasses()
     {
@@ -53,19 +31,19 @@ public class JumpTests
         {
             if (k > 0) play.Do("wait 3.5");
             for (int i = 0; i < 200 && Mathf.Abs(c.circleGuage.fillAmount - 0.5f) > 0.01f; i++) Engine.Frame(); // 45 degrees
-            RunTo(play, "LongJumpGameController", 70);
+            play.RunUpTo("LongJumpGameController", 70);
             play.Do("hit ground_canJump(Clone) Player");
-            RunTo(play, "LongJumpGameController", 88);
+            play.RunUpTo("LongJumpGameController", 88);
             Assert.Equal(y, Athlete.position.y); // still on the runway after the reset
             play.Do("LongJumpGameController.PlayerJump", "LongJumpGameController.PlayerJump"); // and the push in the air
-            d[k] = (Land(play) - 90f) / 6.5f;
+            d[k] = (play.Land() - 90f) / 6.5f;
         }
         Assert.Equal(d.Select(m => (int)m + "m" + (m % 1).ToString("F3").Substring(2, 3)), new[] { c.firstScoreText.text, c.secondScoreText.text, c.thirdScoreText.text });
         float best = d.Max();
         Assert.True(best > 4f && best < 2 * d[0], string.Join(" ", d)); // passed, and no jump fed by a fall
         Assert.Equal(best, PlayerPrefs.GetFloat(Constants.jumpBestScoreKey), 3);
         Assert.Equal(exp + (int)((best - 4f) * 10) + 300, PlayerPrefs.GetInt(Constants.totalExpRemain));
-        Assert.Equal(best, Ranked(Constants.rankingScoreKeyLongJump), 3);
+        Assert.Equal(best, Convert.ToSingle(Play.Ranked(Constants.rankingScoreKeyLongJump)), 3);
         Assert.Equal("4m000", AllGameDifinition.passString);
         Assert.Contains("stage complete controller", play.Log);
         play.Do("wait 5");
@@ -83,30 +61,30 @@ public class JumpTests
         for (int round = 0; round < 3; round++)
         {
             play.Do(round == 0 ? "TrippleJumpGameController.GameStart" : "wait 3", "wait 1.52"); // the gauge swings on until the first run tap
-            RunTo(play, "TrippleJumpGameController", 50);
+            play.RunUpTo("TrippleJumpGameController", 50);
             play.Do("hit ground_canJump(Clone) Player");
-            RunTo(play, "TrippleJumpGameController", round == 1 ? 70 : 66);
+            play.RunUpTo("TrippleJumpGameController", round == 1 ? 70 : 66);
             if (round == 1)
             {
                 play.Do("hit ground_jump(Clone) Player");
                 continue;
             }
             play.Do("TrippleJumpGameController.PlayerJump");
-            Land(play);
+            play.Land();
             if (round == 0) // tapped as he lands: more power
             {
                 play.Do("TrippleJumpGameController.PlayerJump");
                 Assert.Equal("Success! PowerUp", play.Get<TrippleJumpPlayer>().jumpUpResultText.text);
             }
-            Land(play);
-            best[round] = (Land(play) - 70f) / 5f;
+            play.Land();
+            best[round] = (play.Land() - 70f) / 5f;
         }
         Assert.Equal("fault", c.secondScoreText.text);
         float d = System.Math.Max(best[0], best[2]);
         Assert.True(d > 10f && d < 24f, "distance " + d);
         Assert.Equal(d, PlayerPrefs.GetFloat(Constants.trippleJumpBestScoreKey), 3);
         Assert.Equal(exp + (int)((d - 24f) * (d < 19f ? 10 : 20)) + 800, PlayerPrefs.GetInt(Constants.totalExpRemain));
-        Assert.Equal(d, Ranked(Constants.rankingScoreKeyTrippleJump), 3);
+        Assert.Equal(d, Convert.ToSingle(Play.Ranked(Constants.rankingScoreKeyTrippleJump)), 3);
         Assert.Contains("gameover ", play.Log);
         play.Do("wait 5");
         Assert.Equal(-1, AllGameDifinition.playList[0]); // the game-over screen is up

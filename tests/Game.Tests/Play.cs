@@ -74,6 +74,24 @@ public class Play : IDisposable
         }
     }
 
+    // In a run-up event: taps run (about 16 a second) until the athlete reaches x.
+    public void RunUpTo(string controller, float x)
+    {
+        var athlete = GameObject.Find("Player").transform;
+        for (int i = 0; i < 500 && athlete.position.x < x; i++) Do(controller + ".RunButtonClick", "wait 0.02");
+    }
+
+    // Waits until the athlete comes down to the ground (y 0) and raises his touch on the
+    // GameController's landing trigger; his x is returned.
+    public float Land()
+    {
+        var athlete = GameObject.Find("Player").transform;
+        Do("wait 0.3");
+        for (int i = 0; i < 500 && athlete.position.y > 0; i++) Do("wait 0.02");
+        Do("hit GameController Player");
+        return athlete.position.x;
+    }
+
     // Runs frames until done holds (3000 at most) and checks that it does.
     public static void Until(Func<bool> done)
     {

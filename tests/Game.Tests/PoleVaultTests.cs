@@ -56,10 +56,7 @@ public class PoleVaultTests
         Assert.Equal(3.6f, PlayerPrefs.GetFloat(Constants.poleVaultBestScoreKey));
         Assert.Equal("3m600", AllGameDifinition.resultString);
         Assert.Equal(exp + (int)((3.6f - 3f) * 2.5f) + 400, PlayerPrefs.GetInt(Constants.totalExpRemain));
-        float ranked = -1;
-        new NCMBQuery<NCMBObject>("highScore").FindAsync((List<NCMBObject> l, NCMBException e) => ranked = Convert.ToSingle(l[0][Constants.rankingScoreKeyPoleVault]));
-        Engine.Frame();
-        Assert.Equal(3.6f, ranked);
+        Assert.Equal(3.6f, Convert.ToSingle(Play.Ranked(Constants.rankingScoreKeyPoleVault)));
         play.NoExceptions();
     }
 

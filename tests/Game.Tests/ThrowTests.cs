@@ -9,12 +9,6 @@ using Xunit;
 
 public class ThrowTests
 {
-    private static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 2000 && !done(); i++) Engine.Frame();
-        Assert.True(done());
-    }
-
     private static Play Open(int ev, Action<Play> prefs = null)
     {
         var play = new Play(prefs);
@@ -23,14 +17,6 @@ public class ThrowTests
     }
 
     private static string Text(Play play, string name) { return play.Get<Text>(name).text; }
-
-    private static object Ranked(string key)
-    {
-        object v = null;
-        new NCMBQuery<NCMBObject>("highScore").FindAsync((List<NCMBObject> l, NCMBException e) => { if (l.Count > 0 && l[0].ContainsKey(key)) v = l[0][key]; });
-        Engine.Frame();
-        return v;
-    }
 
     [Fact]
     public void JavelinFastAndSlowRunsThenAFoulKeepTheBestAndPass()
@@ -46,13 +32,13 @@ public class ThrowTests
         foreach (int run in new[] { 0, 1, 2 }) // rapid taps; one tap; one tap over the line
         {
             play.Do("JavelinGameController.RunButtonClick");
-            Until(() => { if (run == 0) play.Do("JavelinGameController.RunButtonClick"); return player.position.x > 10f; });
+            Play.Until(() => { if (run == 0) play.Do("JavelinGameController.RunButtonClick"); return player.position.x > 10f; });
             play.Do("hit groundObj(Clone) Player");
             Assert.True(play.Get<Button>("ThrowButton").interactable);
-            Until(() => { if (run == 0) play.Do("JavelinGameController.RunButtonClick"); return player.position.x > (run == 2 ? 60f : 58f); });
+            Play.Until(() => { if (run == 0) play.Do("JavelinGameController.RunButtonClick"); return player.position.x > (run == 2 ? 60f : 58f); });
             if (run == 2) { play.Do("hit groundStartObj(Clone) Player"); break; }
             play.Do("JavelinGameController.JavelinThrow");
-            Until(() => spear.position.y < player.position.y);
+            Play.Until(() => spear.position.y < player.position.y);
             play.Do("hit GameController Spear", "wait 2.1");
         }
         var scores = new[] { Text(play, "firstScoreText"), Text(play, "secondScoreText") };
@@ -63,7 +49,7 @@ public class ThrowTests
         Assert.Contains(AllGameDifinition.resultString, scores);
         Assert.StartsWith((int)best + " m ", AllGameDifinition.resultString);
         Assert.Equal(exp + (int)(best - 35f) + 300, PlayerPrefs.GetInt(Constants.totalExpRemain));
-        Assert.Equal(best, Convert.ToSingle(Ranked(Constants.rankingScoreKeyJavelin)));
+        Assert.Equal(best, Convert.ToSingle(Play.Ranked(Constants.rankingScoreKeyJavelin)));
         Assert.Contains("stage complete controller", play.Log);
         play.NoExceptions();
     }
@@ -83,9 +69,9 @@ public class ThrowTests
         move.OnBeginDrag(e);
         for (int i = 1; i <= 30; i++) { e.position = new Vector2(40f * i, 40f * i); move.OnDrag(e); Engine.Frame(); }
         move.OnEndDrag(e);
-        Until(() => thrown.position.y < 0f);
+        Play.Until(() => thrown.position.y < 0f);
         play.Do("hit GameController HammerObj", "wait 3.1", "drag HammerMove 0 0 200 200");
-        Until(() => thrown.position.y < 0f);
+        Play.Until(() => thrown.position.y < 0f);
         play.Do("hit GameController HammerObj", "wait 3.1");
         move.OnBeginDrag(new PointerEventData());
         play.Do("wait 8.1");
@@ -99,7 +85,7 @@ public class ThrowTests
         Assert.StartsWith((int)best + "m", first);
         Assert.True(best >= 20f);
         Assert.Equal(exp + (int)((best - 20f) * (best < 90 ? 2 : 4)) + 300, PlayerPrefs.GetInt(Constants.totalExpRemain));
-        Assert.Equal(best, Convert.ToSingle(Ranked(Constants.rankingScoreKeyHammer)));
+        Assert.Equal(best, Convert.ToSingle(Play.Ranked(Constants.rankingScoreKeyHammer)));
         Assert.Contains("stage complete controller", play.Log);
         play.NoExceptions();
     }
