@@ -9,9 +9,9 @@ using Xunit;
 public class JumpTests
 {
     // From the menu into event n at a difficulty, past its how-to (seen before, so the skip toggle shows).
-    private static Play Enter(int n, string shownKey, int difficulty)
+    private static Play Enter(int n, string shownKey, int difficulty, int seed = 0)
     {
-        var play = new Play(p => { PlayerPrefs.SetInt(shownKey, 1); PlayerPrefs.SetInt(Constants.trainingDifficulty, difficulty); });
+        var play = new Play(p => { PlayerPrefs.SetInt(shownKey, 1); PlayerPrefs.SetInt(Constants.trainingDifficulty, difficulty); UnityEngine.Random.InitState(seed); });
         play.Do("Title.GoMenu", "wait 3", "Menu.OpenSingleMenuCanvas", "SingleMenu.SinglePlayStart " + n, "wait 3", "set Toggle@DescriptionSkipToggle.isOn true");
         return play;
     }
@@ -21,12 +21,13 @@ public class JumpTests
     [Fact]
     public void LongJumpThreeJumpsFromTheRunwayAreMeasuredFromTheBoardAndTheBestPasses()
     {
-        using var play = Enter(2, Constants.howToPlayShownLongJump, 0);
+        using var play = Enter(2, Constants.howToPlayShownLongJump, 0, 2);
         var c = play.Get<LongJumpGameController>();
         int exp = PlayerPrefs.GetInt(Constants.totalExpRemain, 0);
         play.Do("LongJumpGameController.StartGame", "wait 1");
         float y = Athlete.position.y;
         var d = new float[3];
+        int moles = 0;
         for (int k = 0; k < 3; k++)
         {
             if (k > 0) play.Do("wait 3.5");
@@ -36,13 +37,17 @@ public class JumpTests
             play.RunUpTo("LongJumpGameController", 88);
             Assert.Equal(y, Athlete.position.y); // still on the runway after the reset
             play.Do("LongJumpGameController.PlayerJump", "LongJumpGameController.PlayerJump"); // and the push in the air
+            Play.Until(() => Athlete.GetComponent<Rigidbody2D>().velocity.y < 0f); // falling: the moles may come up
+            play.Do("wait 0.02");
+            if (Engine.FindAll<LongJumpLuckyItem>().Count > 0) { moles++; play.Do("hit Mogura(Clone) Player"); }
             d[k] = (play.Land() - 90f) / 6.5f;
         }
+        Assert.True(moles > 0, "no mole came up with this seed");
         Assert.Equal(d.Select(m => (int)m + "m" + (m % 1).ToString("F3").Substring(2, 3)), new[] { c.firstScoreText.text, c.secondScoreText.text, c.thirdScoreText.text });
         float best = d.Max();
         Assert.True(best > 4f && best < 2 * d[0], string.Join(" ", d)); // passed, and no jump fed by a fall
         Assert.Equal(best, PlayerPrefs.GetFloat(Constants.jumpBestScoreKey), 3);
-        Assert.Equal(exp + (int)((best - 4f) * 10) + 300, PlayerPrefs.GetInt(Constants.totalExpRemain));
+        Assert.Equal(exp + (int)((best - 4f) * 10) + 300 + 300 * moles, PlayerPrefs.GetInt(Constants.totalExpRemain));
         Assert.Equal(best, Convert.ToSingle(Play.Ranked(Constants.rankingScoreKeyLongJump)), 3);
         Assert.Equal("4m000", AllGameDifinition.passString);
         Assert.Contains("stage complete controller", play.Log);
