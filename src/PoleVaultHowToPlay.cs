@@ -58,10 +58,9 @@ public class PoleVaultHowToPlay : MonoBehaviour
 
     void OnEnable()
     {
-        // The reset runs before the start so that the first tween and run taps act on a player at
-        // its start position.
+        // The reset's restart coroutine starts the tutorial, so the first tween and run taps act on
+        // a player back at its start position.
         SetStartPosition();
-        StartHowToPlay();
     }
 
     public void SetStartPosition()

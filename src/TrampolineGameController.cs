@@ -362,7 +362,7 @@ public class TrampolineGameController : MonoBehaviour
             }
             playCount--;
             RemainTimeText.text = playCount.ToString();
-            if (playCount < 1)
+            if (playCount < 1 && !isFinish)
             {
                 isStart = false;
                 _finishGame();

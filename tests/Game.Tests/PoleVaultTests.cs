@@ -20,6 +20,7 @@ public class PoleVaultTests
         Assert.False(skip.activeSelf); // shown when the demo has run
         play.Do("wait 2", "hit HowToPoleDown playerDesc", "hit HowToJumpReady playerDesc", "wait 0.5", "hit HowToJump playerDesc", "wait 1", "hit HowToJumpUp playerDesc", "wait 3.5");
         Assert.True(skip.activeSelf);
+        Assert.Single(play.Log, l => l.StartsWith("rocket start")); // the demo's run starts once
         play.Do("set Toggle@DescriptionSkipToggle.isOn true");
         return play;
     }

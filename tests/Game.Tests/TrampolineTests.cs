@@ -92,4 +92,19 @@ public class TrampolineTests
         Assert.Equal(800, PlayerPrefs.GetInt(Constants.trampolineBestScoreKey));
         play.NoExceptions();
     }
+
+    [Fact]
+    public void AThirdFaultOnTheLastJumpEndsTheEventOnce()
+    {
+        using var play = new Play(Fresh);
+        var c = Open(play);
+        int exp = PlayerPrefs.GetInt(Constants.totalExpRemain);
+        for (int i = 0; i < 4; i++) Jump(play, c, "1 0 0.98");
+        for (int i = 0; i < 3; i++) Assert.EndsWith("Fault", Jump(play, c, "0 -1 0.9"));
+        Assert.Equal("0", c.RemainTimeText.text);
+        play.Do("wait 3");
+        Assert.Single(play.Log, l => l == "gameover ");
+        Assert.Equal(exp + (int.Parse(c.CurrentTotalPoint.text) - 4000) / 40 + 300, PlayerPrefs.GetInt(Constants.totalExpRemain));
+        play.NoExceptions();
+    }
 }
