@@ -505,7 +505,7 @@ public class LongJumpGameController : MonoBehaviour
     private void _setMeterObj(float goalPosX)
     {
         var startPos = 0f;
-        for (int i = 3; i <= 1; i++)
+        for (int i = 1; i <= 3; i++)
         {
             var obj = ResourceCache.Load("Common/" + i + "0m");
             var posX = ((goalPosX - 2f - startPos) / 10f) * (4f - i);
@@ -612,6 +612,7 @@ public class LongJumpGameController : MonoBehaviour
 
             if (gameStatus == GameStatus.ready)
             {
+                PauseButton.interactable = false;
                 gameStatus = GameStatus.start;
                 commonRun.SetRunningStatus(true);
                 player.StartRunning();
@@ -1004,7 +1005,7 @@ public class LongJumpGameController : MonoBehaviour
 
             }
         }
-        else if (isDecathlonBestUpdate)
+        else if (isDecathlonBestUpdate && userName != null)
         {
             SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(userName, AllGameDifinition.rankingKeyName, 0, AllGameDifinition.totalPoint);
         }

@@ -553,6 +553,10 @@ public class PoleVaultGameController : MonoBehaviour
             tapPoint = TapPoint.left;
             if (gameStatus == GameStatus.ready)
             {
+                if (isMainGame)
+                {
+                    PauseButton.interactable = false;
+                }
                 //スタートに変更
                 gameStatus = GameStatus.start;
                 commonRun.SetRunningStatus(true);
@@ -945,7 +949,7 @@ public class PoleVaultGameController : MonoBehaviour
                 SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(userName, AllGameDifinition.rankingKeyName, currentScore, 0);
             }
         }
-        else if (isDecathlonBestUpdate)
+        else if (isDecathlonBestUpdate && userName != null)
         {
             SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(userName, AllGameDifinition.rankingKeyName, 0, AllGameDifinition.totalPoint);
         }

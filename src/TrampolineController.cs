@@ -16,7 +16,7 @@ public class TrampolineController : MonoBehaviour {
         other.GetComponent<Rigidbody2D>().AddForce(Vector2.up * jumpHeight);
     }
 
-    void OntriggerExit2D () {
+    void OnTriggerExit2D(Collider2D other) {
         canJump = false;
     }
 

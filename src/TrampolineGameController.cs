@@ -644,7 +644,7 @@ public class TrampolineGameController : MonoBehaviour
             }
             else
             {
-                if (isDecathlonBestUpdate)
+                if (isDecathlonBestUpdate && userName != null)
                 {
                     SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(userName, AllGameDifinition.rankingKeyName, 0, AllGameDifinition.totalPoint);
                 }

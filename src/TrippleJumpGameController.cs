@@ -387,7 +387,7 @@ public class TrippleJumpGameController : MonoBehaviour
         float firstPosX = 0;
 
         GameObject obj;
-        for (int i = 3; i <= 1; i++)
+        for (int i = 1; i <= 3; i++)
         {
             string path = "Common/" + i + "0m";
             obj = ResourceCache.Load(path);
@@ -769,7 +769,7 @@ public class TrippleJumpGameController : MonoBehaviour
                 SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(userName, AllGameDifinition.rankingKeyName, distance, 0);
             }
         }
-        else if (isDecathlonBestUpdate)
+        else if (isDecathlonBestUpdate && userName != null)
         {
             SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(userName, AllGameDifinition.rankingKeyName, 0, AllGameDifinition.totalPoint);
         }
