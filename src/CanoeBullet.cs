@@ -43,9 +43,11 @@ public class CanoeBullet : MonoBehaviour
 				transform.position = new Vector2 (transform.position.x, posY);
 			} else if (bulletType == 1) {
 				posY += Time.unscaledDeltaTime * 1000;
+				transform.position = new Vector2 (transform.position.x, posY);
 			} else if (bulletType == 2) {
 				posX += Time.unscaledDeltaTime * 300;
 				posY += Time.unscaledDeltaTime * 1800;
+				transform.position = new Vector2 (posX, posY);
 			}
 		}
 	}
@@ -53,6 +55,7 @@ public class CanoeBullet : MonoBehaviour
 	void OnEnable ()
 	{
 		if (isGui) {
+			posX = transform.position.x;
 			posY = transform.position.y;
 		} else {
 			GameObject obj = GameObject.FindGameObjectWithTag ("GameController");

@@ -49,6 +49,8 @@ public class CanoeGameController : MonoBehaviour
 
     //カヤックポイント
     int canoePoint;
+    //表示中のカヤックポイント
+    int shownPoint;
     //比較用カヤックポイント
     int resultPoint;
 
@@ -330,8 +332,8 @@ public class CanoeGameController : MonoBehaviour
     /// </summary>
     public void OpenDescription()
     {
+        //HowToPlayは有効化(OnEnable)で再開
         DescriptionCanvas.gameObject.SetActive(true);
-        DescriptionCanvas.transform.Find("GameObject").GetComponent<CanoeHowToPlay>().StartHowToPlay();
     }
 
     /// <summary>
@@ -424,12 +426,12 @@ public class CanoeGameController : MonoBehaviour
     {
         get
         {
-            return canoePoint;
+            return shownPoint;
         }
         set
         {
-            canoePoint = value;
-            canoePointText.text = canoePoint.ToString();
+            shownPoint = value;
+            canoePointText.text = shownPoint.ToString();
         }
     }
 
@@ -444,7 +446,8 @@ public class CanoeGameController : MonoBehaviour
             return;
         }
 
-        DOTween.To(() => Number, (x) => Number = x, canoePoint + point, 1);
+        canoePoint += point;
+        DOTween.To(() => Number, (x) => Number = x, canoePoint, 1);
     }
 
     /// <summary>
@@ -467,10 +470,12 @@ public class CanoeGameController : MonoBehaviour
 
         if (canoePoint >= 500)
         {
-            DOTween.To(() => Number, (x) => Number = x, canoePoint - 500, 1);
+            canoePoint -= 500;
+            DOTween.To(() => Number, (x) => Number = x, canoePoint, 1);
         }
         else
         {
+            canoePoint = 0;
             DOTween.To(() => Number, (x) => Number = x, 0, 1);
         }
         canoeStatus = CanoeStatus.fault;
@@ -495,7 +500,8 @@ public class CanoeGameController : MonoBehaviour
 
         canoeGetPointText.transform.localPosition = pos;
         canoeGetPointText.text = "500 P";
-        DOTween.To(() => Number, (x) => Number = x, canoePoint + 500, 1);
+        canoePoint += 500;
+        DOTween.To(() => Number, (x) => Number = x, canoePoint, 1);
         canoeStatus = CanoeStatus.success;
         StartCoroutine(RemoveGateResultText());
     }
@@ -522,7 +528,8 @@ public class CanoeGameController : MonoBehaviour
             return;
         }
 
-        DOTween.To(() => Number, (x) => Number = x, canoePoint + point, 1);
+        canoePoint += point;
+        DOTween.To(() => Number, (x) => Number = x, canoePoint, 1);
     }
 
     /// <summary>

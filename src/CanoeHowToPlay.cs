@@ -106,7 +106,6 @@ public class CanoeHowToPlay : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        howToSubText.text = string.Empty;
         // sizeDelta = screenSize(ゲーム画面は1080x1920なので)
         player.transform.position = new Vector3(540, 352, 0);
         // Cached so Update's per-frame increments start from the center point.
@@ -390,7 +389,15 @@ public class CanoeHowToPlay : MonoBehaviour
     {
         yield return new WaitForSeconds(1.5f);
         smartPhone.gameObject.SetActive(false);
-        howToSubText.text = "移動してゲートを通過しよう";
+        switch (Application.systemLanguage)
+        {
+            case SystemLanguage.Japanese:
+                howToSubText.GetComponent<TextLocalizer>().SetJapaneseString("移動してゲートを通過しよう"); break;
+            case SystemLanguage.Chinese:
+                howToSubText.GetComponent<TextLocalizer>().SetChineseString("移动并通过大门吧"); break;
+            default:
+                howToSubText.text = "Move and pass through the gate."; break;
+        }
         player.transform.DOMoveX(gateGoal.transform.position.x, 1);
         playerBase.transform.DOMoveX(gateGoal.transform.position.x, 1);
         playerPaddle.transform.DOMoveX(gateGoal.transform.position.x, 1);

@@ -12,6 +12,7 @@ public class CanoePlayerDefense : MonoBehaviour
         hitPoint = 5;
         color = GetComponent<SpriteRenderer>().color;
         color = new Color(1, 1, 1, 1);
+        GetComponent<SpriteRenderer>().color = color;
     }
 
     private void OnTriggerEnter2D(Collider2D other)
@@ -33,6 +34,7 @@ public class CanoePlayerDefense : MonoBehaviour
         }
         Debug.Log("defense : " + hitPoint);
         color = new Color(1, 1, 1, (float)hitPoint / 5);
+        GetComponent<SpriteRenderer>().color = color;
         if (hitPoint < 1) {
             player.DefenseEnable(false);
             this.gameObject.SetActive(false);

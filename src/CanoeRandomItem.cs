@@ -176,17 +176,17 @@ public class CanoeRandomItem : MonoBehaviour
             // itemPoint to the score and shows it as text, e.g. "30 P" for 30.
             if (itemType == 4)
             {
-                resultText.text = "damage ...";
+                if (resultText) resultText.text = "damage ...";
                 c.GetComponent<CanoePlayer>().Damage(2);
             }
             else if (itemType == 7)
             {
-                resultText.text = "Life Up !!";
+                if (resultText) resultText.text = "Life Up !!";
                 c.GetComponent<CanoePlayer>().GetHitPoint(1);
             }
             else
             {
-                resultText.text = itemPoint.ToString() + " P";
+                if (resultText) resultText.text = itemPoint.ToString() + " P";
                 gameController.AddPoint(itemPoint);
             }
 
@@ -202,7 +202,7 @@ public class CanoeRandomItem : MonoBehaviour
         // completes, it clears the text and hides the parent, which finishes the recycle.
         DOTween.ToAlpha(() => renderer.color, color => renderer.color = color, 0f, 1f).OnComplete(() =>
         {
-            resultText.text = string.Empty;
+            if (resultText) resultText.text = string.Empty;
             transform.parent.gameObject.SetActive(false);
         });
     }

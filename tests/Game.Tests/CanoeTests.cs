@@ -9,10 +9,14 @@ using Xunit;
 public class CanoeTests
 {
     // Into the canoe (difficulty 0) from the single menu; the demo's canoe passes its gate, then skip.
+    // The demo's subtitles are in the system language (English) from its first step to the gate's.
     private static Play Open()
     {
         var play = new Play(p => { UnityEngine.Random.InitState(5); });
-        play.Do("Title.GoMenu", "wait 3", "Menu.OpenSingleMenuCanvas", "SingleMenu.SinglePlayStart 10", "wait 15");
+        play.Do("Title.GoMenu", "wait 3", "Menu.OpenSingleMenuCanvas", "SingleMenu.SinglePlayStart 10", "wait 3");
+        Assert.Equal("Tilt the smartphone to the right and proceed to the right.", play.Get<Text>("howToSubText").text);
+        play.Do("wait 12");
+        Assert.Equal("Move and pass through the gate.", play.Get<Text>("howToSubText").text);
         Assert.False(Active("DescriptionSkipToggle"));
         Assert.Empty(Engine.FindAll<CanoeMiniEnemyBullet>(true)); // the waves' ships shoot only a delay after they are placed
         play.Do("hit HowToPlayer HowToGateLine", "wait 3");
@@ -34,8 +38,9 @@ public class CanoeTests
         using var play = Open();
         Assert.Equal("Canoe", play.Scene);
         play.Do("wait 4");
-        foreach (var e in new[] { "EnemyA1", "EnemyA2", "EnemyA3" }) play.Do("hit PlayerBullet(Clone) " + e, "wait 1.1");
-        Assert.Equal("150", Score(play));
+        foreach (var e in new[] { "EnemyA1", "EnemyA2", "EnemyA3" }) play.Do("hit PlayerBullet(Clone) " + e);
+        play.Do("wait 1.1");
+        Assert.Equal("150", Score(play)); // three gains inside one count-up
         for (int g = 0; g < 7; g++)
         {
             Play.Until(GateAtCanoe);
@@ -83,6 +88,29 @@ public class CanoeTests
         Assert.False(Active("Player"));
         Assert.Contains("gameover ", play.Log);
         Assert.Equal(0, PlayerPrefs.GetInt(Constants.canoeBestScorePointKey));
+        play.NoExceptions();
+    }
+
+    [Fact]
+    public void CanoeDemoReopenedFromTheGameShootsFromOneLoop()
+    {
+        using var play = Open();
+        play.Do("CanoeGameController.OpenDescription", "wait 4");
+        Assert.Equal(40, Engine.FindAll<CanoeBullet>().FindAll(b => b.isGui).Count); // a volley of 2 every 0.1 s, each living 2 s
+        play.NoExceptions();
+    }
+
+    [Fact]
+    public void CanoeShieldTakenFromTheCarriersItemFadesWhenHit()
+    {
+        using var play = Open();
+        Play.Until(() => Active("ItemEnemy"));
+        play.Do("wait 0.5", "hit PlayerBullet(Clone) ItemEnemy");
+        Play.Until(() => play.Get<Text>("ItemNameText").text == "Shield");
+        play.Do("hit Player Item(Clone)");
+        Play.Until(() => Active("Enemy"));
+        play.Do("hit Defense Enemy"); // the boss rams the shield: 2 of its 5 points
+        Assert.Equal(0.6f, play.Get<SpriteRenderer>("Defense").color.a, 3);
         play.NoExceptions();
     }
 }
