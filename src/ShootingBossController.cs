@@ -93,7 +93,7 @@ public class ShootingBossController : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(isBossWin)
+		if(isBossWin || hitPoint <= 0)
 		{
 			return;
 		}

@@ -53,6 +53,7 @@ public class ShootingGameController : MonoBehaviour
 
 
     private int totalPoint;														// 合計ポイント
+	private int shownPoint;														// 表示中の合計ポイント
 	private int bestScore;														// このゲームでの最高得点
 	private int resultPoint;													// 10種競技での獲得ポイント
 
@@ -179,7 +180,8 @@ public class ShootingGameController : MonoBehaviour
 
 	//ボスを討伐時の処理
 	public void WinBoss() {
-		DOTween.To(()=> Number, x=> Number = x, totalPoint + 1000, 1.0f);
+		totalPoint += 1000;
+		DOTween.To(()=> Number, x=> Number = x, totalPoint, 1.0f);
 		SingletonMonoBehaviour<AudioSePlay>.Instance.SetExplosionAudioSource(explosionClip);
 
 		_judgeNextGame();
@@ -270,17 +272,18 @@ public class ShootingGameController : MonoBehaviour
 
 	//ゲームポイントの処理
 	public int Number {
-		get { return totalPoint; }
+		get { return shownPoint; }
 		set
 		{
-			totalPoint = value;
-			shootingMiniPointText.text = totalPoint.ToString();
+			shownPoint = value;
+			shootingMiniPointText.text = shownPoint.ToString();
 		}
 	}
 
 	//スコアの取得
 	public void GetPoint(int point) {
-		DOTween.To(()=> Number, x=> Number = x, totalPoint + point, 1.0f);
+		totalPoint += point;
+		DOTween.To(()=> Number, x=> Number = x, totalPoint, 1.0f);
 	}
 
 

@@ -63,7 +63,7 @@ public class TargetTests
     }
 
     [Fact]
-    public void ShootingTenTargetsThenTheBossWeakPointsPassWithoutTheBossBonus()
+    public void ShootingTenTargetsThenTheBossKilledLateInItsCountdownPassWithTheBossBonus()
     {
         using var play = Open(11, "hit RockOnMoveImage rightEnemy", "wait 4", "hit RockOnMoveImage leftEnemy", "wait 2");
         Assert.Equal("Shooting", play.Scene);
@@ -75,23 +75,24 @@ public class TargetTests
             play.Do("hit RockOnImage ShootingTarget(Clone)", "hit RockOnImage ShootingTarget(Clone) stay", "ShootingStartBullet.StartBullet", "hit RockOnImage ShootingTarget(Clone) exit");
         }
         Play.Until(() => Engine.FindAll<ShootingBossController>().Count > 0);
-        play.Do("ShootingStartBullet.StartBullet", "hit RockOnImage BossTarget1", "hit RockOnImage BossTarget1 stay");
+        play.Do("wait 18", "ShootingStartBullet.StartBullet", "hit RockOnImage BossTarget1", "hit RockOnImage BossTarget1 stay");
         play.Do("ShootingStartBullet.StartBullet", "ShootingStartBullet.StartBullet", "ShootingStartBullet.StartBullet", "wait 2");
-        int total = Points(play, "point : ").Sum();
+        int total = Points(play, "point : ").Sum() + 1000;
         Assert.Equal(3, play.Log.Count(l => l == "shooting hit")); // one weak point hit by 3 shots; the other two miss
         Assert.Equal(3 + 3 * 2, play.Log.Count(l => l == "mis shot1"));
         Assert.Equal("x  6", play.Get<Text>("shootingRemainCountText").text);
-        Assert.Equal((total + 1000).ToString(), play.Get<Text>("shootingMiniPointText").text);
+        Assert.Equal(total.ToString(), play.Get<Text>("shootingMiniPointText").text);
         Assert.Equal(total, PlayerPrefs.GetInt(Constants.shootingBestScoreKey));
         Assert.Equal(exp + (total - 1500) / 25 + 400, PlayerPrefs.GetInt(Constants.totalExpRemain));
         Assert.Equal(total, Convert.ToInt32(Play.Ranked(Constants.rankingScoreKeyShooting)));
         Assert.Equal(1, PlayerPrefs.GetInt("TrampolineRockStatus"));
         Assert.Contains("stage complete controller", play.Log);
+        Assert.Single(play.Log, l => l.StartsWith("current score : ")); // judged once: the boss's countdown stops at its death
         play.NoExceptions();
     }
 
     [Fact]
-    public void ShootingTwentyMissedShotsEndTheGameAndFail()
+    public void ShootingNineteenMissedShotsThenAHitWithTheLastEndTheGameAndFail()
     {
         using var play = Open(11, "hit RockOnMoveImage rightEnemy", "wait 4", "hit RockOnMoveImage leftEnemy", "wait 2");
         play.Do("ShootingGameController.GameStart", "PauseCanvasController.OpenPauseCanvas", "wait 5");
@@ -100,9 +101,12 @@ public class TargetTests
         for (int i = 0; i < 19; i++) play.Do("ShootingStartBullet.StartBullet");
         Assert.Equal("Miss", play.Get<Text>("pointText").text);
         Assert.DoesNotContain("gameover ", play.Log);
-        play.Do("ShootingStartBullet.StartBullet");
+        Play.Until(() => Engine.FindAll<ShootingTarget>().Count > 0);
+        play.Do("hit RockOnImage ShootingTarget(Clone)", "hit RockOnImage ShootingTarget(Clone) stay", "ShootingStartBullet.StartBullet");
         Assert.Contains("gameover ", play.Log);
-        Assert.Contains("current score : 0", play.Log);
+        int point = Points(play, "point : ").Single();
+        Assert.Contains("current score : " + point, play.Log); // the last hit counts though its count-up has not run
+        Assert.Equal(point, PlayerPrefs.GetInt(Constants.shootingBestScoreKey));
         play.NoExceptions();
     }
 }
