@@ -335,6 +335,7 @@ public class CanoePlayer : MonoBehaviour
             yield return new WaitForSeconds(0.2f);
             renderer.enabled = !renderer.enabled;
         }
+        renderer.enabled = true;
     }
 
     void OnTriggerEnter2D(Collider2D other)

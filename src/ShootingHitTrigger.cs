@@ -33,6 +33,9 @@ public class ShootingHitTrigger : MonoBehaviour
 	//終着点入ったとき（ターゲットがぶつかったとき）、ターゲット用成果物にその対象を入れる
 	private void OnTriggerEnter2D(Collider2D other)
 	{
+		if(other.tag != "EnemyPlayer") {
+			return;
+		}
 		targetObj = other;
 	}
 
