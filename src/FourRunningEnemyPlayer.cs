@@ -68,7 +68,6 @@ public class FourRunningEnemyPlayer : MonoBehaviour
 			} else if (enemyRgbd2D.velocity.magnitude < 0) {
 				enemyRgbd2D.velocity = Vector2.zero;
 			}
-			return;
 		}
 		
 		if (gameStatus == GameStatus.win) {

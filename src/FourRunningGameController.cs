@@ -435,6 +435,9 @@ public class FourRunningGameController : MonoBehaviour {
 	/// </summary>
 	public void PlayerGoal(int result)
 	{
+		if (result == 2) {
+			goalPastTime = DateTime.Now - startTime;
+		}
 		if (!AllGameDifinition.trainingFlag) {
 			_setBestScore();
 		}
@@ -444,7 +447,6 @@ public class FourRunningGameController : MonoBehaviour {
 			player.PlayerWin();
 			enemy.EnemyLose();
 		} else if (result == 2) {
-			goalPastTime = DateTime.Now - startTime;
 			status = GameStatus.goal;
 			_setResultText("You lose ...");
 			player.PlayerLose();

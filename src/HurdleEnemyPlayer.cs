@@ -153,6 +153,8 @@ public class HurdleEnemyPlayer : MonoBehaviour
     public void EnemeyRestart()
     {
         gameStatus = GameStatus.ready;
+        firstStepDone = false;
+        enemyRgbd2D.isKinematic = false;
         enemyRgbd2D.velocity = Vector2.zero;
         _unsetAnimator("readyStart");
         transform.position = startPos;

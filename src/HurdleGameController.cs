@@ -22,6 +22,7 @@ public class HurdleGameController : MonoBehaviour {
 		goal
 	}
 	private GameStatus status;
+	private GameStatus pausedStatus;
 
 	private bool isBestUpdate;
 	private bool isDecathlonBestUpdate;
@@ -73,6 +74,7 @@ public class HurdleGameController : MonoBehaviour {
 	private int countDownIntTime;
 
 	private DateTime startTime;
+	private DateTime pauseTime;
 	private TimeSpan pastTime;
 	private TimeSpan goalPastTime;
 
@@ -275,6 +277,8 @@ public class HurdleGameController : MonoBehaviour {
 
 	//ポーズキャンバスの表示と非表示
 	public void OpenPauseCanvas(){
+		pausedStatus = status;
+		pauseTime = DateTime.Now;
 		status = GameStatus.ready;
 		player.GetComponent<Animator>().speed = 0;
 		enemy.GetComponent<Animator>().speed = 0;
@@ -282,7 +286,14 @@ public class HurdleGameController : MonoBehaviour {
 	}
 
 	public void ClosePauseCanvas(){
-		status = GameStatus.countDown;
+		// Back to the state before the pause, unless the countdown began meanwhile; time paused
+		// after the start is not race time.
+		if(status == GameStatus.ready){
+			status = pausedStatus;
+		}
+		if(pausedStatus == GameStatus.start){
+			startTime += DateTime.Now - pauseTime;
+		}
 		player.GetComponent<Animator>().speed = 1;
 		enemy.GetComponent<Animator>().speed = 1;
 		PauseCanvas.gameObject.SetActive(false);
@@ -677,7 +688,6 @@ public class HurdleGameController : MonoBehaviour {
 			status = GameStatus.goal;
 
 			//ゴール処理
-			goalPastTime = DateTime.Now - startTime;
 			runTimeText.text = goalPastTime.Seconds +" sec "+ goalPastTime.Milliseconds;
 
 			_setResultText("You lose ...");

@@ -6,6 +6,11 @@ public class HurdleHowToPlayTrigger : MonoBehaviour
 
     private bool isHit;
 
+    private void OnEnable()
+    {
+        isHit = false;
+    }
+
     private void OnTriggerEnter2D(Collider2D other)
     {
         if(!isHit && other.tag == "Player")

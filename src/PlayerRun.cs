@@ -560,6 +560,7 @@ public class PlayerRun : MonoBehaviour
     {
         isRunning = false;
         isTimingRunning = false;
+        runPowerUpValue = 0;
         totalRunValue = runBaseValue;
 
         //スライダーのリセット（ゴール後、ポーズ普通モードからコインゲットやリトライをする時に、リセットしない）

@@ -114,6 +114,8 @@ public class RunningEnemyPlayer : MonoBehaviour
     public void EnemeyRestart()
     {
         gameStatus = GameStatus.ready;
+        firstStepDone = false;
+        enemyRgbd2D.isKinematic = false;
 
         enemyRgbd2D.velocity = Vector2.zero;
         _unsetAnimator("readyStart");

@@ -794,8 +794,7 @@ public class RunningGameController : MonoBehaviour
 		else if(result == 2)
 		{
             Debug.Log("you lose###");
-            goalPastTime = System.DateTime.Now - startTime;
-			runTimeText.text = pastTime.Seconds.ToString() + " sec " + pastTime.Milliseconds.ToString();
+			runTimeText.text = goalPastTime.Seconds.ToString() + " sec " + goalPastTime.Milliseconds.ToString();
 			status = GameStatus.goal;
 			_setResultText("You lose ...");
 			player.PlayerLose();

@@ -172,19 +172,19 @@ public class RunningHowToPlay : MonoBehaviour {
 
 	private void _randLCanvasInit()
 	{
-		yubiForRandL.transform.position = yubiForRandLPos;
+		yubiForRandL.transform.localPosition = yubiForRandLPos;
 		RandLCanvas.gameObject.SetActive(false);
 	}
 
 	private void _rendaCanvasInit()
 	{
-		yubiForRenda.transform.position = yubiForRendaPos;
+		yubiForRenda.transform.localPosition = yubiForRendaPos;
 		RendaCanvas.gameObject.SetActive(false);
 	}
 
 	private void _timingCanvasInit()
 	{
-		yubiForTiming.transform.position = yubiForTimingPos;
+		yubiForTiming.transform.localPosition = yubiForTimingPos;
 		TimingCanvas.gameObject.SetActive(false);
 	}
 	private void _rendaHowTo()

@@ -99,6 +99,54 @@ public class RunningTests
         AssertSaved(play, Constants.hurdleBestScoreKey, Constants.hurdleBestMScoreKey, goal - start, exp, "PoleVaultRockStatus", Constants.rankingScoreKeyHurdle);
     }
 
+    // The demo's jump step plays again when the demo is opened from the pause menu; a pause before
+    // START holds the race; a race the CPU runner wins shows the player's goal time to the end.
+    [Fact]
+    public void HurdleDemoReplaysPauseHoldsTheStartAndALostRaceKeepsItsGoalTime()
+    {
+        using var play = new Play(p => PlayerPrefs.SetInt(Constants.howToPlayShownHurdle, 1));
+        play.Do("Title.GoMenu", "wait 3", "Menu.OpenSingleMenuCanvas", "set Dropdown@TrainingDropdown.value 2", "SingleMenu.SinglePlayStart 8", "wait 6");
+        var demoText = play.Get<HurdleHowToPlay>().howToTextSub;
+        play.Do("hit DemoHurdle DemoPlayer", "wait 1", "set Toggle@DescriptionSkipToggle.isOn true");
+        play.Do("HurdleGameController.OpenPauseCanvas", "HurdleGameController.OpenDescription", "wait 3");
+        Assert.Equal("Tap the RUN button to run!", demoText.text);
+        play.Do("hit DemoHurdle DemoPlayer", "wait 1", "set Toggle@DescriptionSkipToggle.isOn true", "HurdleGameController.ClosePauseCanvas", "wait 6");
+        Assert.Equal("Tap the JUMP button to clear the hurdles!", demoText.text);
+        Assert.DoesNotContain("set running status : True", play.Log);
+
+        // The walk-in (see Play.Walk, its skip done); the CPU runner of difficulty 2 takes off at his lines and wins.
+        play.Do("HurdleGameController.GameStart", "HurdlePlayer.StopHandUpAnimation", "HurdleEnemyPlayer.StopHandUpAnimation", "wait 2",
+            "HurdlePlayer.StopStartAnimation", "HurdleEnemyPlayer.StopStartAnimation", "wait 3.9");
+        var e = GameObject.Find("EnemyPlayer");
+        var lines = Engine.FindAll<HurdleHitTrigger>().Where(h => h.isEnemyJumpTrigger).ToList();
+        Action<int> act = i =>
+        {
+            if (i % 3 == 0) play.Do("HurdleGameController.StopTimingSlider");
+            foreach (var line in lines.Where(l => l.transform.position.x - e.transform.position.x < 1.5f).ToList())
+            {
+                lines.Remove(line);
+                Engine.Raise(line.gameObject, "OnTriggerEnter2D", e.GetComponent<Collider2D>());
+            }
+        };
+        var c = play.Get<HurdleGameController>();
+        string shown;
+        try
+        {
+            play.RaceStart();
+            play.RunTo("EnemyPlayer", 240f, act);
+            Engine.RealTime = true;
+            play.RunTo("Player", 240f, act);
+            shown = c.runTimeText.text;
+            Engine.RealTime = true;
+            play.Do("wait 3.5");
+        }
+        finally { Engine.RealTime = false; }
+        Assert.Equal("You lose ...", c.resultText.text);
+        Assert.Equal(shown, c.runTimeText.text);
+        Assert.Equal(PlayerPrefs.GetInt(Constants.hurdleBestScoreKey) + " sec " + PlayerPrefs.GetInt(Constants.hurdleBestMScoreKey), shown);
+        play.NoExceptions();
+    }
+
     [Fact]
     public void EachHurdleHitSlowsTheRunnerUntilHeIsBackOnHisFeet()
     {
