@@ -301,8 +301,8 @@ public class HurdleGameController : MonoBehaviour {
 
 	public void OpenDescription(){
 		PauseCanvas.gameObject.SetActive(false);
+		//HowToPlayは有効化(OnEnable)で開始
 		DescriptionCanvas.gameObject.SetActive(true);
-		DescriptionCanvas.transform.Find("GameObject").GetComponent<HurdleHowToPlay>().StartHowToPlay();
 	}
 
 	public void SendClosePauseCanvas(){

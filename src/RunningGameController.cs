@@ -240,9 +240,8 @@ public class RunningGameController : MonoBehaviour
         DescriptionCanvas.GetComponent<RectTransform>().sizeDelta = new Vector2(1920, 1080);
         DescriptionCanvas.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 0.5f);
         DescriptionCanvas.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+        //HowToPlayは有効化(OnEnable)で開始
         DescriptionCanvas.gameObject.SetActive(true);
-
-        DescriptionCanvas.transform.Find("GameObject").GetComponent<RunningHowToPlay>().StartHowToPlay();
 
         cameraObj.transform.position = new Vector3(goalPosX, 2.8f, -10.0f);
         mySequence

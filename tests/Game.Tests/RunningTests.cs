@@ -110,6 +110,7 @@ public class RunningTests
         play.Do("hit DemoHurdle DemoPlayer", "wait 1", "set Toggle@DescriptionSkipToggle.isOn true");
         play.Do("HurdleGameController.OpenPauseCanvas", "HurdleGameController.OpenDescription", "wait 3");
         Assert.Equal("Tap the RUN button to run!", demoText.text);
+        Assert.Equal(2, play.Log.Count(l => l.StartsWith("("))); // the demo's run step starts once a showing
         play.Do("hit DemoHurdle DemoPlayer", "wait 1", "set Toggle@DescriptionSkipToggle.isOn true", "HurdleGameController.ClosePauseCanvas", "wait 6");
         Assert.Equal("Tap the JUMP button to clear the hurdles!", demoText.text);
         Assert.DoesNotContain("set running status : True", play.Log);
