@@ -28,6 +28,7 @@ public class GachaGameController : MonoBehaviour {
 	public Text TicketCountText;
 
 	bool isHit;
+	bool isPlaying;
 	bool isTenCountGacha;
 	int totalExp;
 
@@ -82,7 +83,7 @@ public class GachaGameController : MonoBehaviour {
 
 	public bool IsPlaying()
 	{
-		return isHit;
+		return isPlaying;
 	}
 
 	/// <summary>
@@ -90,6 +91,7 @@ public class GachaGameController : MonoBehaviour {
 	/// </summary>
 	public void EggCreate()
 	{
+		isPlaying = true;
 
 		gachaFreeTicket = PlayerPrefs.GetInt(Constants.gachaFreeTicketCount, 0);
 
@@ -260,6 +262,7 @@ public class GachaGameController : MonoBehaviour {
 				} else {
 
 					Debug.Log("ten gacha finish");
+					isHit = true;
 					gachaResult.HitGachaTrigger(true);
 				}
 			}else {

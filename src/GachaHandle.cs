@@ -51,6 +51,7 @@ public class GachaHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
             rotation -= 5;
             if (rotation < -180) {
                 dragging = false;
+                rotation = 0;
                 gameController.EggCreate ();
                 return;
             }

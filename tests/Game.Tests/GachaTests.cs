@@ -40,6 +40,9 @@ public class GachaTests
         Assert.Equal("Gacha", play.Scene);
         Turn(play);
         Assert.Equal((4, 500, 1), (Tickets, Exp, PlayerPrefs.GetInt(Constants.missionGachaPlay, 0)));
+        play.Log.Clear();
+        Turn(play); // turned again while the prize falls: no second draw
+        Assert.Equal(4, Tickets);
         play.Do("wait 1", "hit GameController GachaResult", "wait 9");
         Assert.Equal(1, Prizes());
         var c = play.Get<GachaGameController>();
@@ -63,7 +66,7 @@ public class GachaTests
         Turn(play);
         Assert.Equal((0, 0), (Tickets, Exp));
         for (int i = 0; i < 10; i++) play.Do("wait 1", "hit GameController GachaResult");
-        play.Do("wait 30");
+        play.Do("wait 30", "hit GameController GachaResult", "wait 1"); // a bounce after the tenth ends nothing again
         Assert.Equal(10, Prizes());
         Assert.True(c.RetryTenButton.gameObject.activeSelf);
         play.NoExceptions();
