@@ -18,12 +18,14 @@ public class RankingCanvasController : MonoBehaviour
 	GetRankingData ranking;
 	int myDataInt;
 	double myDataDouble;
+	Dictionary<int, (int, double)> myDataByType = new Dictionary<int, (int, double)>();
 	public Text rankingText;
 
 	public GameObject totalRankingCanvas;
 	bool isEnd = false;
 
 	RectTransform[] itemList;
+	RectTransform ownItem;
 
 	// ランキングデータ用の変数
 	private Dictionary<string[], string> rankDataDouble100m = new Dictionary<string[], string>();
@@ -222,6 +224,7 @@ public class RankingCanvasController : MonoBehaviour
 				rankDataIntAll = SingletonMonoBehaviour<RankingManager>.Instance.GetRankingFixedDataInt();
 				break;
 		}
+		myDataByType[rankingType] = (myDataInt, myDataDouble);
 	}
 
 	private void _displayRankingData(int rankingType)
@@ -280,6 +283,8 @@ public class RankingCanvasController : MonoBehaviour
 	{
 		bool containsOwn = false;
 		int rank = 1;
+		foreach (var row in itemList) row.SetParent(null, false);
+		if (ownItem != null) Destroy(ownItem.gameObject);
 		foreach (KeyValuePair<string[], int> pair in rankDataInt)
 		{
 			var item = itemList[rank - 1];
@@ -315,7 +320,7 @@ public class RankingCanvasController : MonoBehaviour
 		// 自分のランキングがなかったときは別で表示
 		if (!containsOwn)
 		{
-			var item = Instantiate(prefab) as RectTransform;
+			var item = ownItem = Instantiate(prefab) as RectTransform;
 			item.SetParent(content.transform, false);
 
 			// 順位
@@ -339,6 +344,8 @@ public class RankingCanvasController : MonoBehaviour
 	{
 		bool containsOwn = false;
 		int rank = 1;
+		foreach (var row in itemList) row.SetParent(null, false);
+		if (ownItem != null) Destroy(ownItem.gameObject);
 		foreach (KeyValuePair<string[], string> pair in rankDataDouble)
 		{
 			var item = itemList[rank - 1];
@@ -374,7 +381,7 @@ public class RankingCanvasController : MonoBehaviour
 		// 自分のランキングがなかったときは別で表示
 		if (!containsOwn)
 		{
-			var item = Instantiate(prefab) as RectTransform;
+			var item = ownItem = Instantiate(prefab) as RectTransform;
 			item.SetParent(content.transform, false);
 
 			// 順位
@@ -416,6 +423,7 @@ public class RankingCanvasController : MonoBehaviour
 
 			return;
 		}
+		(myDataInt, myDataDouble) = myDataByType[type];
 
 		switch (type)
 		{
@@ -498,6 +506,12 @@ public class RankingCanvasController : MonoBehaviour
 				LoadingView.gameObject.SetActive(false);
 				SelectButton.interactable = true;
 				SelectCompetition(type);
+				break;
+			}
+			if (rankingStatus[type] == 2)
+			{
+				LoadingView.gameObject.SetActive(false);
+				SelectButton.interactable = true;
 				break;
 			}
 

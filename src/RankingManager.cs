@@ -95,10 +95,11 @@ public class RankingManager : SingletonMonoBehaviour<RankingManager>
 
 					NameForKey[0] = Convert.ToString(objList[i]["name"]);
 					NameForKey[1] = Convert.ToString(objList[i]["displayName"]);
+					double score = Math.Round(Convert.ToDouble(objList[i][keyName]), 3, MidpointRounding.AwayFromZero);
 					if(type == 2){
-						rankingData.Add(NameForKey, Convert.ToString(Math.Truncate(Convert.ToDouble(objList[i][keyName]))) + "m" + (Convert.ToDouble(objList[i][keyName]) % 1).ToString("0.000").Substring(2,3));
+						rankingData.Add(NameForKey, Convert.ToString(Math.Truncate(score)) + "m" + (score % 1).ToString("0.000").Substring(2,3));
 					} else {
-						rankingData.Add(NameForKey, Convert.ToString(Math.Truncate(Convert.ToDouble(objList[i][keyName]))) + "." + (Convert.ToDouble(objList[i][keyName]) % 1).ToString("0.000").Substring(2,3));
+						rankingData.Add(NameForKey, Convert.ToString(Math.Truncate(score)) + "." + (score % 1).ToString("0.000").Substring(2,3));
 					}
 				}
 

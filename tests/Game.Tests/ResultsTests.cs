@@ -100,6 +100,7 @@ public class ResultsTests
             Me(p);
             PlayerPrefs.SetInt(Constants.runningBestScoreSecKey, 15);
             PlayerPrefs.SetInt(Constants.runningBestScoreMsecKey, 20);
+            PlayerPrefs.SetInt(Constants.archeryBestScoreKey, 42);
             Others(105, "runScore", i => 9.5 + (104 - i) * 0.05);
             Others(3, "totalScore", i => (i + 1) * 100);
         });
@@ -108,14 +109,29 @@ public class ResultsTests
         Assert.Equal("1 P104 9.500", Row(content.GetChild(0)));
         Assert.Equal("100 P5 14.450", Row(content.GetChild(99)));
         Assert.Equal("- me 15.02", Row(content.GetChild(content.childCount - 1)));
+        Assert.Equal(101, content.childCount);
 
         foreach (int type in new[] { 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 30, 50, 100, 1 })
         {
             play.Do("RankingCanvasController.SelectCompetition " + type);
             Assert.Contains("select competition : " + type + " : 99", play.Log);
-            if (type == 100) Assert.Equal("1 P2 300|2 P1 200|3 P0 100", string.Join("|", Enumerable.Range(0, 3).Select(i => Row(content.GetChild(i)))));
+            if (type == 3) Assert.Equal("- me 42", Row(Assert.Single(content.Cast<Transform>())));
+            if (type == 100) Assert.Equal("1 P2 300|2 P1 200|3 P0 100|- me 0", string.Join("|", content.Cast<Transform>().Select(Row)));
         }
         play.NoExceptions();
+    }
+
+    [Fact]
+    public void MenuBrowserStopsLoadingWhenTheBoardsCannotBeFetched()
+    {
+        using var play = new Play(Me);
+        play.Do("Title.GoMenu", "wait 4");
+        System.IO.File.WriteAllText(Environment.GetEnvironmentVariable("NCMB_DATA"), "down"); // the backend fails every request
+        play.Do("Menu.DisplayRanking", "wait 3");
+        var c = play.Get<RankingCanvasController>();
+        Assert.False(c.LoadingView.gameObject.activeSelf);
+        play.Do("RankingCanvasController.SelectCompetition 2", "wait 16");
+        Assert.True(!c.LoadingView.gameObject.activeSelf && c.SelectButton.interactable);
     }
 
     [Fact]
