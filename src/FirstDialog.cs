@@ -70,8 +70,6 @@ public class FirstDialog : MonoBehaviour
         StartCoroutine(WaitChangeNameForTitle(playerName, inputPlayerName));
 
         SingletonMonoBehaviour<UserAuth>.Instance.changeNameForTitle(inputPlayerName, pass);
-
-        nextButton.interactable = true;
     }
 
 
@@ -90,6 +88,7 @@ public class FirstDialog : MonoBehaviour
                 PlayerPrefs.Save();
                 titleText.text = "Let's proceed to the next step.";
                 LoadingCanvas.gameObject.SetActive(false);
+                nextButton.interactable = true;
                 isChangeName = true;
             }
             else if (status == 2)

@@ -200,12 +200,12 @@ public class Menu : MonoBehaviour
     }
 
     /// <summary>
-    /// Second and last sign-up attempt. The new GUID is assigned to this component's name property
-    /// and used as the user name, and any failure here goes straight to _goTitle.
+    /// Second and last sign-up attempt. A new GUID is saved and used as the user name, and any
+    /// failure here goes straight to _goTitle.
     /// </summary>
     private void _retryOnce() {
         var newName = Guid.NewGuid();
-        name = newName.ToString();
+        var name = newName.ToString();
         PlayerPrefs.SetString(Constants.userNameKey, name);
 
         var userPassword = PlayerPrefs.GetString(Constants.userPasswordKey, null);

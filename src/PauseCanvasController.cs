@@ -25,7 +25,7 @@ public class PauseCanvasController : MonoBehaviour {
     public void OpenHelpCanvas()
     {
         //コンポーネントのcanvasを非表示にする
-        if (RemoveCanvasList.Length > 1)
+        if (RemoveCanvasList.Length > 0)
         {
             foreach (Canvas removeCanvas in RemoveCanvasList)
             {

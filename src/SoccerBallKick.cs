@@ -72,8 +72,9 @@ public class SoccerBallKick : MonoBehaviour , IBeginDragHandler , IDragHandler ,
 		posY = localPos.y - startPos.y;
 		vec = new Vector2 (posX , posY).normalized;
 		direction = Mathf.Atan2 (vec.y , vec.x) * Mathf.Rad2Deg ;
-		if (direction < 40.0f && direction > 140.0f) 
+		if (direction < 40.0f || direction > 140.0f) 
 		{
+			isHalfOver = false;
 			return;	
 		}
 		ball.MoveSoccerBall (direction , true);

@@ -201,6 +201,8 @@ public class StageCompleteController : MonoBehaviour
     {
         yield return new WaitForSeconds(3);
         decathlonThreeCanvas.gameObject.SetActive(false);
+        decathlonFiveCanvas.gameObject.SetActive(false);
+        decathlonAllCanvas.gameObject.SetActive(false);
         
         StartCoroutine(FinishStageCompleteCanvas(0.1f));
     }

@@ -36,6 +36,8 @@ public static partial class SceneTable
             d.LoadingCanvas = Hidden(d.gameObject, "LoadingCanvas");
             d.ErrorCanvas = Hidden(d.gameObject, "ErrorCanvas");
             d.errorText = Obj(d.ErrorCanvas.gameObject, "ErrorText", typeof(Text)).GetComponent<Text>();
+            d.nextButton = Obj(d.gameObject, "NextButton", typeof(Button)).GetComponent<Button>();
+            d.nextButton.interactable = false; // until a name is registered
         });
         Scene("Loading", () =>
         {

@@ -49,6 +49,7 @@ public class AccountTests
         play.Do("set InputField.text Runner", "FirstDialog.SaveTextForTitle", "wait 1");
         Assert.Equal("Let's proceed to the next step.", play.Get<Text>("titleText").text);
         Assert.Equal("Runner", PlayerPrefs.GetString(Constants.userNameKey));
+        Assert.True(play.Get<FirstDialog>().nextButton.interactable);
         Assert.True(CanLogIn("Runner", "pw"));
 
         play.Do("FirstDialog.GoNextButtonPositionCanvas", "set Dropdown@RunSettingDropdown.value 1");
@@ -108,7 +109,7 @@ public class AccountTests
         play.Do("set InputField.text Taken", "FirstDialog.SaveTextForTitle", "wait 1");
         Assert.True(dialog.ErrorCanvas.gameObject.activeSelf);
         Assert.Equal("Duplicate Error.", dialog.errorText.text);
-        Assert.False(PlayerPrefs.HasKey(Constants.userNameKey));
+        Assert.False(PlayerPrefs.HasKey(Constants.userNameKey) || dialog.nextButton.interactable);
     }
 
     [Fact]

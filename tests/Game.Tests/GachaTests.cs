@@ -79,6 +79,8 @@ public class GachaTests
         Assert.Equal("Soccer", play.Scene);
         play.Do("SoccerGameController.StartGache");
         Assert.Equal(4, Tickets);
+        play.Do("drag SoccerBallKick 100 600 700 700"); // sideways over the half line: no kick
+        Assert.Equal(Vector2.zero, play.Get<SoccerBall>().GetComponent<Rigidbody2D>().velocity);
         play.Do("drag SoccerBallKick 375 200 375 1000", "hit GoalTop SoccerBall", "wait 12");
         Assert.Equal((1, 1), (Prizes(), PlayerPrefs.GetInt(Constants.missionSoccerSuccess, 0)));
         play.Do("SoccerGameController.RetryGame false", "wait 0.1", "SoccerGameController.StartGache",

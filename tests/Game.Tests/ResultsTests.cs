@@ -34,10 +34,10 @@ public class ResultsTests
         return string.Join(" ", new[] { "RankText", "NameText", "ScoreText" }.Select(n => row.Find(n).GetComponent<Text>().text));
     }
 
-    // From the menu a 3-event decathlon (100 m, long jump, archery) into its first event.
-    private static void StartDecathlon(Play play)
+    // From the menu a 3-event (or count-event) decathlon (100 m, long jump, archery, ...) into its first event.
+    private static void StartDecathlon(Play play, int count = 3)
     {
-        play.Do("Title.GoMenu", "wait 3", "Menu.GoDecathlon", "DecathlonSelectController.DecathlonStart 3", "wait 4");
+        play.Do("Title.GoMenu", "wait 3", "Menu.GoDecathlon", "DecathlonSelectController.DecathlonStart " + count, "wait 4");
         Assert.Equal("Ground", play.Scene);
     }
 
@@ -45,15 +45,16 @@ public class ResultsTests
     public void PassedEventShowsResultThenItsBoardAndNextGoesOnToTheNextEvent()
     {
         using var play = new Play(p => { Me(p); Others(102, "runScore", i => 9.5004 + i * 0.05); }); // no tie with a time in whole ms
-        StartDecathlon(play);
+        StartDecathlon(play, 5);
         play.Run100();
         play.Do("wait 5");
         double time = PlayerPrefs.GetInt(Constants.runningBestScoreSecKey) + PlayerPrefs.GetInt(Constants.runningBestScoreMsecKey) / 1000.0;
         Assert.Equal("13 sec 000", play.Get<StageCompleteController>().passText.text);
         Assert.Equal(AllGameDifinition.resultString, play.Get<StageCompleteController>().resultText.text);
-        Assert.Equal(new[] { 2, 3 }, AllGameDifinition.playList);
+        Assert.Equal(new[] { 2, 3, 4, 5 }, AllGameDifinition.playList);
 
         play.Do("wait 12");
+        Assert.False(play.Get<StageCompleteController>().decathlonFiveCanvas.gameObject.activeSelf); // the run's summary shown and closed
         var board = play.Get<CommonRankingCanvasController>();
         Assert.True(board.GetComponent<Canvas>().enabled);
         Assert.Equal("100 m", board.rankingText.text);
