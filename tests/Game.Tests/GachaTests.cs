@@ -40,6 +40,9 @@ public class GachaTests
         Assert.Equal("Gacha", play.Scene);
         Turn(play);
         Assert.Equal((4, 500, 1), (Tickets, Exp, PlayerPrefs.GetInt(Constants.missionGachaPlay, 0)));
+        play.Log.Clear();
+        Turn(play); // turned again while the prize falls: no second draw
+        Assert.Equal(4, Tickets);
         play.Do("wait 1", "hit GameController GachaResult", "wait 9");
         Assert.Equal(1, Prizes());
         var c = play.Get<GachaGameController>();
@@ -63,7 +66,7 @@ public class GachaTests
         Turn(play);
         Assert.Equal((0, 0), (Tickets, Exp));
         for (int i = 0; i < 10; i++) play.Do("wait 1", "hit GameController GachaResult");
-        play.Do("wait 30");
+        play.Do("wait 30", "hit GameController GachaResult", "wait 1"); // a bounce after the tenth ends nothing again
         Assert.Equal(10, Prizes());
         Assert.True(c.RetryTenButton.gameObject.activeSelf);
         play.NoExceptions();
@@ -76,6 +79,8 @@ public class GachaTests
         Assert.Equal("Soccer", play.Scene);
         play.Do("SoccerGameController.StartGache");
         Assert.Equal(4, Tickets);
+        play.Do("drag SoccerBallKick 100 600 700 700"); // sideways over the half line: no kick
+        Assert.Equal(Vector2.zero, play.Get<SoccerBall>().GetComponent<Rigidbody2D>().velocity);
         play.Do("drag SoccerBallKick 375 200 375 1000", "hit GoalTop SoccerBall", "wait 12");
         Assert.Equal((1, 1), (Prizes(), PlayerPrefs.GetInt(Constants.missionSoccerSuccess, 0)));
         play.Do("SoccerGameController.RetryGame false", "wait 0.1", "SoccerGameController.StartGache",
