@@ -93,6 +93,7 @@ public class ArcheryGameController : MonoBehaviour {
 		describe.StartHowToPlay();
 
 		cameraObj.transform.position = new Vector3(0, 0, -10);
+		mySequence = DOTween.Sequence();
 		mySequence.AppendInterval(2f).Append(cameraObj.transform.DOMove(new Vector3(0, 0, -10), 9f)
 			.OnComplete (() => {
 				DescriptionText.GetComponent<RectTransform>().DOScale(new Vector3(0.01f,0.01f),1f);
@@ -149,7 +150,7 @@ public class ArcheryGameController : MonoBehaviour {
 			}
 			totalBestGamePointText.text = bestScore.ToString() + " P";
 		}else{
-			totalPointText.gameObject.SetActive(false);
+			totalGamePointText.gameObject.SetActive(false);
 			totalBestGamePointText.gameObject.SetActive(false);
 		}
 	}
@@ -321,7 +322,7 @@ public class ArcheryGameController : MonoBehaviour {
 	private void _setDecathlonTotalPoint(){
 		
 		AllGameDifinition.totalPoint = AllGameDifinition.totalPoint + this.resultPoint;		
-		this.totalPointText.text = AllGameDifinition.totalPoint.ToString () + " P";
+		this.totalGamePointText.text = AllGameDifinition.totalPoint.ToString () + " P";
 
 		int maxPlayListNo = AllGameDifinition.playListCount;
 		Debug.Log ("_setDecathlonTotalPoint " + AllGameDifinition.playListCurrentNum);

@@ -152,7 +152,7 @@ public class ArcheryHowToPlay : MonoBehaviour {
 				arrow.SetActive(true);
 				arrowMoving = true;
 			});
-			DOTween.ToAlpha(() => yubiImage.color, (color) => yubiImage.color = color, 128f, 0.2f);
+			DOTween.ToAlpha(() => yubiImage.color, (color) => yubiImage.color = color, 0.5f, 0.2f);
 			yubiObj.transform.Find ("OnScreen").gameObject.SetActive (false);
 		});
 	}
@@ -165,8 +165,7 @@ public class ArcheryHowToPlay : MonoBehaviour {
 
 	private Vector3 getScreenBottomRight() {
 		Vector3 bottomRight = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
-		Vector3 pixelBottomRight = mainCamera.WorldToScreenPoint(bottomRight);
-		pixelBottomRight.Scale(new Vector3(1f, -1f, 1f));
-		return pixelBottomRight;
+		bottomRight.Scale(new Vector3(1f, -1f, 1f));
+		return bottomRight;
 	}
 }

@@ -91,6 +91,7 @@ public class ArcheryItemHitTrigger : MonoBehaviour {
 		appleEndPos.x = getScreenTopLeftForCanvas ().x * 1.2f;
 		appleEndPos.y = Random.Range (getScreenBottomRightForCanvas ().y, getScreenTopLeftForCanvas ().y * 0.8f);
 		appleRad = Mathf.Atan2 (appleEndPos.y - appleStartPos.y, appleEndPos.x - appleStartPos.x);
+		applePos = appleStartPos;
 
 		Debug.Log ("start pos : " + appleStartPos);
 		Debug.Log ("end pos : " + appleEndPos);

@@ -36,9 +36,6 @@ public class ArcheryRockOnHitTrigger : MonoBehaviour {
 	}
 
 	void OnTriggerExit2D(Collider2D other){
-		if (isGameEnd) {
-			return;
-		}
 		if (other.tag == "EnemyPlayer") {
 			if (targetCount > 0) {
 				targetCount--;

@@ -31,6 +31,8 @@ public class TargetTests
     {
         using var play = Open(3);
         Assert.Equal("Archery2", play.Scene);
+        var arrow = Engine.FindAll<ArcheryHowToPlay>(true)[0].arrow.transform.position; // the demo's arrow left the view at its right edge
+        Assert.InRange(arrow.x, 0f, Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0f, 0f)).x + 1f);
         int exp = PlayerPrefs.GetInt(Constants.totalExpRemain);
         play.Archery();
         var points = Points(play, "point : ");
@@ -48,17 +50,25 @@ public class TargetTests
     }
 
     [Fact]
-    public void ArcheryCountdownRunOutAndMissedShotsScoreNothingAndFail()
+    public void ArcheryCountdownRunOutAndMissedShotsScoreNothingAfterAnItemHitAndFail()
     {
         using var play = Open(3);
         play.Do("ArcheryGameController2.GameStart", "drag ArcheryRockOnMove 667 375 668 376 hold", "wait 6");
         Assert.Contains("time up", play.Log);
-        for (int i = 0; i < 6; i++) play.Do("wait 2", "ArcheryGameController2.NextPlay", "wait 1", "drag ArcheryRockOnMove 667 375 400 100");
+        for (int i = 0; i < 6; i++)
+        {
+            play.Do("wait 2", "ArcheryGameController2.NextPlay", "wait 1");
+            if (i == 5) play.Do("hit RockOnTrigger Mushroom exit"); // round 12 hides round 8's items
+            if (i == 4) play.Do("drag ArcheryRockOnMove 667 375 668 376 hold", "hit RockOnTrigger Mushroom", "hit RockOnTrigger Mushroom stay", "drop ArcheryRockOnMove");
+            else play.Do("drag ArcheryRockOnMove 667 375 400 100");
+        }
         play.Do("wait 2");
-        Assert.All(Points(play, "point : "), p => Assert.Equal(0, p));
-        Assert.Equal("0", play.Get<Text>("totalPointText").text);
+        var points = Points(play, "point : ");
+        Assert.InRange(points[5], 550, 850); // round 8's item; every other shot missed
+        Assert.All(points.Where((p, i) => i != 5), p => Assert.Equal(0, p));
+        Assert.Equal(points[5].ToString(), play.Get<Text>("totalPointText").text);
         Assert.Contains("gameover ", play.Log);
-        Assert.Equal(0, PlayerPrefs.GetInt(Constants.archeryBestScoreKey));
+        Assert.Equal(points[5], PlayerPrefs.GetInt(Constants.archeryBestScoreKey));
         play.NoExceptions();
     }
 
