@@ -999,7 +999,7 @@ public class CurlingController : MonoBehaviour, IBeginDragHandler, IDragHandler,
                 }
                 else if (nearObj.Key.name.Substring(0, 10) == "CurlingOwn")
                 {
-                    nearObj.Key.GetComponent<SpriteRenderer>().DOFade(0.0f, 0.2f).SetEase(Ease.Linear).SetLoops(4, LoopType.Restart);
+                    nearObj.Key.GetComponent<SpriteRenderer>().DOFade(0.0f, 0.2f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo);
 
                     if (winner == 0 || winner == 1)
                     {
@@ -1023,7 +1023,7 @@ public class CurlingController : MonoBehaviour, IBeginDragHandler, IDragHandler,
                 }
                 else if (nearObj.Key.name.Substring(0, 10) == "CurlingEne")
                 {
-                    nearObj.Key.GetComponent<SpriteRenderer>().DOFade(0.0f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Restart);
+                    nearObj.Key.GetComponent<SpriteRenderer>().DOFade(0.0f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo);
 
                     if (winner == 0 || winner == 2)
                     {

@@ -114,6 +114,8 @@ public class CurlingHowToPlay : MonoBehaviour {
     }
 
     public void StartHowToPlay() {
+        curlingHit = false;
+        brushCount = 0;
         if(Application.systemLanguage == SystemLanguage.Japanese) {
             howToTextSub.GetComponent<TextLocalizer>().SetJapaneseString("ストーンをタップしたまま移動させましょう");
         }

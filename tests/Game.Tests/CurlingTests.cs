@@ -89,6 +89,7 @@ public class CurlingTests
         play.Do("set Toggle@DescriptionSkipToggle.isOn true", "CurlingController.GameStart");
         Assert.Equal(0, Throw(play, 120)); // short of the house: the other side's stones are nearest
         Assert.Equal("0 P", Text(play, "firstResultText"));
+        Assert.All(GameObject.Find("CurlingList").GetComponentsInChildren<SpriteRenderer>(), s => Assert.Equal(1f, s.color.a)); // the stones that blinked in the count show again
         int second = Throw(play, 205); // on the button
         Assert.True(second >= 270);
         Assert.Equal(second + " P", Text(play, "secondResultText"));
