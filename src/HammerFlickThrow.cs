@@ -28,7 +28,7 @@ public class HammerFlickThrow : MonoBehaviour {
                 isFlickStart = true;
 			}            
 
-			if (!isFlickStart && Input.touchCount > 0) {
+			if (Input.touchCount > 0) {
 				touch = Input.GetTouch(0);
 				if (!isFlickStart && touch.phase == TouchPhase.Began) {				
 					start = new Vector2 (touch.position.x, touch.position.y);
@@ -71,6 +71,7 @@ public class HammerFlickThrow : MonoBehaviour {
         }
 		Debug.Log ("Hammer flick throw Pointer enter");
         isFlickStart = false;
+        flickTime = 0f;
         isFlick = true;
 	}
     

@@ -542,6 +542,7 @@ public class HammerGameController : MonoBehaviour
         if (throwDistance < 0) {
             throwDistance = 0;
         }
+        throwDistance = (float)System.Math.Round(throwDistance, 3);
 
         Debug.Log("throw finish " + playCount);
 
@@ -727,7 +728,9 @@ public class HammerGameController : MonoBehaviour
             }
 
         } else if (isDecathlonBestUpdate) {
-            SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(userName, AllGameDifinition.rankingKeyName, 0, AllGameDifinition.totalPoint);
+            if (userName != null) {
+                SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(userName, AllGameDifinition.rankingKeyName, 0, AllGameDifinition.totalPoint);
+            }
         }
         
     }

@@ -58,6 +58,7 @@ public class HammerGroundMove : MonoBehaviour
         v.y = Mathf.Sin((Mathf.PI / 180) * direction) * power;
         rd.velocity = v;
         isThrowing = true;
+        isFalling = false;
     }
 
     public void FinishThrow()

@@ -427,6 +427,7 @@ public class JavelinGameController : MonoBehaviour {
         if (tapPoint != TapPoint.left) {
             tapPoint = TapPoint.left;
             if (gameStatus == GameStatus.ready) {
+                PauseButton.interactable = false;
                 gameStatus = GameStatus.start;
                 commonRun.SetRunningStatus(true);
                 Player.StartRunning();
@@ -658,8 +659,10 @@ public class JavelinGameController : MonoBehaviour {
                 SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(userName, AllGameDifinition.rankingKeyName, currentBestScore, 0);
             }
         } else if (isDecathlonBestUpdate) { 
-            Debug.Log("ranking send decathlon only");
-            SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(userName, AllGameDifinition.rankingKeyName, 0, AllGameDifinition.totalPoint);
+            if (userName != null) {
+                Debug.Log("ranking send decathlon only");
+                SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(userName, AllGameDifinition.rankingKeyName, 0, AllGameDifinition.totalPoint);
+            }
         }
     }
 

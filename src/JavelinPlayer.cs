@@ -190,7 +190,7 @@ public class JavelinPlayer : MonoBehaviour
         {
             angle = 10.0f;
         }
-        if (angle >= 90.0f)//最大角度は88°
+        if (angle > 88.0f)//最大角度は88°
         {
             angle = 88.0f;
         }

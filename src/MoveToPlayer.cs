@@ -2,9 +2,9 @@
  * Moves the orthographic camera to follow the athlete, with the mode chosen by inspector flags and
  * by calls from the event logic. Hurdles follow the player vertically, and the trampoline mode
  * zooms out in steps as the player climbs. Running follows the player on x. After PlayerJumping or
- * JavelinThrowing the camera zooms out for one second, and SetJavelinFalling zooms it back in for
- * one second. Coroutines clear the flags shared with FixedUpdate, so the order of calls decides
- * which zoom branch runs.
+ * JavelinThrowing the camera zooms out for one second (a javelin still climbing above the view's
+ * height widens it further), and SetJavelinFalling zooms it back in for one second. Coroutines
+ * clear the flags shared with FixedUpdate, so the order of calls decides which zoom branch runs.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -214,11 +214,11 @@ public class MoveToPlayer : MonoBehaviour {
                 }
             }
             else {
-                spearPosY = Spear.transform.position.y;
                 if (spearPosY > spearPosYLimit && cameraSize < cameraDefaultSize + 15) {
                     if (Spear.transform.position.y > spearPosY)
                         cameraSize *= (Spear.transform.position.y / spearPosY);
                 }
+                spearPosY = Spear.transform.position.y;
             }
         }
 

@@ -69,9 +69,13 @@ public class ThrowTests
         move.OnBeginDrag(e);
         for (int i = 1; i <= 30; i++) { e.position = new Vector2(40f * i, 40f * i); move.OnDrag(e); Engine.Frame(); }
         move.OnEndDrag(e);
-        Play.Until(() => thrown.position.y < 0f);
+        var cam = Camera.main;
+        float widest = 0f;
+        Play.Until(() => { widest = Math.Max(widest, cam.orthographicSize); return thrown.position.y < 0f; });
+        Assert.True(widest > 14f + 5f + 1f, "" + widest); // past the first second's zoom-out, it widens while the hammer climbs
         play.Do("hit GameController HammerObj", "wait 3.1", "drag HammerMove 0 0 200 200");
         Play.Until(() => thrown.position.y < 0f);
+        Assert.True(cam.orthographicSize < 14f, "" + cam.orthographicSize); // zoomed back in as this throw fell too
         play.Do("hit GameController HammerObj", "wait 3.1");
         move.OnBeginDrag(new PointerEventData());
         play.Do("wait 8.1");
