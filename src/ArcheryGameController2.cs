@@ -246,8 +246,8 @@ public class ArcheryGameController2 : MonoBehaviour {
 	}
 
 	public void OpenDescription(){
+		//HowToPlayは有効化(OnEnable)で開始
 		DescriptionCanvas.gameObject.SetActive(true);
-		DescriptionCanvas.transform.Find("GameObject").GetComponent<ArcheryHowToPlay>().StartHowToPlay();
 	}
 
 	public void GameStart() {

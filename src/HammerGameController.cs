@@ -315,8 +315,8 @@ public class HammerGameController : MonoBehaviour
     {
         PauseCanvas.gameObject.SetActive(false);
 
+        //HowToPlayは有効化(OnEnable)で開始
         DescriptionCanvas.gameObject.SetActive(true);
-        DescriptionCanvas.transform.Find("GameObject").GetComponent<HammerHowToPlay>().StartHowToPlay();
 
     }
 

@@ -53,6 +53,8 @@ public class TargetTests
     public void ArcheryCountdownRunOutAndMissedShotsScoreNothingAfterAnItemHitAndFail()
     {
         using var play = Open(3);
+        play.Do("ArcheryGameController2.OpenDescription", "wait 12", "set Toggle@DescriptionSkipToggle.isOn true");
+        Assert.Equal(2, play.Log.Count(l => l == "StartHowToPlay")); // the reopened demo starts once
         play.Do("ArcheryGameController2.GameStart", "drag ArcheryRockOnMove 667 375 668 376 hold", "wait 6");
         Assert.Contains("time up", play.Log);
         for (int i = 0; i < 6; i++)
