@@ -38,6 +38,7 @@ public class ShootingGameController : MonoBehaviour
 	public ShootingBossController bossTarget3;									// ボスの弱点
 	private bool isBossBattle;													// ボスと戦っているかのフラグ
 	private bool isBossDied;													// ボスが死んでいるかのフラグ
+	private bool isJudged;													// 結果判定済みのフラグ
     private Camera mainCamera;													// メインのカメラ
 
 	public AudioClip shootingAudioClip;											// ゲーム中の音声
@@ -153,7 +154,7 @@ public class ShootingGameController : MonoBehaviour
 		//audio play
 		SingletonMonoBehaviour<AudioSePlay>.Instance.SetShootingAudioSource(shootingClip);
 		
-		if(isBossDied) {
+		if(isBossDied || isJudged) {
 			return; 
 		}
 
@@ -168,7 +169,8 @@ public class ShootingGameController : MonoBehaviour
 			bossTarget3.Shooting();
 		}
 
-		if(shootingCount >= remainCount) {
+		// ボスを倒した一発ならWinBossで判定
+		if(shootingCount >= remainCount && !isBossDied) {
 			_judgeNextGame();
 		}
 	}
@@ -394,6 +396,10 @@ public class ShootingGameController : MonoBehaviour
 
 	//次のゲームに進むかの判定（クリアしているか）
 	private void _judgeNextGame() {
+		if(isJudged) {
+			return;
+		}
+		isJudged = true;
 		if(!AllGameDifinition.trainingFlag) {
 			_judgeBestScore();
 

@@ -104,6 +104,24 @@ public class TargetTests
     }
 
     [Fact]
+    public void ShootingBossCountdownRunOutThenTheLastShotsJudgeTheGameOnce()
+    {
+        using var play = Open(11, "hit RockOnMoveImage rightEnemy", "wait 4", "hit RockOnMoveImage leftEnemy", "wait 2");
+        play.Do("ShootingGameController.GameStart");
+        for (int i = 0; i < 10; i++)
+        {
+            Play.Until(() => Engine.FindAll<ShootingTarget>().Count > 0);
+            play.Do("hit RockOnImage ShootingTarget(Clone)", "hit RockOnImage ShootingTarget(Clone) stay", "ShootingStartBullet.StartBullet", "hit RockOnImage ShootingTarget(Clone) exit");
+        }
+        Play.Until(() => Engine.FindAll<ShootingBossController>().Count > 0);
+        play.Do("wait 25");
+        Assert.Single(play.Log, l => l.StartsWith("current score : "));
+        for (int i = 0; i < 10; i++) play.Do("ShootingStartBullet.StartBullet", "wait 0.5");
+        Assert.Single(play.Log, l => l.StartsWith("current score : "));
+        play.NoExceptions();
+    }
+
+    [Fact]
     public void ShootingNineteenMissedShotsThenAHitWithTheLastEndTheGameAndFail()
     {
         using var play = Open(11, "hit RockOnMoveImage rightEnemy", "wait 4", "hit RockOnMoveImage leftEnemy", "wait 2");
