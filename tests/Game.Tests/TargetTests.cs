@@ -21,6 +21,17 @@ public class TargetTests
         return play;
     }
 
+    // Each of the ten targets hit by one shot as it comes up, until the boss appears.
+    private static void TenTargetsUntilTheBoss(Play play)
+    {
+        for (int i = 0; i < 10; i++)
+        {
+            Play.Until(() => Engine.FindAll<ShootingTarget>().Count > 0);
+            play.Do("hit RockOnImage ShootingTarget(Clone)", "hit RockOnImage ShootingTarget(Clone) stay", "ShootingStartBullet.StartBullet", "hit RockOnImage ShootingTarget(Clone) exit");
+        }
+        Play.Until(() => Engine.FindAll<ShootingBossController>().Count > 0);
+    }
+
     private static List<int> Points(Play play, string prefix)
     {
         return play.Log.Where(l => l.StartsWith(prefix)).Select(l => (int)float.Parse(l.Substring(prefix.Length).Split(' ')[0], CultureInfo.InvariantCulture)).ToList();
@@ -81,12 +92,7 @@ public class TargetTests
         Assert.Equal("Shooting", play.Scene);
         int exp = PlayerPrefs.GetInt(Constants.totalExpRemain);
         play.Do("ShootingGameController.GameStart");
-        for (int i = 0; i < 10; i++)
-        {
-            Play.Until(() => Engine.FindAll<ShootingTarget>().Count > 0);
-            play.Do("hit RockOnImage ShootingTarget(Clone)", "hit RockOnImage ShootingTarget(Clone) stay", "ShootingStartBullet.StartBullet", "hit RockOnImage ShootingTarget(Clone) exit");
-        }
-        Play.Until(() => Engine.FindAll<ShootingBossController>().Count > 0);
+        TenTargetsUntilTheBoss(play);
         play.Do("wait 18", "ShootingStartBullet.StartBullet", "hit RockOnImage BossTarget1", "hit RockOnImage BossTarget1 stay");
         play.Do("ShootingStartBullet.StartBullet", "ShootingStartBullet.StartBullet", "ShootingStartBullet.StartBullet", "wait 2");
         int total = Points(play, "point : ").Sum() + 1000;
@@ -108,12 +114,7 @@ public class TargetTests
     {
         using var play = Open(11, "hit RockOnMoveImage rightEnemy", "wait 4", "hit RockOnMoveImage leftEnemy", "wait 2");
         play.Do("ShootingGameController.GameStart");
-        for (int i = 0; i < 10; i++)
-        {
-            Play.Until(() => Engine.FindAll<ShootingTarget>().Count > 0);
-            play.Do("hit RockOnImage ShootingTarget(Clone)", "hit RockOnImage ShootingTarget(Clone) stay", "ShootingStartBullet.StartBullet", "hit RockOnImage ShootingTarget(Clone) exit");
-        }
-        Play.Until(() => Engine.FindAll<ShootingBossController>().Count > 0);
+        TenTargetsUntilTheBoss(play);
         play.Do("wait 25");
         Assert.Single(play.Log, l => l.StartsWith("current score : "));
         for (int i = 0; i < 10; i++) play.Do("ShootingStartBullet.StartBullet", "wait 0.5");
