@@ -20,17 +20,17 @@ public class CanoeEmitter : MonoBehaviour
 		waveScripts = new WaveScript[waves.Length];
 		for (int i = 0; i < waves.Length; i++) {
 			Debug.Log ("emitter awake : " + i);
-			waves [i] = (GameObject)Instantiate (waves [i], transform.position, Quaternion.identity);
+			waves [i] = Instantiate (waves [i], transform.position, Quaternion.identity);
 			waves [i].transform.parent = transform;
 			waves [i].SetActive (false);
 			waveScripts [i] = waves [i].GetComponent<WaveScript> ();
 		}
-		waveItem = (GameObject)Instantiate (waveItem, transform.position, Quaternion.identity);
+		waveItem = Instantiate (waveItem, transform.position, Quaternion.identity);
 		waveItem.transform.parent = transform;
 		waveItem.SetActive (false);
 
 		for (int i = 0; i < randomWaves.Length; i++) {
-			randomWaves [i] = (GameObject)Instantiate (randomWaves [i], transform.position, Quaternion.identity);
+			randomWaves [i] = Instantiate (randomWaves [i], transform.position, Quaternion.identity);
 			randomWaves [i].transform.parent = transform;
 			randomWaves [i].SetActive (false);
 		}

@@ -126,7 +126,7 @@ public class CanoeGameController : MonoBehaviour
     {
         //タブレット縦画面用のキャンバスを非表示にしておく。スタートボタン押下時に表示する
         GameObject obj = ResourceCache.Load("Common/ItemCanvasTate");
-        itemCanvas = Instantiate(obj, Vector2.zero, Quaternion.identity) as GameObject;
+        itemCanvas = Instantiate(obj, Vector2.zero, Quaternion.identity);
         itemCanvas.SetActive(false);
     }
 

@@ -69,7 +69,7 @@ public class CanoePlayer : MonoBehaviour
         int powerLevel = PlayerPrefs.GetInt(Constants.powerLevelKey, 1);
         if(powerLevel > 24)
             powerLevel = 24;
-        hitPoint += (int)(powerLevel / 8);
+        hitPoint += powerLevel / 8;
         gameController.AddLefePoint(hitPoint);
 
         shotDelay = 0.1f;
