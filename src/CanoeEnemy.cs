@@ -143,8 +143,7 @@ public class CanoeEnemy : MonoBehaviour {
 				Vector2 _velocity;
 				_velocity.x = Mathf.Cos (Mathf.Deg2Rad * dir) * moveSpeed;
 				_velocity.y = Mathf.Sin (Mathf.Deg2Rad * dir) * moveSpeed;
-				var velocity = transform.GetComponent<Rigidbody2D> ();
-				velocity.velocity = _velocity;
+				transform.GetComponent<Rigidbody2D> ().velocity = _velocity;
 			}
 		}
 	}

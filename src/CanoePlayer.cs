@@ -138,9 +138,9 @@ public class CanoePlayer : MonoBehaviour
 
     private void moveTargetDirection()
     {
-        var pos = new Vector2(targetPos.x - transform.position.x, targetPos.y - transform.position.y)
+        var direction = new Vector2(targetPos.x - transform.position.x, targetPos.y - transform.position.y)
             .normalized;
-        rgbd.velocity = pos * 4f;
+        rgbd.velocity = direction * 4f;
     }
 
     public void TargetAppear(bool flag, Vector2 pos)

@@ -325,8 +325,8 @@ public class ShootingBossController : MonoBehaviour {
 
     private Vector3 getScreenBottomRight()
     {
-        Vector3 bottomLeft = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
-        bottomLeft.Scale(new Vector3(1, -1, 1));
-        return bottomLeft;
+        Vector3 bottomRight = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
+        bottomRight.Scale(new Vector3(1, -1, 1));
+        return bottomRight;
     }
 }

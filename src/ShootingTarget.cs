@@ -51,7 +51,7 @@ public class ShootingTarget : PoolableObject
 	private void _startTarget()
 	{
 		Debug.Log ("start target");
-		var direction = new Vector2();
+		var velocity = new Vector2();
 		int direDeg = Random.Range(28,65);
 		float speed = Random.Range (speedMin, speedMax);
 		float height = Random.Range (3.0f , 7.0f);
@@ -60,14 +60,14 @@ public class ShootingTarget : PoolableObject
 			speed = speed * 1.3f;
 		}
 		if(this.direction == 1){
-			direction.x = Mathf.Cos( Mathf.PI/180 * direDeg) * speed;
-			direction.y = Mathf.Sin( Mathf.PI/180 * direDeg) * height;
+			velocity.x = Mathf.Cos( Mathf.PI/180 * direDeg) * speed;
+			velocity.y = Mathf.Sin( Mathf.PI/180 * direDeg) * height;
 		}
 		else{
-			direction.x = Mathf.Cos( Mathf.PI/180 * -direDeg ) * -speed;
-			direction.y = Mathf.Sin( Mathf.PI/180 * -direDeg ) * -height;
+			velocity.x = Mathf.Cos( Mathf.PI/180 * -direDeg ) * -speed;
+			velocity.y = Mathf.Sin( Mathf.PI/180 * -direDeg ) * -height;
 		}
-		rgbd.velocity = direction;
+		rgbd.velocity = velocity;
 		point = (int)(Mathf.Abs(rgbd.velocity.x) * 30);
 		if (isSpecialTarget == true) 
 		{
