@@ -144,10 +144,10 @@ public class ShootingBossController : MonoBehaviour {
 	private void limitMove(float direction, float speed)
 	{
 		isLimitMoving = true;
-		Vector2 dv;
-        dv.x = Mathf.Cos(Mathf.Deg2Rad * direction) * speed;
-        dv.y = Mathf.Sin(Mathf.Deg2Rad * direction) * speed;
-        rgbd.velocity = dv;
+		Vector2 velocity;
+        velocity.x = Mathf.Cos(Mathf.Deg2Rad * direction) * speed;
+        velocity.y = Mathf.Sin(Mathf.Deg2Rad * direction) * speed;
+        rgbd.velocity = velocity;
 	}
 
 	private IEnumerator MoveEnemy()
@@ -176,10 +176,10 @@ public class ShootingBossController : MonoBehaviour {
 					_speed = Random.Range (6f, 13f);
 				}
 				
-				Vector2 dv;
-				dv.x = Mathf.Cos(Mathf.Deg2Rad * _direction) * _speed;
-				dv.y = Mathf.Sin(Mathf.Deg2Rad * _direction) * _speed;
-				rgbd.velocity = dv;
+				Vector2 velocity;
+				velocity.x = Mathf.Cos(Mathf.Deg2Rad * _direction) * _speed;
+				velocity.y = Mathf.Sin(Mathf.Deg2Rad * _direction) * _speed;
+				rgbd.velocity = velocity;
 			}
 		}
 	}

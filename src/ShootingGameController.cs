@@ -84,8 +84,8 @@ public class ShootingGameController : MonoBehaviour
 	//初期化処理
     private void Awake()
     {
-		GameObject a_itemcanvas = ResourceCache.Load("Common/ItemCanvas");
-		itemCanvas = GameObject.Instantiate(a_itemcanvas, Vector2.zero, Quaternion.identity);
+		GameObject itemCanvasPrefab = ResourceCache.Load("Common/ItemCanvas");
+		itemCanvas = GameObject.Instantiate(itemCanvasPrefab, Vector2.zero, Quaternion.identity);
 
 		itemCanvas.SetActive(false);
 	}

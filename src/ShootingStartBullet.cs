@@ -6,8 +6,8 @@ public class ShootingStartBullet : MonoBehaviour
 
 	void Start ()
 	{
-		GameObject obj = GameObject.FindGameObjectWithTag ("GameController");
-		gameController = obj.GetComponent<ShootingGameController> ();
+		GameObject gameControllerObj = GameObject.FindGameObjectWithTag ("GameController");
+		gameController = gameControllerObj.GetComponent<ShootingGameController> ();
 	}
 
 	public void StartBullet ()
