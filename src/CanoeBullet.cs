@@ -58,8 +58,8 @@ public class CanoeBullet : MonoBehaviour
 			posX = transform.position.x;
 			posY = transform.position.y;
 		} else {
-			GameObject obj = GameObject.FindGameObjectWithTag ("GameController");
-			gameController = obj.GetComponent<CanoeGameController> ();
+			GameObject gameControllerObj = GameObject.FindGameObjectWithTag ("GameController");
+			gameController = gameControllerObj.GetComponent<CanoeGameController> ();
 			attackPower = gameController.GetBulletAttackPower();
 		}
 		GetComponent<Rigidbody2D> ().velocity = transform.up.normalized * speed;

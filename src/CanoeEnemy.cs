@@ -100,11 +100,11 @@ public class CanoeEnemy : MonoBehaviour {
 	}
 
 	public void StartEnemy(){
-		GameObject goM = GameObject.Find("Main Camera");
-		mainCamera = goM.GetComponent<Camera>();
+		GameObject cameraObj = GameObject.Find("Main Camera");
+		mainCamera = cameraObj.GetComponent<Camera>();
 
-		GameObject gPlayer = GameObject.FindGameObjectWithTag("Player");
-		player = gPlayer.transform.root.gameObject.GetComponent<CanoePlayer>();
+		GameObject playerObj = GameObject.FindGameObjectWithTag("Player");
+		player = playerObj.transform.root.gameObject.GetComponent<CanoePlayer>();
 		limitTop = getScreenTopLeft().y;
 		limitBottom = getScreenTopLeft().y+getScreenBottomRight().y;
 		limitRight = getScreenBottomRight().x*0.8f;
@@ -351,8 +351,8 @@ public class CanoeEnemy : MonoBehaviour {
 	void OnTriggerEnter2D (Collider2D other){
 		if(other.tag == "Bullet" || other.tag == "Finish"){
 			if(other.tag == "Bullet"){
-				CanoeBullet b_etc = other.GetComponent<CanoeBullet> ();
-				hitPoint -= b_etc.GetAttackPower();
+				CanoeBullet hitBullet = other.GetComponent<CanoeBullet> ();
+				hitPoint -= hitBullet.GetAttackPower();
 			}else{
 				hitPoint -= 100;
 			}

@@ -15,8 +15,8 @@ public class CanoeEnemyBullet : PoolableObject {
 	private float limitBottom;	//画面の下端の限界
 
 	public override void Init(){
-		GameObject goM = GameObject.Find("Main Camera");
-		mainCamera = goM.GetComponent<Camera>();
+		GameObject cameraObj = GameObject.Find("Main Camera");
+		mainCamera = cameraObj.GetComponent<Camera>();
 		limitRight = getScreenBottomRight().x;
 		limitLeft = getScreenTopLeft().x;
 		limitTop = getScreenTopLeft().y;

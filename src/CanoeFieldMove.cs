@@ -14,8 +14,8 @@ public class CanoeFieldMove : MonoBehaviour {
 	void Start () {
 		pos = new Vector2(transform.position.x,transform.position.y);
 		if(isGate){
-			GameObject goM = GameObject.Find("Main Camera");
-			mainCamera = goM.GetComponent<Camera>();
+			GameObject cameraObj = GameObject.Find("Main Camera");
+			mainCamera = cameraObj.GetComponent<Camera>();
 			limitBottom = getScreenBottomRight().y;
 		}
 	}

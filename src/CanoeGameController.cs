@@ -125,8 +125,8 @@ public class CanoeGameController : MonoBehaviour
     void Awake()
     {
         //タブレット縦画面用のキャンバスを非表示にしておく。スタートボタン押下時に表示する
-        GameObject obj = ResourceCache.Load("Common/ItemCanvasTate");
-        itemCanvas = Instantiate(obj, Vector2.zero, Quaternion.identity);
+        GameObject itemCanvasPrefab = ResourceCache.Load("Common/ItemCanvasTate");
+        itemCanvas = Instantiate(itemCanvasPrefab, Vector2.zero, Quaternion.identity);
         itemCanvas.SetActive(false);
     }
 
@@ -142,10 +142,10 @@ public class CanoeGameController : MonoBehaviour
     {
         SingletonMonoBehaviour<AudioPlay>.Instance.SetAudio(clip);
 
-        float sw = (float)Screen.width;
-        float sh = (float)Screen.height;
+        float screenWidth = (float)Screen.width;
+        float screenHeight = (float)Screen.height;
         float designated_aspect = 0.5625f;
-        float real_aspect = sw / sh;
+        float real_aspect = screenWidth / screenHeight;
 
         float newScale = backGround.transform.localScale.x * (real_aspect / designated_aspect);
         backGround.transform.localScale = new Vector3(newScale, backGround.transform.localScale.y, 1);
@@ -251,11 +251,11 @@ public class CanoeGameController : MonoBehaviour
     /// </summary>
     IEnumerator moveCameraToStart()
     {
-        GameObject obj = GameObject.Find("Main Camera");
+        GameObject cameraObj = GameObject.Find("Main Camera");
 
         yield return new WaitForSeconds(2.0f);
 
-        obj.transform.DOMove(new Vector3(0, 0, -10), 5.0f).OnComplete(() =>
+        cameraObj.transform.DOMove(new Vector3(0, 0, -10), 5.0f).OnComplete(() =>
         {
             Debug.Log("on complete");
 
@@ -271,7 +271,7 @@ public class CanoeGameController : MonoBehaviour
                 DescriptionCanvas.gameObject.SetActive(false);
                 Debug.Log("on complete 2");
             });
-            if (!obj.GetComponent<MoveToPlayer>().isActiveAndEnabled)
+            if (!cameraObj.GetComponent<MoveToPlayer>().isActiveAndEnabled)
             {
                 //上ボタンを再描画
                 ButtonCanvas.gameObject.SetActive(true);
@@ -296,8 +296,8 @@ public class CanoeGameController : MonoBehaviour
         DescriptionSkipToggle.isOn = false;
 
         //カメラの位置を戻す
-        GameObject obj = GameObject.Find("Main Camera");
-        obj.transform.position = new Vector3(0, 0, -10);
+        GameObject cameraObj = GameObject.Find("Main Camera");
+        cameraObj.transform.position = new Vector3(0, 0, -10);
 
         //上ボタンを再描画
         ButtonCanvas.gameObject.SetActive(true);

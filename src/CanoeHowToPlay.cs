@@ -121,10 +121,10 @@ public class CanoeHowToPlay : MonoBehaviour
         // Dividing the screen size by the parent's scale makes the background cover the screen
         // after the parent scales it; e.g. a 1080-pixel width under scale 0.5 needs a sizeDelta of
         // 2160.
-        var x = transform.parent.GetComponent<RectTransform>().localScale.x;
-        var y = transform.parent.GetComponent<RectTransform>().localScale.y;
+        var scaleX = transform.parent.GetComponent<RectTransform>().localScale.x;
+        var scaleY = transform.parent.GetComponent<RectTransform>().localScale.y;
 
-        backGround.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width/x, Screen.height/y);
+        backGround.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width/scaleX, Screen.height/scaleY);
         backImgRect = backGround.GetComponent<RawImage>().uvRect;
     }
 

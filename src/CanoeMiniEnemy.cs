@@ -236,12 +236,12 @@ public class CanoeMiniEnemy : Spaceship
         GetComponent<Rigidbody2D>().velocity = transform.up * -10 * speed;
     }
 
-    private void OnTriggerEnter2D(Collider2D c)
+    private void OnTriggerEnter2D(Collider2D other)
     {
-        if ((c.tag != "Bullet") && (c.tag != "Finish")) return;
+        if ((other.tag != "Bullet") && (other.tag != "Finish")) return;
         if (isHit) return;
 
-        if (c.tag == "Finish")
+        if (other.tag == "Finish")
         {
             isHit = true;
             gameController.AddPoint(point);
@@ -252,9 +252,9 @@ public class CanoeMiniEnemy : Spaceship
         }
         else
         {
-            CanoeBullet bullet = c.GetComponent<CanoeBullet>();
+            CanoeBullet bullet = other.GetComponent<CanoeBullet>();
             currentHP -= bullet.GetAttackPower();
-            ObjectPool.current.PoolObject(c.gameObject);
+            ObjectPool.current.PoolObject(other.gameObject);
             if (currentHP <= 0)
             {
                 isHit = true;

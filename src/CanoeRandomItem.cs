@@ -161,28 +161,28 @@ public class CanoeRandomItem : MonoBehaviour
     }
 
     //衝突判定
-    private void OnTriggerEnter2D(Collider2D c)
+    private void OnTriggerEnter2D(Collider2D other)
     {
         // Only Bullet and Player contacts pass this filter, and only Player contacts change
         // anything below.
-        if (c.tag != "Bullet" && c.tag != "Player")
+        if (other.tag != "Bullet" && other.tag != "Player")
         {
             return;
         }
 
-        if (c.tag == "Player")
+        if (other.tag == "Player")
         {
             // Type 4 costs the player 2 hit points and type 7 gives back 1. Every other type adds
             // itemPoint to the score and shows it as text, e.g. "30 P" for 30.
             if (itemType == 4)
             {
                 if (resultText) resultText.text = "damage ...";
-                c.GetComponent<CanoePlayer>().Damage(2);
+                other.GetComponent<CanoePlayer>().Damage(2);
             }
             else if (itemType == 7)
             {
                 if (resultText) resultText.text = "Life Up !!";
-                c.GetComponent<CanoePlayer>().GetHitPoint(1);
+                other.GetComponent<CanoePlayer>().GetHitPoint(1);
             }
             else
             {
