@@ -97,37 +97,37 @@ public class CanoePlayer : MonoBehaviour
         {
             if (Input.GetKey("right"))
             {
-                var tempX2 = transform.position.x + Time.deltaTime * 5f;
-                tempX2 = Mathf.Clamp(tempX2, min.x, max.x);
-                transform.position = new Vector2(tempX2, transform.position.y);
+                var newX = transform.position.x + Time.deltaTime * 5f;
+                newX = Mathf.Clamp(newX, min.x, max.x);
+                transform.position = new Vector2(newX, transform.position.y);
             }
             if (Input.GetKey("left"))
             {
-                var tempX = transform.position.x - Time.deltaTime * 5f;
-                tempX = Mathf.Clamp(tempX, min.x, max.x);
-                transform.position = new Vector2(tempX, transform.position.y);
+                var newX = transform.position.x - Time.deltaTime * 5f;
+                newX = Mathf.Clamp(newX, min.x, max.x);
+                transform.position = new Vector2(newX, transform.position.y);
             }
             if (Input.GetKey("up"))
             {
-                var tempY2 = transform.position.y + Time.deltaTime * 5f;
-                tempY2 = Mathf.Clamp(tempY2, min.y, max.y);
-                transform.position = new Vector2(transform.position.x, tempY2);
+                var newY = transform.position.y + Time.deltaTime * 5f;
+                newY = Mathf.Clamp(newY, min.y, max.y);
+                transform.position = new Vector2(transform.position.x, newY);
             }
             if (Input.GetKey("down"))
             {
-                var tempY = transform.position.y - Time.deltaTime * 5f;
-                tempY = Mathf.Clamp(tempY, min.y, max.y);
-                transform.position = new Vector2(transform.position.x, tempY);
+                var newY = transform.position.y - Time.deltaTime * 5f;
+                newY = Mathf.Clamp(newY, min.y, max.y);
+                transform.position = new Vector2(transform.position.x, newY);
             }
             transform.position = new Vector3(transform.position.x, transform.position.y, 0);
         }
         else
         {
-            var tempX = transform.position.x + Input.acceleration.x * 4;
-            var tempY = transform.position.y + (Input.acceleration.y + 0.5f) * 4;
-            tempX = Mathf.Clamp(tempX, min.x, max.x);
-            tempY = Mathf.Clamp(tempY, min.y, max.y);
-            transform.position = Vector2.Lerp(transform.position, new Vector2(tempX, tempY), 5 * Time.deltaTime);
+            var newX = transform.position.x + Input.acceleration.x * 4;
+            var newY = transform.position.y + (Input.acceleration.y + 0.5f) * 4;
+            newX = Mathf.Clamp(newX, min.x, max.x);
+            newY = Mathf.Clamp(newY, min.y, max.y);
+            transform.position = Vector2.Lerp(transform.position, new Vector2(newX, newY), 5 * Time.deltaTime);
         }
 
         if (isTargetAppear)
