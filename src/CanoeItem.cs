@@ -89,8 +89,7 @@ public class CanoeItem : MonoBehaviour
             v.x = Mathf.Cos(Mathf.Deg2Rad * direction) * speed;
             v.y = Mathf.Sin(Mathf.Deg2Rad * direction) * speed;
 
-            var rd = this.GetComponent<Rigidbody2D>();
-            rd.velocity = v;
+            this.GetComponent<Rigidbody2D>().velocity = v;
         }
     }
 
@@ -174,8 +173,7 @@ public class CanoeItem : MonoBehaviour
         v.x = Mathf.Cos(Mathf.Deg2Rad * direction) * speed;
         v.y = Mathf.Sin(Mathf.Deg2Rad * direction) * speed;
 
-        var rd = this.GetComponent<Rigidbody2D>();
-        rd.velocity = v;
+        this.GetComponent<Rigidbody2D>().velocity = v;
     }
 
     void OnTriggerEnter2D(Collider2D other)
