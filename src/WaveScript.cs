@@ -22,9 +22,9 @@ public class WaveScript : MonoBehaviour {
 
     void OnEnable()
     {
-        foreach (var obj in waveShips)
+        foreach (var ship in waveShips)
         {
-            obj.SetActive(true);
+            ship.SetActive(true);
         }
     }
 
