@@ -28,9 +28,9 @@ public class RunningHowToPlay : MonoBehaviour {
 	private Vector3 yubiForTimingPos;
 	private Vector3 yubiForRandLPos;
 
-	private int count1;
-	private int count2;
-	private int count3;
+	private int demoCount;
+	private int rendaTapCount;
+	private int randLTapCount;
 	private bool isRunning;
 
 	private Animator animator;
@@ -78,9 +78,9 @@ public class RunningHowToPlay : MonoBehaviour {
 
 	private void SetDefaultPosition()
 	{
-		count1 = 0;
-		count2 = 0;
-		count3 = 0;
+		demoCount = 0;
+		rendaTapCount = 0;
+		randLTapCount = 0;
 		isRunning = false;
 		isTimingSliderMoving = false;
 		timingSlider.value = 0;
@@ -118,9 +118,9 @@ public class RunningHowToPlay : MonoBehaviour {
 		yubiForTimingPos = yubiForTiming.transform.localPosition;
 		yubiForRandLPos = yubiForRandL.transform.localPosition;
 
-		count1 = 0;
-		count2 = 0;
-		count3 = 0;
+		demoCount = 0;
+		rendaTapCount = 0;
+		randLTapCount = 0;
 
 		isRunning = false;
 		isTimingSliderMoving = false;
@@ -139,13 +139,13 @@ public class RunningHowToPlay : MonoBehaviour {
 			SetDefaultPosition();
 			return;
 		}
-		if(count1 >= 3)
+		if(demoCount >= 3)
 		{
 			DescriptionSkipToggle.gameObject.SetActive(true);
 			return;
 		}
 
-		switch(count1 % 3)
+		switch(demoCount % 3)
 		{
 			case 0:
 			//Renda 
@@ -165,7 +165,7 @@ public class RunningHowToPlay : MonoBehaviour {
 			_randLHowTo();
 			break;
 		}
-		count1 ++;
+		demoCount ++;
 		Invoker.InvokeDelayed(HowToPlay, 3.5f); 
 
 	}
@@ -200,7 +200,7 @@ public class RunningHowToPlay : MonoBehaviour {
 			SetDefaultPosition();
 			return;
 		}
-		if(count2 % 2 == 0)
+		if(rendaTapCount % 2 == 0)
 		{
 			yubiForRenda.transform.DOMove(runButtonBottom.transform.position, .2f);
 		}
@@ -208,7 +208,7 @@ public class RunningHowToPlay : MonoBehaviour {
 		{
 			yubiForRenda.transform.DOMove(runButtonTop.transform.position, .2f);
 		}
-		count2 ++;
+		rendaTapCount ++;
 		Invoker.InvokeDelayed(MoveRendaButton, .2f);
 		if(!isRunning)
 		{
@@ -240,7 +240,7 @@ public class RunningHowToPlay : MonoBehaviour {
 			SetDefaultPosition();
 			return;
 		}
-		if(count3 % 2 == 0)
+		if(randLTapCount % 2 == 0)
 		{
 			yubiForRandL.transform.DOLocalMove(rightButtonPos, .2f);
 		}
@@ -248,7 +248,7 @@ public class RunningHowToPlay : MonoBehaviour {
 		{
 			yubiForRandL.transform.DOLocalMove(leftButtonPos, .2f);
 		}
-		count3 ++;
+		randLTapCount ++;
 		Invoker.InvokeDelayed(MoveRandLButton, .2f);
 	}
 }
