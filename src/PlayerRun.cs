@@ -120,7 +120,7 @@ public class PlayerRun : MonoBehaviour
     private bool debugRunning;
 
     //スライダーが動いたフレーム数
-    private int count;
+    private int timingSliderFrameCount;
 
     // Use this for initialization
     void Start()
@@ -226,7 +226,7 @@ public class PlayerRun : MonoBehaviour
         //タイミングランでスライダーが動いていたら
         if (timingSliderMoving)
         {
-            count++;
+            timingSliderFrameCount++;
             //タイミングスライダーを動かす
             timingSlider.value = timingSlider.value + Time.deltaTime * staminaBarSpeed;
 
