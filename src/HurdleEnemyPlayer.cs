@@ -44,8 +44,8 @@ public class HurdleEnemyPlayer : MonoBehaviour
         startPos = this.transform.position;
         startWalkPosX = this.transform.position.x;
 
-        int diff = AllGameDifinition.trainingFlag ? AllGameDifinition.singlePlayDifficulty : AllGameDifinition.difficulty;
-        switch (diff)
+        int difficulty = AllGameDifinition.trainingFlag ? AllGameDifinition.singlePlayDifficulty : AllGameDifinition.difficulty;
+        switch (difficulty)
         {
             case 0:
                 power1 = 8f;
