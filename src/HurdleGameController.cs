@@ -352,11 +352,11 @@ public class HurdleGameController : MonoBehaviour {
             string spriteName = spritePath+i+flameName;
 
 			//ゴール地点にはオブジェクトを配置しないのでrmを変更しない
-			GameObject gameObject;
+			GameObject meterObj;
 			if(i != 11){
-				gameObject = ResourceCache.Load(spriteName);
+				meterObj = ResourceCache.Load(spriteName);
 				float width = ((goalPosX - 2) - spaceDis) / 11 * i;
-				Instantiate(gameObject, new Vector3(width, -1.53f, 0f), Quaternion.identity);
+				Instantiate(meterObj, new Vector3(width, -1.53f, 0f), Quaternion.identity);
 			}
 
 		}
@@ -639,9 +639,9 @@ public class HurdleGameController : MonoBehaviour {
 	private void _rocketStart(){
 		PauseButton.interactable = false;
 
-		DateTime shotTime = DateTime.Now;
+		DateTime clickTime = DateTime.Now;
 		//最初の入力から0.3以内に入力があった場合ナイススタート
-		if(shotTime <= startTime.AddMilliseconds(300)){
+		if(clickTime <= startTime.AddMilliseconds(300)){
 			NiceStart();
 			commonRun.RocketStart(500f);
 		}else{
@@ -811,24 +811,24 @@ public class HurdleGameController : MonoBehaviour {
 			SingletonMonoBehaviour<SetPlayerStatus>.Instance.SetExp(resultPoint);
 		}
 
-		string name = PlayerPrefs.GetString(Constants.userNameKey, null);
+		string userName = PlayerPrefs.GetString(Constants.userNameKey, null);
 		if(isBestUpdate && isDecathlonBestUpdate){
 			//最高記録を更新しながら、デカスロンスコアも更新した
-			if(name != null){
+			if(userName != null){
              Debug.Log("ranking send double");
              float result = goalPastTime.Seconds + (goalPastTime.Milliseconds/1000f);
-			SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(name, AllGameDifinition.rankingKeyName, result, AllGameDifinition.totalPoint);
+			SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(userName, AllGameDifinition.rankingKeyName, result, AllGameDifinition.totalPoint);
 			}
 		}else if(isBestUpdate){
 			//記録だけ更新した
-			if(name != null){
+			if(userName != null){
                  Debug.Log("ranking send single");
                  float result = goalPastTime.Seconds + (goalPastTime.Milliseconds/1000f);
-				SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(name, AllGameDifinition.rankingKeyName, result, 0f);
+				SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(userName, AllGameDifinition.rankingKeyName, result, 0f);
 			}
 		}else if(isDecathlonBestUpdate){
 			//デカスロンスコアだけ更新した
-			SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(name, AllGameDifinition.rankingKeyName, 0f, AllGameDifinition.totalPoint);
+			SingletonMonoBehaviour<RankingManager>.Instance.setRankingData(userName, AllGameDifinition.rankingKeyName, 0f, AllGameDifinition.totalPoint);
 		}
 	}
 
