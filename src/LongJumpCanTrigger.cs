@@ -15,7 +15,7 @@ public class LongJumpCanTrigger : MonoBehaviour
     {
         if (other.tag == "Player")
         {
-            gameController.SendMessage("SetGameStatus", (int)2);//プレイヤーがゲームのフェイズを飛んでいる段階に遷移
+            gameController.SendMessage("SetGameStatus", 2);//プレイヤーがゲームのフェイズを飛んでいる段階に遷移
         }
     }
 }

@@ -17,7 +17,7 @@ public class LongJumpFlyingTrigger : MonoBehaviour
         if (other.tag == "Player")
         {
             Debug.Log("player hit flying trigger : " + other.transform);
-            gameController.SendMessage("SetGameStatus", (int)4);//ゲームのフェイズをUIをいじること自由な状態に変更
+            gameController.SendMessage("SetGameStatus", 4);//ゲームのフェイズをUIをいじること自由な状態に変更
         }
     }
 }

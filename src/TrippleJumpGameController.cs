@@ -89,7 +89,7 @@ public class TrippleJumpGameController : MonoBehaviour
     void Awake()
     {
         GameObject obj = ResourceCache.Load("Common/ItemCanvas");
-        itemCanvas = (GameObject)Instantiate(obj, Vector2.zero, Quaternion.identity);
+        itemCanvas = Instantiate(obj, Vector2.zero, Quaternion.identity);
         itemCanvas.SetActive(false);
     }
 
