@@ -614,35 +614,35 @@ public class TrippleJumpGameController : MonoBehaviour
 
     private void jumpFinish(float start, float end)
     {
-        float bist4 = (end - start) / 5f;
-        if (bist4 < 0)
+        float distance = (end - start) / 5f;
+        if (distance < 0)
         {
-            bist4 = 0;
+            distance = 0;
         }
         switch (playCount)
         {
             case 1:
-                float cm = bist4 % 1f;
-                firstScoreText.text = (int)System.Math.Truncate(bist4) + "m" + cm.ToString("F3").Substring(2, 3);
+                float cm = distance % 1f;
+                firstScoreText.text = (int)System.Math.Truncate(distance) + "m" + cm.ToString("F3").Substring(2, 3);
                 break;
             case 2:
-                cm = bist4 % 1f;
-                secondScoreText.text = (int)System.Math.Truncate(bist4) + "m" + cm.ToString("F3").Substring(2, 3);
+                cm = distance % 1f;
+                secondScoreText.text = (int)System.Math.Truncate(distance) + "m" + cm.ToString("F3").Substring(2, 3);
                 break;
             case 3:
-                cm = bist4 % 1f;
-                thirdScoreText.text = (int)System.Math.Truncate(bist4) + "m" + cm.ToString("F3").Substring(2, 3);
+                cm = distance % 1f;
+                thirdScoreText.text = (int)System.Math.Truncate(distance) + "m" + cm.ToString("F3").Substring(2, 3);
                 break;
         }
 
-        if(bist4 > this.currentPoint)
+        if(distance > this.currentPoint)
         {
-            this.currentPoint = bist4;
+            this.currentPoint = distance;
         }
 
-        if(this.gameBestScore < bist4)
+        if(this.gameBestScore < distance)
         {
-            this.gameBestScore = bist4;
+            this.gameBestScore = distance;
             this.bestUpdateText.gameObject.SetActive(true);
             this.bestUpdateText.text = "BEST SCORE !";
         }
