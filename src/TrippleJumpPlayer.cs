@@ -170,9 +170,9 @@ public class TrippleJumpPlayer : MonoBehaviour {
         StartCoroutine( FirstJump());
 	}
 
-    public void PlayerJump(float power){
-        Debug.Log("power : " + power);
-        directionPower = power;
+    public void PlayerJump(float angle){
+        Debug.Log("power : " + angle);
+        directionPower = angle;
 
         switch (jumpCount){
             case 0:
