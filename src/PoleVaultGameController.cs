@@ -276,8 +276,8 @@ public class PoleVaultGameController : MonoBehaviour
     {
         GameObject CameraObj = GameObject.Find("Main Camera");
         float bestPoint = PlayerPrefs.GetFloat(Constants.poleVaultBestScoreKey, 0);
-        float tmpPoint = bestPoint % 1;
-        DescriptionText.text = "PASS : " + AllGameDifinition.poleVaultPassPoint.ToString() + "m000" + "\nBEST : " + (int)System.Math.Truncate(bestPoint) + "m" + tmpPoint.ToString("F3").Substring(2, 3);
+        float decimalPart = bestPoint % 1;
+        DescriptionText.text = "PASS : " + AllGameDifinition.poleVaultPassPoint.ToString() + "m000" + "\nBEST : " + (int)System.Math.Truncate(bestPoint) + "m" + decimalPart.ToString("F3").Substring(2, 3);
         DescriptionCanvas.gameObject.SetActive(true);
         Debug.Log("goal posx : " + goalPosX);
         CameraObj.transform.position = new Vector3(goalPosX, 0f, -10f);
@@ -411,8 +411,8 @@ public class PoleVaultGameController : MonoBehaviour
     private void _setBestScore()
     {
         bestScore = PlayerPrefs.GetFloat(Constants.poleVaultBestScoreKey, 0f);
-        float tmpPoint = bestScore % 1;
-        bestScoreText.text = (int)System.Math.Truncate(bestScore) + "m" + tmpPoint.ToString("F3").Substring(2, 3);
+        float decimalPart = bestScore % 1;
+        bestScoreText.text = (int)System.Math.Truncate(bestScore) + "m" + decimalPart.ToString("F3").Substring(2, 3);
         currentHeight = AllGameDifinition.poleVaultPassPoint * 100;
         selectedHeight = currentHeight;
         int heightText1 = (int)(selectedHeight / 100);
@@ -464,8 +464,8 @@ public class PoleVaultGameController : MonoBehaviour
         SetHeightCanvas.gameObject.SetActive(true);
         SetHeightCanvasPassText.text = AllGameDifinition.poleVaultPassPoint.ToString() + "m000";
 
-        float tmpPoint = bestScore % 1;
-        SetHeightCanvasBestText.text = (int)System.Math.Truncate(bestScore) + "m" + tmpPoint.ToString("F3").Substring(2, 3);
+        float decimalPart = bestScore % 1;
+        SetHeightCanvasBestText.text = (int)System.Math.Truncate(bestScore) + "m" + decimalPart.ToString("F3").Substring(2, 3);
 
     }
 
@@ -635,8 +635,8 @@ public class PoleVaultGameController : MonoBehaviour
             }
 
             Debug.Log("clear and score : " + currentScore);
-            float tmpPoint = currentScore % 1;
-            ScoreText.text = (int)System.Math.Truncate(currentScore) + "m" + tmpPoint.ToString("F3").Substring(2, 3);
+            float decimalPart = currentScore % 1;
+            ScoreText.text = (int)System.Math.Truncate(currentScore) + "m" + decimalPart.ToString("F3").Substring(2, 3);
             if (bestScore < currentScore)
             {
                 bestScore = currentScore;
@@ -863,9 +863,8 @@ public class PoleVaultGameController : MonoBehaviour
             //クリア
             SingletonMonoBehaviour<SetPlayerStatus>.Instance.UnlockNextGame(Constants.rankingTypePoleVault);
             AllGameDifinition.passString = AllGameDifinition.poleVaultPassPoint.ToString() + "m000";
-            float tmp = currentScore;
-            float tmpPoint = tmp % 1;
-            AllGameDifinition.resultString = (int)System.Math.Truncate(tmp) + "m" + tmpPoint.ToString("F3").Substring(2, 3);
+            float decimalPart = currentScore % 1;
+            AllGameDifinition.resultString = (int)System.Math.Truncate(currentScore) + "m" + decimalPart.ToString("F3").Substring(2, 3);
             AllGameDifinition.pointString = resultPoint.ToString() + " P";
             GetComponent<StageController>().StageComplete(AllGameDifinition.playList[0], 4f, false);
             if (AllGameDifinition.isDecathlon)
