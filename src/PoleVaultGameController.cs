@@ -415,9 +415,9 @@ public class PoleVaultGameController : MonoBehaviour
         bestScoreText.text = (int)System.Math.Truncate(bestScore) + "m" + decimalPart.ToString("F3").Substring(2, 3);
         currentHeight = AllGameDifinition.poleVaultPassPoint * 100;
         selectedHeight = currentHeight;
-        int heightText1 = (int)(selectedHeight / 100);
-        int heightText2 = (int)(selectedHeight - 100 * heightText1);
-        heightText.text = heightText1 + " m " + heightText2;
+        int heightMeters = (int)(selectedHeight / 100);
+        int heightCentimeters = (int)(selectedHeight - 100 * heightMeters);
+        heightText.text = heightMeters + " m " + heightCentimeters;
         Debug.Log(currentHeight);
     }
 
@@ -745,9 +745,9 @@ public class PoleVaultGameController : MonoBehaviour
         Debug.Log("PushDownHeightUpButton2");
         upDownButtonPushType = 1;
         selectedHeight += 10;
-        int heightText1 = (int)(selectedHeight / 100);
-        int heightText2 = (int)(selectedHeight - 100 * (heightText1));
-        heightText.text = heightText1 + " m " + heightText2;
+        int heightMeters = (int)(selectedHeight / 100);
+        int heightCentimeters = (int)(selectedHeight - 100 * (heightMeters));
+        heightText.text = heightMeters + " m " + heightCentimeters;
         heightMovingCoroutine = StartCoroutine(HeightMoving(true));
     }
 
@@ -769,9 +769,9 @@ public class PoleVaultGameController : MonoBehaviour
                 {
                     selectedHeight -= 10;
                 }
-                int heightText1 = (int)(selectedHeight / 100);
-                int heightText2 = (int)(selectedHeight - 100 * (heightText1));
-                heightText.text = heightText1 + " m " + heightText2;
+                int heightMeters = (int)(selectedHeight / 100);
+                int heightCentimeters = (int)(selectedHeight - 100 * (heightMeters));
+                heightText.text = heightMeters + " m " + heightCentimeters;
             }
             heightMovingCount++;
             yield return new WaitForSeconds(0.1f);
@@ -800,9 +800,9 @@ public class PoleVaultGameController : MonoBehaviour
         }
         upDownButtonPushType = 2;
         selectedHeight -= 10;
-        int heightText1 = (int)(selectedHeight / 100);
-        int heightText2 = (int)(selectedHeight - 100 * (heightText1));
-        heightText.text = heightText1 + " m " + heightText2;
+        int heightMeters = (int)(selectedHeight / 100);
+        int heightCentimeters = (int)(selectedHeight - 100 * (heightMeters));
+        heightText.text = heightMeters + " m " + heightCentimeters;
         heightMovingCoroutine = StartCoroutine(HeightMoving(false));
     }
 
