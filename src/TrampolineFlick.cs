@@ -69,16 +69,16 @@ public class TrampolineFlick : MonoBehaviour
                 this.isPlaying = true;
                 end = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
                 Vector2 direction = new Vector2(end.x - start.x, end.y - start.y).normalized;
-                float calc = Mathf.Atan2(direction.y, direction.x);
-                float direction2 = calc * 180 / Mathf.PI;
-                float flickPower2 = ((Mathf.Abs(end.x - start.x)) + (Mathf.Abs(end.y - start.y))) /
+                float radian = Mathf.Atan2(direction.y, direction.x);
+                float angle = radian * 180 / Mathf.PI;
+                float flickPower = ((Mathf.Abs(end.x - start.x)) + (Mathf.Abs(end.y - start.y))) /
                                    (flickTime * 1000);
                 this.isFlick = false;
                 Debug.Log("1: " + this.end + " 2: " + this.start + " 3: " + this.flickTime);
-                Debug.Log("flick power2 : " + flickPower2);
+                Debug.Log("flick power2 : " + flickPower);
                 if (this.flickTime > 0)
                 {
-                    player.PlayerRotateStart(flickPower2, direction2);
+                    player.PlayerRotateStart(flickPower, angle);
                 }
                 this.flickTime = 0;
             }
@@ -117,16 +117,16 @@ public class TrampolineFlick : MonoBehaviour
             {
                 this.end = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
                 Vector2 direction = new Vector2(this.end.x - start.x, this.end.y - start.y).normalized;
-                float calc = Mathf.Atan2(direction.y, direction.x);
-                float direction2 = calc * 180 / Mathf.PI;
-                float flickPower2 = ((Mathf.Abs(end.x - start.x)) + (Mathf.Abs(end.y - start.y))) /
+                float radian = Mathf.Atan2(direction.y, direction.x);
+                float angle = radian * 180 / Mathf.PI;
+                float flickPower = ((Mathf.Abs(end.x - start.x)) + (Mathf.Abs(end.y - start.y))) /
                                    (flickTime * 3000);
                 this.isFlick = false;
                 Debug.Log("1: " + this.end + " 2: " + this.start + " 3: " + this.flickTime);
-                Debug.Log("flick power2 : " + flickPower2 + " : dire : " + direction2);
+                Debug.Log("flick power2 : " + flickPower + " : dire : " + angle);
                 if (this.flickTime > 0)
                 {
-                    player.PlayerRotateStart(flickPower2, direction2);
+                    player.PlayerRotateStart(flickPower, angle);
                     this.isPlaying = true;
                 }
                 this.flickTime = 0;
@@ -173,16 +173,16 @@ public class TrampolineFlick : MonoBehaviour
                     this.isPlaying = true;
                     this.end = new Vector2(touch.position.x, touch.position.y);
                     Vector2 direction = new Vector2(this.end.x - start.x, this.end.y - start.y).normalized;
-                    float calc = Mathf.Atan2(direction.y, direction.x);
-                    float direction2 = calc * 180 / Mathf.PI;
-                    float flickPower2 = ((Mathf.Abs(end.x - start.x)) + (Mathf.Abs(end.y - start.y))) /
+                    float radian = Mathf.Atan2(direction.y, direction.x);
+                    float angle = radian * 180 / Mathf.PI;
+                    float flickPower = ((Mathf.Abs(end.x - start.x)) + (Mathf.Abs(end.y - start.y))) /
                                        (flickTime * 3000);
                     this.isFlick = false;
                     Debug.Log("1: " + this.end + " 2: " + this.start + " 3: " + this.flickTime);
-                    Debug.Log("flick power2 : " + flickPower2);
+                    Debug.Log("flick power2 : " + flickPower);
                     if (this.flickTime > 0)
                     {
-                        player.PlayerRotateStart(flickPower2, direction2);
+                        player.PlayerRotateStart(flickPower, angle);
                     }
                     this.flickTime = 0;
                 }
