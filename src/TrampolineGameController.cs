@@ -507,10 +507,10 @@ public class TrampolineGameController : MonoBehaviour
 
         if (!isMainGame)
         {
-            GameObject gameObject = GameObject.FindGameObjectWithTag("HowToPlay");
-            if (gameObject != null && gameObject.activeSelf)
+            GameObject howToPlayObj = GameObject.FindGameObjectWithTag("HowToPlay");
+            if (howToPlayObj != null && howToPlayObj.activeSelf)
             {
-                howToPlay = gameObject.GetComponent<TrampolineHowToPlay>();
+                howToPlay = howToPlayObj.GetComponent<TrampolineHowToPlay>();
                 this.howToPlay.Rejump();
             }
         }
