@@ -665,20 +665,20 @@ public class TrampolineGameController : MonoBehaviour
         Debug.Log("_setDecathlonTotalPoint " + AllGameDifinition.playList[0]);
         if (AllGameDifinition.playListCurrentNum == lastPlayListCount)
         {
-            int bestPoint = 0;
+            int decathlonBestPoint = 0;
             if (lastPlayListCount == 3)
             {
-                bestPoint = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey, 0);
+                decathlonBestPoint = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey, 0);
             }
             else if (lastPlayListCount == 5)
             {
-                bestPoint = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0);
+                decathlonBestPoint = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0);
             }
             else if (lastPlayListCount == 12)
             {
-                bestPoint = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
+                decathlonBestPoint = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
             }
-            if (AllGameDifinition.totalPoint > bestPoint)
+            if (AllGameDifinition.totalPoint > decathlonBestPoint)
             {
                 isDecathlonBestUpdate = true;
                 if (lastPlayListCount == 3)
