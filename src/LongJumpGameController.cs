@@ -1016,21 +1016,21 @@ public class LongJumpGameController : MonoBehaviour
         AllGameDifinition.totalPoint += resultPoint;
         totalPointText.text = AllGameDifinition.totalPoint.ToString() + " P";
 
-        int playCount = AllGameDifinition.playListCount;
+        int playListCount = AllGameDifinition.playListCount;
 
-        if (AllGameDifinition.playListCurrentNum == playCount)
+        if (AllGameDifinition.playListCurrentNum == playListCount)
         {
             int bestScore = 0;
 
-            if (playCount == 3)
+            if (playListCount == 3)
             {
                 bestScore = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey, 0);
             }
-            else if (playCount == 5)
+            else if (playListCount == 5)
             {
                 bestScore = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0); ;
             }
-            else if (playCount == 12)
+            else if (playListCount == 12)
             {
                 bestScore = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
 
