@@ -102,7 +102,7 @@ public class TrampolinePlayer : MonoBehaviour
         isAction = false;
         actionType = 99;
         sccessActionType = 99;
-        jumpPower = 7000.0f;
+        jumpPower = Constants.trampolineJumpPower;
     }
 
     void Update() {
