@@ -16,8 +16,7 @@ public static class PlayerPrefsUtils
     public static T GetObject<T>(string key)
     {
         string value = PlayerPrefs.GetString(key);
-        T t = JsonUtility.FromJson<T>(value);
-        return t;
+        return JsonUtility.FromJson<T>(value);
     }
 
 
