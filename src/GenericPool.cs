@@ -38,7 +38,7 @@ public class GenericPool : MonoBehaviour
         }
         else
         {
-            obj = Instantiate(PooledObject, position, PooledObject.transform.rotation) as PoolableObject;
+            obj = Instantiate(PooledObject, position, PooledObject.transform.rotation);
             obj.Pool = this;
             obj.Init();
         }
