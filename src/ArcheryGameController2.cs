@@ -118,7 +118,7 @@ public class ArcheryGameController2 : MonoBehaviour {
 
 	void Awake() {
 		GameObject itemCanvasTemp = ResourceCache.Load("Common/ItemCanvas");
-		itemCanvas = Instantiate (itemCanvasTemp, Vector2.zero, Quaternion.identity) as GameObject;
+		itemCanvas = Instantiate (itemCanvasTemp, Vector2.zero, Quaternion.identity);
 		itemCanvas.SetActive (false);
 	}
 	// Use this for initialization

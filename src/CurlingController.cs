@@ -160,8 +160,8 @@ public class CurlingController : MonoBehaviour, IBeginDragHandler, IDragHandler,
     void Awake()
     {
         // append ui items
-        GameObject itemPrefab = (GameObject)ResourceCache.Load("Common/ItemCanvas");
-        itemCanvas = Instantiate(itemPrefab, Vector2.zero, Quaternion.identity) as GameObject;
+        GameObject itemPrefab = ResourceCache.Load("Common/ItemCanvas");
+        itemCanvas = Instantiate(itemPrefab, Vector2.zero, Quaternion.identity);
         itemCanvas.SetActive(false);
     }
 

@@ -293,7 +293,7 @@ public class JavelinGameController : MonoBehaviour {
         //セーブデータ取得
         bestScore = PlayerPrefs.GetFloat(Constants.javelinBestScoreKey,0f);
         int tempBestscore = (int)Math.Truncate(bestScore);
-        float tempBestFloatScore = (float)(bestScore % 1);
+        float tempBestFloatScore = bestScore % 1;
         bestScoreText.text = tempBestscore.ToString() + " m " + tempBestFloatScore.ToString("F3").Substring(2, 3);
         currentBestScore = 0;
         gameBestScore = bestScore;
@@ -302,7 +302,7 @@ public class JavelinGameController : MonoBehaviour {
 
     private void _setPassScore() {
         int tempPassScore = (int)Math.Truncate(AllGameDifinition.passJavelinDistance);
-        float tempPassFloatScore = (float)(AllGameDifinition.passJavelinDistance % 1);
+        float tempPassFloatScore = AllGameDifinition.passJavelinDistance % 1;
         passScoreText.text = tempPassScore.ToString() + " m " + tempPassFloatScore.ToString("F3").Substring(2, 3);
     }
 
@@ -540,7 +540,7 @@ public class JavelinGameController : MonoBehaviour {
         }
         //少数点消し
         int tempScore = (int)Math.Truncate(distance);
-        float floatScore = (float)(distance % 1);
+        float floatScore = distance % 1;
         switch (playCount) {
             case 1:
                 firstScoreText.text = tempScore.ToString() + " m " + floatScore.ToString("F3").Substring(2,3);
@@ -716,9 +716,9 @@ public class JavelinGameController : MonoBehaviour {
             SingletonMonoBehaviour<SetPlayerStatus>.Instance.UnlockNextGame(Constants.rankingTypeJavelin);
             //リザルト表示
             int tempPassScore = (int)Math.Truncate(AllGameDifinition.passJavelinDistance);
-            float tempPassFloatScore = (float)(AllGameDifinition.passJavelinDistance % 1);
+            float tempPassFloatScore = AllGameDifinition.passJavelinDistance % 1;
             int tempResultScore = (int)Math.Truncate(currentBestScore);
-            float tempResultFloatScore = (float)(currentBestScore % 1);
+            float tempResultFloatScore = currentBestScore % 1;
             AllGameDifinition.passString = tempPassScore.ToString() + " m " + tempPassFloatScore.ToString("F3").Substring(2, 3);
             AllGameDifinition.resultString = tempResultScore.ToString() + " m " + tempResultFloatScore.ToString("F3").Substring(2, 3);
             AllGameDifinition.pointString = resultPoint.ToString() + " P";

@@ -64,7 +64,7 @@ public class JavelinSpear : MonoBehaviour
         isFalling = false;
         rgbd.isKinematic = true;//やりの物理挙動を無効化
         rgbd.velocity = Vector3.zero;//やりの速度を0に設定
-        gameController.SendMessage("SetGameStatus", (int)5);//ゲームの状態を終了演出状態に設定
+        gameController.SendMessage("SetGameStatus", 5);//ゲームの状態を終了演出状態に設定
         gameController.SendMessage("JudgePoint", transform.position.x);//着地点のx座標をコントローラーに渡す
     }
 
