@@ -196,9 +196,9 @@ public class CurlingController : MonoBehaviour, IBeginDragHandler, IDragHandler,
 
         targetObj.GetComponent<RectTransform>().sizeDelta = new Vector2(verticalLimitMax - verticalLimitMin, verticalLimitMax - verticalLimitMin);
 
-        float h = (getScreenBottomRight().x - getScreenTopLeft().x) / 2;
-        throwLine.GetComponent<RectTransform>().position = new Vector3((h / 2) + 5, throwLine.transform.position.y, 1);
-        throwLine.GetComponent<RectTransform>().sizeDelta = new Vector2(h, 6);
+        float halfWidth = (getScreenBottomRight().x - getScreenTopLeft().x) / 2;
+        throwLine.GetComponent<RectTransform>().position = new Vector3((halfWidth / 2) + 5, throwLine.transform.position.y, 1);
+        throwLine.GetComponent<RectTransform>().sizeDelta = new Vector2(halfWidth, 6);
 
         mySequence = DOTween.Sequence();
 
@@ -585,16 +585,16 @@ public class CurlingController : MonoBehaviour, IBeginDragHandler, IDragHandler,
         int[] backArray = backList.OrderBy(i => System.Guid.NewGuid()).ToArray();
 
         int beforeCount = 0;
-        int centerCount2 = 0;
+        int usedCenterCount = 0;
         int backCount = 0;
         for (int i = 0; i < 7; i++)
         {
             if (i < 3)
             {
                 if(i < centerCount) {
-                    Debug.Log("center add count1 : " + centerCount2);
-                    curlingDictionary.Add(_getCurlingPosition(centerArray[centerCount2]), 1);
-                    centerCount2++;
+                    Debug.Log("center add count1 : " + usedCenterCount);
+                    curlingDictionary.Add(_getCurlingPosition(centerArray[usedCenterCount]), 1);
+                    usedCenterCount++;
                 } else if (Random.Range(1, 3) == 1 && beforeCount <= 3 || backCount >= 3)
                 {
                     Debug.Log("before add count1 : " + beforeCount);
@@ -610,9 +610,9 @@ public class CurlingController : MonoBehaviour, IBeginDragHandler, IDragHandler,
             }
             else {
                 if(i < 6 - centerCount) {
-                    Debug.Log("center add count : " + centerCount2);
-                    curlingDictionary.Add(_getCurlingPosition(centerArray[centerCount2]), 2);
-                    centerCount2++;
+                    Debug.Log("center add count : " + usedCenterCount);
+                    curlingDictionary.Add(_getCurlingPosition(centerArray[usedCenterCount]), 2);
+                    usedCenterCount++;
                 }
                 else if (Random.Range(1, 3) == 1 && beforeCount < 3 || backCount >= 3)
                 {
@@ -691,11 +691,11 @@ public class CurlingController : MonoBehaviour, IBeginDragHandler, IDragHandler,
         }
 
         Debug.Log("curlingListKey : " + curlingListKey);
-        foreach(var cr in curlingList[curlingListKey])
+        foreach(var curlingEntry in curlingList[curlingListKey])
         {
             string curlingName = string.Empty;
 
-            if(cr.Value == 1)
+            if(curlingEntry.Value == 1)
             {
                 curlingName = "CurlingOwn" + ownCount;
 
@@ -704,7 +704,7 @@ public class CurlingController : MonoBehaviour, IBeginDragHandler, IDragHandler,
                     if(item.name == curlingName)
                     {
                         ownCurlingObjList[ownCount - 1] = item.gameObject;
-                        item.localPosition = cr.Key;
+                        item.localPosition = curlingEntry.Key;
                         item.gameObject.SetActive(true);
                         break;
                     }
@@ -712,7 +712,7 @@ public class CurlingController : MonoBehaviour, IBeginDragHandler, IDragHandler,
 
                 ownCount++;
             }
-            else if(cr.Value == 2)
+            else if(curlingEntry.Value == 2)
             {
                 curlingName = "CurlingEnemy" + enemyCount;
 
@@ -721,7 +721,7 @@ public class CurlingController : MonoBehaviour, IBeginDragHandler, IDragHandler,
                     if(item.name == curlingName)
                     {
                         enemyCurlingObjList[enemyCount - 1] = item.gameObject;
-                        item.localPosition = cr.Key;
+                        item.localPosition = curlingEntry.Key;
                         item.gameObject.SetActive(true);
                         break;
                     }
@@ -1130,29 +1130,29 @@ public class CurlingController : MonoBehaviour, IBeginDragHandler, IDragHandler,
     // add experience
     private void _setTotalGamePoint()
     {
-        int useStamina = 0;
+        int difficultyPoint = 0;
 
         if(!AllGameDifinition.isDecathlon)
         {
             if(AllGameDifinition.difficulty == 0)
             {
-                useStamina = 500;
+                difficultyPoint = 500;
             } else if(AllGameDifinition.difficulty == 1) {
-                useStamina = 700;
+                difficultyPoint = 700;
             } else if(AllGameDifinition.difficulty == 2) {
-                useStamina = 900;
+                difficultyPoint = 900;
             }
         }
         else
         {
             if(AllGameDifinition.difficulty == 0)
             {
-                useStamina = 300;
+                difficultyPoint = 300;
             }
             else if(AllGameDifinition.difficulty == 1) {
-                useStamina = 500;
+                difficultyPoint = 500;
             } else if(AllGameDifinition.difficulty == 2) {
-                useStamina = 800;
+                difficultyPoint = 800;
             }
         }
 
@@ -1162,7 +1162,7 @@ public class CurlingController : MonoBehaviour, IBeginDragHandler, IDragHandler,
           resultPoint = totalPoint / 50;
         }
 
-        resultPoint += useStamina;
+        resultPoint += difficultyPoint;
         Debug.Log("resultPoint : " + resultPoint);
 
         if (AllGameDifinition.isDecathlon)
