@@ -38,17 +38,17 @@ public class CurlingStartThrow : MonoBehaviour {
                     AppUtil.GetTouchPosition().y);
                 isFlick = false;
 
-                Vector2 dir = new Vector2(end.x - start.x, end.y - start.y).normalized;
-                float dire = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
+                Vector2 flickDirection = new Vector2(end.x - start.x, end.y - start.y).normalized;
+                float angle = Mathf.Atan2(flickDirection.y, flickDirection.x) * Mathf.Rad2Deg;
 
                 Debug.Log("1 : " + start);
                 Debug.Log("2 : " + end);
                 Debug.Log("flick time : " + flickTime);
 
                 float power = ((end.x - start.x) / (flickTime * 10));
-                curling.ThrowCurling(power, dire);
+                curling.ThrowCurling(power, angle);
 
-                Debug.Log("dire : " + dire);
+                Debug.Log("dire : " + angle);
                 Debug.Log("power : " + power);
 
                 flickTime = 0.0f;

@@ -35,8 +35,8 @@ public class CurlingSweeping : MonoBehaviour,
 
     private void Start ()
     {
-        GameObject obj = GameObject.Find ("Main Camera");
-        mainCamera = obj.GetComponent<Camera>();
+        GameObject mainCameraObj = GameObject.Find ("Main Camera");
+        mainCamera = mainCameraObj.GetComponent<Camera>();
         curling = curlingObj.GetComponent<CurlingController>();
         verticalLen = getScreenTopLeft().y - getScreenBottomRight().y;
         horizontalLen = getScreenBottomRight().x - getScreenTopLeft().x;
@@ -111,13 +111,13 @@ public class CurlingSweeping : MonoBehaviour,
     }
 
     private void _judgeSweeping(float sweepPosX, float sweepPosY) {
-        var biginPosX = curlingObj.transform.localPosition.x;
-        if (biginPosX + horizontalLimitMin < sweepPosX && biginPosX + horizontalLimitMax > sweepPosX)
+        var stonePosX = curlingObj.transform.localPosition.x;
+        if (stonePosX + horizontalLimitMin < sweepPosX && stonePosX + horizontalLimitMax > sweepPosX)
         {
-            var bigPosY = curlingObj.transform.position.y;
-            if (bigPosY - verticalLimitMax < sweepPosY && bigPosY + verticalLimitMax > sweepPosY)
+            var stonePosY = curlingObj.transform.position.y;
+            if (stonePosY - verticalLimitMax < sweepPosY && stonePosY + verticalLimitMax > sweepPosY)
             {
-                if (bigPosY < sweepPosY)
+                if (stonePosY < sweepPosY)
                 {
                     curling.SpeedUpX(powerUpX);
                     curling.SpeedUpY(powerUpY);
@@ -132,18 +132,18 @@ public class CurlingSweeping : MonoBehaviour,
     }
 
     private void _judgeSweepingHorizontal(float sweepPosX) {
-        var biginPosX = curlingObj.transform.localPosition.x;
-        if (biginPosX + horizontalLimitMin < sweepPosX && biginPosX + horizontalLimitMax > sweepPosX)
+        var stonePosX = curlingObj.transform.localPosition.x;
+        if (stonePosX + horizontalLimitMin < sweepPosX && stonePosX + horizontalLimitMax > sweepPosX)
         {
             curling.SpeedUpX(1.5f);
         }
     }
 
     private void _judgeSweepingVertical(float sweepPosY) {
-        var bigPosY = curlingObj.transform.position.y;
-        if (bigPosY - verticalLimitMax < sweepPosY && bigPosY + verticalLimitMax > sweepPosY)
+        var stonePosY = curlingObj.transform.position.y;
+        if (stonePosY - verticalLimitMax < sweepPosY && stonePosY + verticalLimitMax > sweepPosY)
         {
-            if (bigPosY < sweepPosY)
+            if (stonePosY < sweepPosY)
             {
                 Debug.Log("speedUpY +++");
                 curling.SpeedUpY(2.0f);

@@ -7,8 +7,8 @@ public class CurlingViewCamera : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		GameObject obj = GameObject.Find ("ViewCamera");
-		viewCamera = obj.GetComponent<Camera>();
+		GameObject viewCameraObj = GameObject.Find ("ViewCamera");
+		viewCamera = viewCameraObj.GetComponent<Camera>();
 		float calcCameraSize = 3.0f * ((float)Screen.height / (float)Screen.width) / 0.5625f;
 		Debug.Log(calcCameraSize);
 		float cameraPositionX = target.transform.position.x - (target.transform.position.x - getScreenTopLeft().x) / calcCameraSize;
