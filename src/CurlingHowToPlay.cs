@@ -56,8 +56,8 @@ public class CurlingHowToPlay : MonoBehaviour {
     private Vector2 curlingPos;
     private int brushCount;
 
-    private Sequence mySequence1;
-    private Sequence mySequence2;
+    private Sequence yubiSequence;
+    private Sequence curlingSequence;
 
     public GameObject curlingStopTrigger;
     public GameObject curlingHitTrigger;
@@ -133,8 +133,8 @@ public class CurlingHowToPlay : MonoBehaviour {
     }
 
     private void SetDefaultPosition() {
-        mySequence1.Pause();
-        mySequence2.Pause();
+        yubiSequence.Pause();
+        curlingSequence.Pause();
         StopAllCoroutines();
 
         isFieldMoving = false;
@@ -169,16 +169,16 @@ public class CurlingHowToPlay : MonoBehaviour {
         curlingFieldPos3 = curlingField3.transform.localPosition;
         curlingFieldPos4 = curlingField4.transform.localPosition;
 
-        mySequence1 = DOTween.Sequence();
-        mySequence1.Append(yubiForRenda.transform.DOMove(curlingTap.transform.position, 2.0f))
+        yubiSequence = DOTween.Sequence();
+        yubiSequence.Append(yubiForRenda.transform.DOMove(curlingTap.transform.position, 2.0f))
             .Append(yubiForRenda.transform.DOMove(fieldPos1.transform.position, 2.0f))
             .Append(yubiForRenda.transform.DOMove(fieldPos2.transform.position, 2.0f))
             .Append(yubiForRenda.transform.DOMove(fieldPos3.transform.position, 2.0f))
             .Append(yubiForRenda.transform.DOMove(fieldPos4.transform.position, 2.0f));
-        mySequence1.Pause();
+        yubiSequence.Pause();
 
-        mySequence2 = DOTween.Sequence();
-        mySequence2.Append(curling.transform.DOMove(curling.transform.position, 2.0f))
+        curlingSequence = DOTween.Sequence();
+        curlingSequence.Append(curling.transform.DOMove(curling.transform.position, 2.0f))
             .Append(curling.transform.DOMove(fieldPosC1.transform.position, 2.0f))
             .Append(curling.transform.DOMove(fieldPosC2.transform.position, 2.0f))
             .Append(curling.transform.DOMove(fieldPosC3.transform.position, 2.0f))
@@ -186,7 +186,7 @@ public class CurlingHowToPlay : MonoBehaviour {
             .OnComplete(() => {
                 _curlingStart();
             });
-        mySequence2.Pause();
+        curlingSequence.Pause();
 
         Invoker.InvokeDelayed(MoveYubi, 2.0f);
         Invoker.InvokeDelayed(MoveCurling, 2.5f);
@@ -196,7 +196,7 @@ public class CurlingHowToPlay : MonoBehaviour {
     }
 
     private void MoveYubi() {
-        mySequence1.Play();
+        yubiSequence.Play();
     }
 
     private void MoveCurling() {
@@ -209,7 +209,7 @@ public class CurlingHowToPlay : MonoBehaviour {
         else {
             howToTextSub.text = "Let's decide the direction to throw and swipe ahead of the start line.";
         }
-        mySequence2.Play();
+        curlingSequence.Play();
     }
 
     private void _curlingStart() {
@@ -218,10 +218,10 @@ public class CurlingHowToPlay : MonoBehaviour {
         curling.transform.position = curlingStartPos.transform.position;
         curlingPos = curling.transform.position;
         isFieldMoving = true;
-        Invoker.InvokeDelayed(Movecurling, 2.0f);
+        Invoker.InvokeDelayed(StartSweeping, 2.0f);
     }
 
-    private void Movecurling() {
+    private void StartSweeping() {
         brush.gameObject.SetActive(true);
         brush.transform.position = curlingUp.transform.position;
         movePattern = 1;
