@@ -117,8 +117,8 @@ public class ArcheryGameController2 : MonoBehaviour {
 	private float rockOnMoveSpeed;
 
 	void Awake() {
-		GameObject itemCanvasTemp = ResourceCache.Load("Common/ItemCanvas");
-		itemCanvas = Instantiate (itemCanvasTemp, Vector2.zero, Quaternion.identity);
+		GameObject itemCanvasPrefab = ResourceCache.Load("Common/ItemCanvas");
+		itemCanvas = Instantiate (itemCanvasPrefab, Vector2.zero, Quaternion.identity);
 		itemCanvas.SetActive (false);
 	}
 	// Use this for initialization
@@ -177,7 +177,7 @@ public class ArcheryGameController2 : MonoBehaviour {
 	}
 
 	private void _moveCamera() {
-		GameObject mainCamera = GameObject.Find("Main Camera");
+		GameObject mainCameraObj = GameObject.Find("Main Camera");
 
 		if (PlayerPrefs.GetInt(Constants.howToPlayShownRunning, 0) == 0) {
 			DescriptionSkipToggle.gameObject.SetActive(false);
@@ -195,11 +195,11 @@ public class ArcheryGameController2 : MonoBehaviour {
 		Debug.Log("1111");
 
 		DescriptionCanvas.transform.Find("GameObject").GetComponent<ArcheryHowToPlay>().StartHowToPlay();
-		mainCamera.transform.position = new Vector3(0, 0, -10);
+		mainCameraObj.transform.position = new Vector3(0, 0, -10);
 
 		mySequence
 			.AppendInterval(2)
-			.Append(mainCamera.transform.DOMove(new Vector3(0f, 0f, -10), 9f, false).OnComplete(() =>
+			.Append(mainCameraObj.transform.DOMove(new Vector3(0f, 0f, -10), 9f, false).OnComplete(() =>
 			{
 				DescriptionText.GetComponent<RectTransform>().DOScale(new Vector3(0.01f, 0.01f), 1f);
 				DescriptionSkipToggle.GetComponent<RectTransform>().DOScale(new Vector3(0.01f, 0.01f), 1f);
@@ -350,12 +350,12 @@ public class ArcheryGameController2 : MonoBehaviour {
 	}
 
 	private void RandomUpItem() {
-		Vector3 random = Vector3.zero;
+		Vector3 force = Vector3.zero;
 		float angle = Random.Range(30.0f, 150.0f);
 		float power = Random.Range(100.0f, 300.0f);
-		random.x = Mathf.Cos(Mathf.Deg2Rad * angle) * power;
-		random.y = Mathf.Sin(Mathf.Deg2Rad * angle) * power;
-		randomUpList[randomItemCount].GetComponent<Rigidbody2D>().AddForce(random);
+		force.x = Mathf.Cos(Mathf.Deg2Rad * angle) * power;
+		force.y = Mathf.Sin(Mathf.Deg2Rad * angle) * power;
+		randomUpList[randomItemCount].GetComponent<Rigidbody2D>().AddForce(force);
 		randomItemCount++;
 		if (randomItemCount >= randomUpList.Length) {
 			CancelInvoke();
@@ -479,29 +479,29 @@ public class ArcheryGameController2 : MonoBehaviour {
 		Debug.Log("Hit pos : " + hitPosition);
 		Debug.Log("ruret pos : " + Ruret.GetComponent<RectTransform>().position);
 
-		float dy = hitPosition.x - Ruret.GetComponent<RectTransform>().position.x;
-		float dx = hitPosition.y - Ruret.GetComponent<RectTransform>().position.y;
+		float dx = hitPosition.x - Ruret.GetComponent<RectTransform>().position.x;
+		float dy = hitPosition.y - Ruret.GetComponent<RectTransform>().position.y;
 
-		float rad = Mathf.Atan2(dx, dy);
+		float rad = Mathf.Atan2(dy, dx);
 		float degree = rad * Mathf.Rad2Deg;
 		Debug.Log("rad : " + degree);
 
-		float fixRad = degree - rotation;
-		Debug.Log("fix rad : " + fixRad);
-		if (fixRad < 0) {
-			fixRad = 360 - Mathf.Abs(fixRad);
+		float fixDegree = degree - rotation;
+		Debug.Log("fix rad : " + fixDegree);
+		if (fixDegree < 0) {
+			fixDegree = 360 - Mathf.Abs(fixDegree);
 		}
-		Debug.Log("fix rad2 : " + fixRad);
-		if (fixRad > 0f && fixRad < 90f) {
+		Debug.Log("fix rad2 : " + fixDegree);
+		if (fixDegree > 0f && fixDegree < 90f) {
 			Debug.Log("300P");
 			return 300f;
-		} else if (fixRad > 90f && fixRad < 180f) {
+		} else if (fixDegree > 90f && fixDegree < 180f) {
 			Debug.Log("150P");
 			return 150f;
-		} else if (fixRad > 180f && fixRad < 270f) {
+		} else if (fixDegree > 180f && fixDegree < 270f) {
 			Debug.Log("500P");
 			return 500f;
-		} else if (fixRad > 270f && fixRad < 360f) {
+		} else if (fixDegree > 270f && fixDegree < 360f) {
 			return 0f;
 		}
 		return 0f;
