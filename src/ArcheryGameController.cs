@@ -140,15 +140,15 @@ public class ArcheryGameController : MonoBehaviour {
 		if(AllGameDifinition.isDecathlon){
 			totalGamePointText.text = AllGameDifinition.totalPoint.ToString() + " P";
 
-			int bestScore = 0;
+			int totalBestScore = 0;
 			if(AllGameDifinition.playListCount == 3){
-				bestScore = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey, 0);
+				totalBestScore = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey, 0);
 			}else if(AllGameDifinition.playListCount == 5){
-				bestScore = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0);
+				totalBestScore = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0);
 			}else if(AllGameDifinition.playListCount == 12){
-				bestScore = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
+				totalBestScore = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
 			}
-			totalBestGamePointText.text = bestScore.ToString() + " P";
+			totalBestGamePointText.text = totalBestScore.ToString() + " P";
 		}else{
 			totalGamePointText.gameObject.SetActive(false);
 			totalBestGamePointText.gameObject.SetActive(false);
@@ -331,16 +331,16 @@ public class ArcheryGameController : MonoBehaviour {
 
 		if(AllGameDifinition.playListCurrentNum == maxPlayListNo){
 			
-			int bestScore = 0;
+			int totalBestScore = 0;
 			if(maxPlayListNo == 3){
-				bestScore = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey, 0);
+				totalBestScore = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey, 0);
 			}else if(maxPlayListNo == 5){
-				bestScore = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0);
+				totalBestScore = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0);
 			}else if(maxPlayListNo == 12){
-				bestScore = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
+				totalBestScore = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
 			}
 
-			if (AllGameDifinition.totalPoint > bestScore) {
+			if (AllGameDifinition.totalPoint > totalBestScore) {
 				this.isDecathlonBestUpdate = true;
 				if(maxPlayListNo == 3){
 					PlayerPrefs.SetInt(Constants.decathlonThreeBestScoreKey, AllGameDifinition.totalPoint);
