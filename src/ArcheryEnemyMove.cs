@@ -11,8 +11,8 @@ public class ArcheryEnemyMove : MonoBehaviour {
 	float minLimitX;
 	float maxLimitY;
 	float minLimitY;
-	float moveSpeed1;
-	float moveSpeed2;
+	float moveSpeed;
+	float slowMoveSpeed;
 
 	void Start () {
 		this.rgbd = gameObject.GetComponent<Rigidbody2D>();
@@ -22,19 +22,19 @@ public class ArcheryEnemyMove : MonoBehaviour {
 		minLimitX = this.getScreenTopLeft().x * 0.8f;
 		maxLimitY = this.getScreenTopLeft().y * 0.8f;
 		minLimitY = this.getScreenBottomRight().y * 0.8f;
-		moveSpeed1 = SingletonMonoBehaviour<SetPlayerStatus>.Instance.GetArcheryTargetSpeed();
-		moveSpeed2 = moveSpeed1 / 4;
+		moveSpeed = SingletonMonoBehaviour<SetPlayerStatus>.Instance.GetArcheryTargetSpeed();
+		slowMoveSpeed = moveSpeed / 4;
 	}
 
 	void Update () {
 		if(this.enemyType == 1 && this.isMoving){
 			float  xPos = transform.position.x;
 			if(!this.isMovingDown && xPos <= maxLimitX){
-				xPos += moveSpeed2;
+				xPos += slowMoveSpeed;
 			}else if(!this.isMovingDown && xPos > maxLimitX){
 				this.isMovingDown = true;
 			}else if(this.isMovingDown && xPos >= minLimitX){
-				xPos -= moveSpeed2;
+				xPos -= slowMoveSpeed;
 			}else if(this.isMovingDown && xPos < -minLimitX){
 				this.isMovingDown = false;
 			}
@@ -42,11 +42,11 @@ public class ArcheryEnemyMove : MonoBehaviour {
 		}else if(this.enemyType == 2 && this.isMoving){
 			var  xPos = transform.position.x;
 			if(!this.isMovingDown && xPos <= maxLimitX){
-				xPos += moveSpeed1;
+				xPos += moveSpeed;
 			}else if(!this.isMovingDown && xPos > maxLimitX){
 				this.isMovingDown = true;
 			}else if(this.isMovingDown && xPos >= minLimitX){
-				xPos -= moveSpeed1;
+				xPos -= moveSpeed;
 			}else if(this.isMovingDown && xPos < -minLimitX){
 				this.isMovingDown = false;
 			}
@@ -54,11 +54,11 @@ public class ArcheryEnemyMove : MonoBehaviour {
 		}else if(this.enemyType == 3 && this.isMoving){
 			var  yPos = transform.position.y;
 			if(!this.isMovingDown && yPos <= 7){
-				yPos += moveSpeed1;
+				yPos += moveSpeed;
 			}else if(!this.isMovingDown && yPos > 7){
 				this.isMovingDown = true;
 			}else if(this.isMovingDown && yPos >= -7){
-				yPos -= moveSpeed1;
+				yPos -= moveSpeed;
 			}else if(this.isMovingDown && yPos < -7){
 				this.isMovingDown = false;
 			}

@@ -27,8 +27,8 @@ public class ArcheryHowToPlay : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		GameObject mainC = GameObject.Find ("Main Camera");
-		mainCamera = mainC.GetComponent<Camera> ();
+		GameObject mainCameraObj = GameObject.Find ("Main Camera");
+		mainCamera = mainCameraObj.GetComponent<Camera> ();
 		yubiImage = yubiObj.gameObject.GetComponent<Image>();
 
 		arrowMovingValue = (getScreenBottomRight().x - getScreenTopLeft().x) / 40f;

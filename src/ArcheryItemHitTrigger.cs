@@ -58,7 +58,7 @@ public class ArcheryItemHitTrigger : MonoBehaviour {
 	private float appleRad;
 	private Vector2 applePos;
 	private bool isAppleHit;
-	private Coroutine crt;
+	private Coroutine punchCoroutine;
 
 	void FixedUpdate () {
 		if (itemType == 5 && isRotating) {
@@ -160,11 +160,11 @@ public class ArcheryItemHitTrigger : MonoBehaviour {
 	}
 
 	private void OnEnable() {
-		GameObject gameObj = GameObject.FindGameObjectWithTag ("GameController");
-		gameController = gameObj.GetComponent<ArcheryGameController2> ();
+		GameObject gameControllerObj = GameObject.FindGameObjectWithTag ("GameController");
+		gameController = gameControllerObj.GetComponent<ArcheryGameController2> ();
 
-		GameObject mainC = GameObject.Find ("Main Camera");
-		mainCamera = mainC.GetComponent<Camera> ();
+		GameObject mainCameraObj = GameObject.Find ("Main Camera");
+		mainCamera = mainCameraObj.GetComponent<Camera> ();
 
 		specialTargetMaxValue = gameController.GetSpecialTargetMaxValue ();
 		baloonDokuroMaxValue = gameController.GetBaloonDokuroMaxValue ();
@@ -212,7 +212,7 @@ public class ArcheryItemHitTrigger : MonoBehaviour {
 			maxLimitX = getScreenBottomRight().x * 0.3f;
 
 			mySequence = DOTween.Sequence ();
-			crt = StartCoroutine (MovePunchPosition ());
+			punchCoroutine = StartCoroutine (MovePunchPosition ());
 		}
 
 		//Item ruret
@@ -225,7 +225,7 @@ public class ArcheryItemHitTrigger : MonoBehaviour {
 			rgbd = this.GetComponent<Rigidbody2D> ();
 			maxLimitX = getScreenBottomRight().x * 0.3f;
 			mySequence = DOTween.Sequence ();
-			crt = StartCoroutine (MovePunchPosition ());
+			punchCoroutine = StartCoroutine (MovePunchPosition ());
 		}
 
 		//hurdle, mushroom, arrow down
@@ -261,8 +261,8 @@ public class ArcheryItemHitTrigger : MonoBehaviour {
 	public void StopBaloon() {
 		Debug.Log ("stop baloon : " + Time.time);
 		isMoving = false;
-		if (crt != null) {
-			StopCoroutine (crt);
+		if (punchCoroutine != null) {
+			StopCoroutine (punchCoroutine);
 		}
 		mySequence.Kill ();
 		if (rgbd) {

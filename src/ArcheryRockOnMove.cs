@@ -40,11 +40,11 @@ public class ArcheryRockOnMove : MonoBehaviour, IBeginDragHandler, IDragHandler,
 
 	float beforeDirection;
 
-	Vector2 v;
+	Vector2 moveVelocity;
 
 	Rigidbody2D rd;
 
-	Vector2 vec;
+	Vector2 dragDirection;
 
 	bool isWind;
 
@@ -76,8 +76,8 @@ public class ArcheryRockOnMove : MonoBehaviour, IBeginDragHandler, IDragHandler,
 
 	void Start ()
 	{
-		GameObject obj = GameObject.FindGameObjectWithTag("GameController");
-		gameController = obj.GetComponent<ArcheryGameController2>();
+		GameObject gameControllerObj = GameObject.FindGameObjectWithTag("GameController");
+		gameController = gameControllerObj.GetComponent<ArcheryGameController2>();
 		remainCurrentTime = gameController.GetRemainCurrentTime();
 		Debug.Log ("remainCurrentTime : " + remainCurrentTime );
 		remainTime = remainCurrentTime;
@@ -154,12 +154,12 @@ public class ArcheryRockOnMove : MonoBehaviour, IBeginDragHandler, IDragHandler,
 			velocity = 4;
 		}
 		float newDirection = Mathf.LerpAngle(direction, beforeDirection, 0.5f);
-		v.x = Mathf.Cos(Mathf.Deg2Rad * newDirection) * moveSpeed * velocity;
-		v.y = Mathf.Sin(Mathf.Deg2Rad * newDirection) * moveSpeed * velocity;
-		rd.velocity = v;
+		moveVelocity.x = Mathf.Cos(Mathf.Deg2Rad * newDirection) * moveSpeed * velocity;
+		moveVelocity.y = Mathf.Sin(Mathf.Deg2Rad * newDirection) * moveSpeed * velocity;
+		rd.velocity = moveVelocity;
 		beforeDirection = direction;
-		vec = new Vector2(posX, posY).normalized;
-		float toDegree = Mathf.Atan2(vec.y, vec.x) * Mathf.Rad2Deg;
+		dragDirection = new Vector2(posX, posY).normalized;
+		float toDegree = Mathf.Atan2(dragDirection.y, dragDirection.x) * Mathf.Rad2Deg;
 		if (Mathf.Abs(direction - toDegree) >= 180f) {
 			direction = toDegree / 3;
 		} else {

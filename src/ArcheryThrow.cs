@@ -19,8 +19,8 @@ public class ArcheryThrow : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		GameObject obj = GameObject.FindGameObjectWithTag("GameController");
-		gameController = obj.GetComponent<ArcheryGameController2>();
+		GameObject gameControllerObj = GameObject.FindGameObjectWithTag("GameController");
+		gameController = gameControllerObj.GetComponent<ArcheryGameController2>();
 		rect = arrowImg.GetComponent<RectTransform>();
 		startPos = rect.localPosition;
 		posX = rect.localPosition.x;
