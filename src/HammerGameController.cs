@@ -99,7 +99,7 @@ public class HammerGameController : MonoBehaviour
     // count down
     public Text startCountDownText;
     private bool isCountDown;
-    private float countDonwTime;
+    private float countDownTime;
 
     private int countDownIntTime;
 
@@ -164,9 +164,9 @@ public class HammerGameController : MonoBehaviour
     {
         if (isCountDown) {
 
-            countDonwTime -= Time.deltaTime;
+            countDownTime -= Time.deltaTime;
 
-            countDownIntTime = (int)countDonwTime;
+            countDownIntTime = (int)countDownTime;
 
             startCountDownText.text = countDownIntTime.ToString();
 
@@ -189,7 +189,7 @@ public class HammerGameController : MonoBehaviour
     public void StartGame()
     {
         status = GameStatus.start;
-        countDonwTime = 9;
+        countDownTime = 9;
 
         switch (AllGameDifinition.gameItemType) {
             case 1:
@@ -360,16 +360,16 @@ public class HammerGameController : MonoBehaviour
             decathlonTotalPointText.text = AllGameDifinition.totalPoint + " P";
             miniDecathlonTotalPointText.text = AllGameDifinition.totalPoint + " P";
 
-            int num = 0;
+            int totalBestPoint = 0;
             if (AllGameDifinition.playListCount == 3) {
-                num = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey, 0);
+                totalBestPoint = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey, 0);
             } else if (AllGameDifinition.playListCount == 5) {
-                num = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0);
+                totalBestPoint = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0);
             } else if (AllGameDifinition.playListCount == 12) {
-                num = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
+                totalBestPoint = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
             }
-            decathlonTotalBestPointText.text = num + " P";
-            miniDecathlonTotalBestPointText.text = num + " P";
+            decathlonTotalBestPointText.text = totalBestPoint + " P";
+            miniDecathlonTotalBestPointText.text = totalBestPoint + " P";
 
         } else {
             decathlonTotalPointTitleText.gameObject.SetActive(false);
@@ -550,9 +550,9 @@ public class HammerGameController : MonoBehaviour
             case 1:
                 if (!isFlying)
                 {
-                    float score = throwDistance % 1;
-                    firstScoreText.text = ((int)System.Math.Truncate(throwDistance)) + "m" + score.ToString("F3").Substring(2, 3);
-                    firstScoreMiniText.text = ((int)System.Math.Truncate(throwDistance)) + "m" + score.ToString("F3").Substring(2, 3);
+                    float distanceDecimalPoint = throwDistance % 1;
+                    firstScoreText.text = ((int)System.Math.Truncate(throwDistance)) + "m" + distanceDecimalPoint.ToString("F3").Substring(2, 3);
+                    firstScoreMiniText.text = ((int)System.Math.Truncate(throwDistance)) + "m" + distanceDecimalPoint.ToString("F3").Substring(2, 3);
                 }
                 else
                 {
@@ -564,9 +564,9 @@ public class HammerGameController : MonoBehaviour
             case 2:
                 if (!isFlying)
                 {
-                    float score = throwDistance % 1;
-                    secondScoreText.text = ((int)System.Math.Truncate(throwDistance)) + "m" + score.ToString("F3").Substring(2, 3);
-                    secondScoreMiniText.text = ((int)System.Math.Truncate(throwDistance)) + "m" + score.ToString("F3").Substring(2, 3);
+                    float distanceDecimalPoint = throwDistance % 1;
+                    secondScoreText.text = ((int)System.Math.Truncate(throwDistance)) + "m" + distanceDecimalPoint.ToString("F3").Substring(2, 3);
+                    secondScoreMiniText.text = ((int)System.Math.Truncate(throwDistance)) + "m" + distanceDecimalPoint.ToString("F3").Substring(2, 3);
                 }
                 else
                 {
@@ -578,9 +578,9 @@ public class HammerGameController : MonoBehaviour
             case 3:
                 if (!isFlying)
                 {
-                    float score = throwDistance % 1;
-                    thirdScoreText.text = ((int)System.Math.Truncate(throwDistance)) + "m" + score.ToString("F3").Substring(2, 3);
-                    thirdScoreMiniText.text = ((int)System.Math.Truncate(throwDistance)) + "m" + score.ToString("F3").Substring(2, 3);
+                    float distanceDecimalPoint = throwDistance % 1;
+                    thirdScoreText.text = ((int)System.Math.Truncate(throwDistance)) + "m" + distanceDecimalPoint.ToString("F3").Substring(2, 3);
+                    thirdScoreMiniText.text = ((int)System.Math.Truncate(throwDistance)) + "m" + distanceDecimalPoint.ToString("F3").Substring(2, 3);
                 }
                 else
                 {
@@ -636,7 +636,7 @@ public class HammerGameController : MonoBehaviour
         ThrowResultMiniText.text = string.Empty;
 
         status = GameStatus.start;
-        countDonwTime = 9f;
+        countDownTime = 9f;
         startCountDownText.text = "8";
 
         hammer.SetDefaultPosition();
@@ -662,8 +662,8 @@ public class HammerGameController : MonoBehaviour
             SingletonMonoBehaviour<SetPlayerStatus>.Instance.UnlockNextGame(Constants.rankingTypeHammer);
 
             AllGameDifinition.passString = AllGameDifinition.passHammerPoint + "m000";
-            float popo = distance % 1;
-            AllGameDifinition.resultString = ((int)System.Math.Truncate(currentPoint)) + "m" + popo.ToString("F3").Substring(2, 3);
+            float distanceDecimalPoint = distance % 1;
+            AllGameDifinition.resultString = ((int)System.Math.Truncate(currentPoint)) + "m" + distanceDecimalPoint.ToString("F3").Substring(2, 3);
             AllGameDifinition.pointString = resultPoint + " P";
 
             GetComponent<StageController>().StageComplete(AllGameDifinition.playList[0], 4f, false);
@@ -679,19 +679,19 @@ public class HammerGameController : MonoBehaviour
 
     private void _setTotalGamePoint(float distance)
     {
-        int num = 0;
+        int difficultyPoint = 0;
 
         if (AllGameDifinition.difficulty == 0)
         {
-            num = 300;
+            difficultyPoint = 300;
         }
         else if (AllGameDifinition.difficulty == 1)
         {
-            num = 500;
+            difficultyPoint = 500;
         }
         else if (AllGameDifinition.difficulty == 2)
         {
-            num = 800;
+            difficultyPoint = 800;
         }
 
         if (distance < 90)
@@ -703,7 +703,7 @@ public class HammerGameController : MonoBehaviour
             resultPoint = (int)((distance - AllGameDifinition.passHammerPoint) * 4f);
         }
 
-        resultPoint += num;
+        resultPoint += difficultyPoint;
         resultPoint += luckyItemBonusPoint;
 
         if (AllGameDifinition.isDecathlon) {
@@ -741,33 +741,33 @@ public class HammerGameController : MonoBehaviour
         decathlonTotalPointText.text = AllGameDifinition.totalPoint + " P";
         miniDecathlonTotalPointText.text = AllGameDifinition.totalPoint + " P";
 
-        int play = AllGameDifinition.playListCount;
+        int playListCount = AllGameDifinition.playListCount;
 
         Debug.Log("_setDecathlonTotalPoint " + AllGameDifinition.playListCurrentNum);
-        Debug.Log("_setDecathlonTotalPoint " + play);
+        Debug.Log("_setDecathlonTotalPoint " + playListCount);
         Debug.Log("_setDecathlonTotalPoint " + AllGameDifinition.playList[0]);
 
-        if (AllGameDifinition.playListCurrentNum == play)
+        if (AllGameDifinition.playListCurrentNum == playListCount)
         {
-            int num = 0;
-            if (play == 3) {
-                num = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey, 0);
+            int totalBestPoint = 0;
+            if (playListCount == 3) {
+                totalBestPoint = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey, 0);
 
-            } else if (play == 5) {
-                num = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0);
+            } else if (playListCount == 5) {
+                totalBestPoint = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0);
 
-            } else if (play == 12) {
-                num = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
+            } else if (playListCount == 12) {
+                totalBestPoint = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
             }
 
-            if (AllGameDifinition.totalPoint > num) {
+            if (AllGameDifinition.totalPoint > totalBestPoint) {
                 isDecathlonBestUpdate = true;
 
-                if (play == 3) {
+                if (playListCount == 3) {
                     PlayerPrefs.SetInt(Constants.decathlonThreeBestScoreKey, AllGameDifinition.totalPoint);
-                } else if (play == 5) {
+                } else if (playListCount == 5) {
                     PlayerPrefs.SetInt(Constants.decathlonFiveBestScoreKey, AllGameDifinition.totalPoint);
-                } else if (play == 12) {
+                } else if (playListCount == 12) {
                     PlayerPrefs.SetInt(Constants.decathlonAllBestScoreKey, AllGameDifinition.totalPoint);
                 }
 
@@ -780,8 +780,8 @@ public class HammerGameController : MonoBehaviour
     {
         Debug.Log("current score : " + currentPoint);
 
-        float num = PlayerPrefs.GetFloat(Constants.hammerBestScoreKey, 0f);
-        if (num < currentPoint) {
+        float bestScore = PlayerPrefs.GetFloat(Constants.hammerBestScoreKey, 0f);
+        if (bestScore < currentPoint) {
             isBestUpdate = true;
 
             PlayerPrefs.SetFloat(Constants.hammerBestScoreKey, currentPoint);
