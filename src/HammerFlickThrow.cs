@@ -37,8 +37,8 @@ public class HammerFlickThrow : MonoBehaviour {
 					end = new Vector2 (touch.position.x, touch.position.y);
                     isFlick = false;
 
-                    Vector2 vec = new Vector2(end.x - start.x, end.y - start.y).normalized;
-                    float direction = Mathf.Atan2(vec.y, vec.x) * Mathf.Rad2Deg;
+                    Vector2 flickDirection = new Vector2(end.x - start.x, end.y - start.y).normalized;
+                    float direction = Mathf.Atan2(flickDirection.y, flickDirection.x) * Mathf.Rad2Deg;
                     float power = (end.y - start.y) / (flickTime * 30);
                     float[] result = {power, direction};
                     gameController.FlickThrow (result);
@@ -51,8 +51,8 @@ public class HammerFlickThrow : MonoBehaviour {
 				end = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
                 isFlick = false;
 
-                Vector2 vec = new Vector2(end.x - start.x, end.y - start.y).normalized;
-                float direction = Mathf.Atan2(vec.y, vec.x) * Mathf.Rad2Deg;
+                Vector2 flickDirection = new Vector2(end.x - start.x, end.y - start.y).normalized;
+                float direction = Mathf.Atan2(flickDirection.y, flickDirection.x) * Mathf.Rad2Deg;
                 float power = (end.y - start.y) / (flickTime * 10);
                 float[] result = {power, direction};
                 gameController.FlickThrow (result);

@@ -7,7 +7,7 @@ public class HammerGroundMove : MonoBehaviour
     private Vector2[] startPosList;
     private GameObject gameController;
     private Vector2 startPos;
-    private Vector2 v;
+    private Vector2 velocity;
     private Rigidbody2D rd;
     private Vector2 vec;
     private bool isThrowing;
@@ -54,9 +54,9 @@ public class HammerGroundMove : MonoBehaviour
             obj.GetComponent<Rigidbody2D>().simulated = true;
             i++;
         }
-        v.x = Mathf.Cos((Mathf.PI / 180) * direction) * power;
-        v.y = Mathf.Sin((Mathf.PI / 180) * direction) * power;
-        rd.velocity = v;
+        velocity.x = Mathf.Cos((Mathf.PI / 180) * direction) * power;
+        velocity.y = Mathf.Sin((Mathf.PI / 180) * direction) * power;
+        rd.velocity = velocity;
         isThrowing = true;
         isFalling = false;
     }

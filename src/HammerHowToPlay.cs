@@ -65,9 +65,9 @@ public class HammerHowToPlay : MonoBehaviour
             speed += 0.0007f;
             hammerHeadSpeed += 0.0007f;
             rotateTime += Time.deltaTime;
-            float speedX = (Mathf.Sin(rotateTime * speed - direction) * length);
-            float speedY = (Mathf.Cos(rotateTime * speed - direction) * length);
-            yubiObj.transform.localPosition = new Vector3(speedX + 39, speedY - 161, 0);
+            float offsetX = (Mathf.Sin(rotateTime * speed - direction) * length);
+            float offsetY = (Mathf.Cos(rotateTime * speed - direction) * length);
+            yubiObj.transform.localPosition = new Vector3(offsetX + 39, offsetY - 161, 0);
             rd.AddForce(new Vector2(yubiObj.transform.localPosition.x - beforePos.x, yubiObj.transform.localPosition.y - beforePos.y) * hammerHeadSpeed);
         }
     }

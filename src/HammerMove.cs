@@ -32,10 +32,10 @@ public class HammerMove : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     private Vector2 vec;
     private RectTransform rect;
     private float hammerFlickSpeed;
-    private float screenHeightRadio;
+    private float screenHeightRatio;
     private float screenWidthRatio;
     private int count;
-    private float value;
+    private float forceScale;
     private int powerCount;
     private float power;
 
@@ -46,7 +46,7 @@ public class HammerMove : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         startPos = hammerHead.transform.position;
         startPosList = new Vector2[6];
         int i = 0;
-        value = 50;
+        forceScale = 50;
         foreach (GameObject obj in hingeList)
         {
             startPosList[i] = obj.transform.position;
@@ -56,11 +56,11 @@ public class HammerMove : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         rect = hammerHead.GetComponent<RectTransform>();
         if (Screen.height < 1080)
         {
-            screenHeightRadio = 1080f / Screen.height;
+            screenHeightRatio = 1080f / Screen.height;
         }
         else
         {
-            screenHeightRadio = 1f;
+            screenHeightRatio = 1f;
         }
         if (Screen.width < 1920)
         {
@@ -70,7 +70,7 @@ public class HammerMove : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         {
             screenWidthRatio = 1f;
         }
-        Debug.Log("screenHeightRadio : " + screenHeightRadio);
+        Debug.Log("screenHeightRadio : " + screenHeightRatio);
         Debug.Log("screenWidthRatio : " + screenWidthRatio);
     }
 
@@ -84,17 +84,17 @@ public class HammerMove : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
                 float moveDistance = Mathf.Abs(localPos.x - previousPos.x) + Mathf.Abs(localPos.y - previousPos.y);
                 if (moveDistance <= 600f)
                 {
-                    value += hammerFlickSpeed;
+                    forceScale += hammerFlickSpeed;
                     posX = (localPos.x - previousPos.x) * power;
                     posY = (localPos.y - previousPos.y) * power;
                     posX *= screenWidthRatio;
-                    posY *= screenHeightRadio;
+                    posY *= screenHeightRatio;
                     powerCount++;
                     if (powerCount < 30)
                     {
                         power += 0.003f;
                     }
-                    rd.AddForce(new Vector2(posX, posY) * value);
+                    rd.AddForce(new Vector2(posX, posY) * forceScale);
                 }
             }
             previousPos = localPos;
@@ -115,7 +115,7 @@ public class HammerMove : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         gameController.CountDownStart(true);
         power = 0.7f;
         powerCount = 0;
-        value = 50;
+        forceScale = 50;
         dragging = true;
         StartCoroutine(CheckDragging());
         previousPos = e.position;
@@ -197,7 +197,7 @@ public class HammerMove : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         dragBeforePos = Vector2.zero;
         localPos = Vector3.zero;
         dragging = false;
-        value = 0f;
+        forceScale = 0f;
         throwing = false;
         PlayCanvas.gameObject.SetActive(true);
     }
