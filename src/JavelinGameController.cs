@@ -103,8 +103,8 @@ public class JavelinGameController : MonoBehaviour {
 
     // Use this for initialization
     void Awake () {
-        GameObject obj = ResourceCache.Load("Common/ItemCanvas");
-        itemCanvas = Instantiate(obj, Vector2.zero, Quaternion.identity);
+        GameObject itemCanvasPrefab = ResourceCache.Load("Common/ItemCanvas");
+        itemCanvas = Instantiate(itemCanvasPrefab, Vector2.zero, Quaternion.identity);
         itemCanvas.SetActive(false);
     }
 
@@ -262,15 +262,15 @@ public class JavelinGameController : MonoBehaviour {
         if(AllGameDifinition.isDecathlon) {
             totalScoreText.text = AllGameDifinition.totalPoint.ToString() + " P";
             //max
-            int best = 0;
+            int totalBestPoint = 0;
             if(AllGameDifinition.playListCount == 3) {
-                best = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey, 0);
+                totalBestPoint = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey, 0);
             } else if(AllGameDifinition.playListCount == 5) {
-                best = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0);
+                totalBestPoint = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0);
             } else if(AllGameDifinition.playListCount == 12) {
-                best = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
+                totalBestPoint = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
             }
-            totalBestScoreText.text = best.ToString() + " P";
+            totalBestScoreText.text = totalBestPoint.ToString() + " P";
         } else {
             //競技ではないときは見えないようにする
             totalScoreTitleText.gameObject.SetActive(false);
@@ -322,13 +322,13 @@ public class JavelinGameController : MonoBehaviour {
         int startCount = 3;
         int goalCount = 5;
         
-        int textLen = 50;
+        int groundCount = 50;
 
         int luckyItemPos1 = UnityEngine.Random.Range(14, 16);
         int luckyItemPos2 = UnityEngine.Random.Range(17, 21);
         int luckyItemPos3 = UnityEngine.Random.Range(22, 24);
 
-        for (int currentLen = 0; currentLen <= textLen + 1; currentLen++) {
+        for (int currentLen = 0; currentLen <= groundCount + 1; currentLen++) {
             pos.x += 10;
 
             if(currentLen <= goalCount) {
@@ -674,16 +674,16 @@ public class JavelinGameController : MonoBehaviour {
         Debug.Log("_setDecathlonTotalPoint " + max);
         Debug.Log("_setDecathlonTotalPoint " + AllGameDifinition.playList[0]);
         if (AllGameDifinition.playListCurrentNum == max) {
-            int best = 0;
+            int totalBestPoint = 0;
             if(max == 3) {
-                best = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey,0);
+                totalBestPoint = PlayerPrefs.GetInt(Constants.decathlonThreeBestScoreKey,0);
             } else if(max == 5) {
-                best = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0);
+                totalBestPoint = PlayerPrefs.GetInt(Constants.decathlonFiveBestScoreKey, 0);
             } else if (max == 12) {
-                best = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
+                totalBestPoint = PlayerPrefs.GetInt(Constants.decathlonAllBestScoreKey, 0);
             }
 
-            if (AllGameDifinition.totalPoint > best) {
+            if (AllGameDifinition.totalPoint > totalBestPoint) {
                 isDecathlonBestUpdate = true;
                 //save
                 if(max == 3) {

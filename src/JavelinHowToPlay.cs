@@ -239,13 +239,13 @@ public class JavelinHowToPlay : MonoBehaviour
                 }
                 isFieldMoving = false;
                 player.GetComponent<Animator>().SetBool("javelinRun", false);
-                _thorwSpear();
+                _throwSpear();
             });
         });
     }
 
     //やりを投げる関数
-    private void _thorwSpear()
+    private void _throwSpear()
     {
         player.transform.Find("Spear").gameObject.SetActive(false);
         rgbdSpear.gravityScale = 150;
