@@ -80,11 +80,11 @@ public class MoveToPlayer : MonoBehaviour {
 
             cameraDefaultSize = 8;
 
-            Vector3 vector = GameObject.Find("Main Camera").GetComponent<Camera>().ScreenToWorldPoint(new Vector3(0, 0, 0));
-            vector.Scale(new Vector3(1, -1, 1));
+            Vector3 topLeft = GameObject.Find("Main Camera").GetComponent<Camera>().ScreenToWorldPoint(new Vector3(0, 0, 0));
+            topLeft.Scale(new Vector3(1, -1, 1));
 
 
-            screenY = vector.y;
+            screenY = topLeft.y;
 
             Debug.Log(screenY);
         }
@@ -285,14 +285,14 @@ public class MoveToPlayer : MonoBehaviour {
     /// Returns the world point under the bottom-left screen pixel with y negated.
     /// </summary>
     private Vector3 getScreenTopLeft() {
-        Vector3 vector = MainCamera.ScreenToWorldPoint(new Vector3(0, 0, 0));
-        vector.Scale(new Vector3(1, -1, 1));
-        return vector;
+        Vector3 topLeft = MainCamera.ScreenToWorldPoint(new Vector3(0, 0, 0));
+        topLeft.Scale(new Vector3(1, -1, 1));
+        return topLeft;
     }
 
     private Vector3 getScreenBottomRight() {
-        Vector3 vector = MainCamera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
-        vector.Scale(new Vector3(1, -1, 1));
-        return vector;
+        Vector3 bottomRight = MainCamera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
+        bottomRight.Scale(new Vector3(1, -1, 1));
+        return bottomRight;
     }
 }
