@@ -360,8 +360,7 @@ public class ArcheryItemHitTrigger : MonoBehaviour {
 	}
 
 	private Vector3 getScreenBottomRight() {
-		Vector3 reverseTopLeft = new Vector3 (0 - getScreenTopLeft ().x, 0 - getScreenTopLeft ().y, 0);
-		return reverseTopLeft;
+		return new Vector3 (0 - getScreenTopLeft ().x, 0 - getScreenTopLeft ().y, 0);
 	}
 
 	private Vector3 getScreenTopLeftForCanvas() {
