@@ -49,7 +49,7 @@ public class FourRunningGameController : MonoBehaviour {
 	public Text playerSpeedText;
 	public Text enemySpeedText;
 
-	float countDonwTime;
+	float countDownTime;
 	int countDownIntTime;
 
 	DateTime startTime;
@@ -92,8 +92,8 @@ public class FourRunningGameController : MonoBehaviour {
 		}
 
 		if (!canStart) {
-			countDonwTime -= Time.deltaTime;
-			countDownIntTime = (int)countDonwTime;
+			countDownTime -= Time.deltaTime;
+			countDownIntTime = (int)countDownTime;
 
 			if (displayFlyingCount3 &&
 			    countDownIntTime == 3) {
@@ -230,7 +230,7 @@ public class FourRunningGameController : MonoBehaviour {
 
 	void _setCountDownStatus()
 	{
-		countDonwTime = 4;
+		countDownTime = 4;
 		flyingCount = 0;
 		displayFlyingCount3 = true;
 		displayFlyingCount2 = true;
@@ -243,7 +243,7 @@ public class FourRunningGameController : MonoBehaviour {
 		flyingCount++;
 		canStart = false;
 		status = GameStatus.ready;
-		countDonwTime = 4;
+		countDownTime = 4;
 
 		player.FlyingAction();
 
@@ -284,7 +284,7 @@ public class FourRunningGameController : MonoBehaviour {
 	{
 		enemy.EnemeyRestart();
 
-		countDonwTime = 4;
+		countDownTime = 4;
 		countDownIntTime = 4;
 		displayFlyingCount3 = true;
 		displayFlyingCount2 = true;

@@ -70,7 +70,7 @@ public class HurdleGameController : MonoBehaviour {
 
 
 	//時間系
-	private float countDonwTime;
+	private float countDownTime;
 	private int countDownIntTime;
 
 	private DateTime startTime;
@@ -158,8 +158,8 @@ public class HurdleGameController : MonoBehaviour {
 		}
 
 		if(!canStart){
-			countDonwTime -= Time.deltaTime;
-			countDownIntTime = (int)countDonwTime;
+			countDownTime -= Time.deltaTime;
+			countDownIntTime = (int)countDownTime;
 
 			if(displayFlyingCount3 && countDownIntTime == 3){
 				startCountDownText.text = "3";
@@ -404,7 +404,7 @@ public class HurdleGameController : MonoBehaviour {
 	}
 
 	private void _setCountDownStatus(){
-		countDonwTime = 4;
+		countDownTime = 4;
 		flyingCount = 0;
 
 		displayFlyingCount3 = true;
@@ -418,7 +418,7 @@ public class HurdleGameController : MonoBehaviour {
 		canStart = false;
 		status = GameStatus.ready;
           
-		countDonwTime = 4;
+		countDownTime = 4;
            
 		player.FlyingAction();
 
@@ -464,7 +464,7 @@ public class HurdleGameController : MonoBehaviour {
 		player.transform.Find("Oikaze").gameObject.SetActive(false);
 		commonRun.SetOikaze(false);
 		enemy.EnemeyRestart();
-		countDonwTime = 4;
+		countDownTime = 4;
 		countDownIntTime = 4;
 		displayFlyingCount3 = true;
 		displayFlyingCount2 = true;

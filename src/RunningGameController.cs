@@ -55,7 +55,7 @@ public class RunningGameController : MonoBehaviour
     public Text enemySpeedText;
 	GameObject itemCanvas;
 
-	float countDonwTime;
+	float countDownTime;
 	int countDownIntTime;
 
 	System.DateTime startTime;
@@ -160,8 +160,8 @@ public class RunningGameController : MonoBehaviour
 			//スタートまで
 			if(!canStart)
 			{
-				countDonwTime -= Time.deltaTime;
-				countDownIntTime = (int)countDonwTime;
+				countDownTime -= Time.deltaTime;
+				countDownIntTime = (int)countDownTime;
 
 				if(displayFlyingCount3 && countDownIntTime == 3)
 				{
@@ -463,7 +463,7 @@ public class RunningGameController : MonoBehaviour
 
 	void _setCountDownStatus()
 	{
-		countDonwTime = 4.0f;
+		countDownTime = 4.0f;
 		flyingCount = 0;
 
 		displayFlyingCount3 = true;
@@ -478,7 +478,7 @@ public class RunningGameController : MonoBehaviour
 		canStart = false;
 		status = GameStatus.ready;
 
-		countDonwTime = 4.0f;
+		countDownTime = 4.0f;
 
 		commonRun.SetFlying();
 		player.FlyingAction();
@@ -527,7 +527,7 @@ public class RunningGameController : MonoBehaviour
 
 		enemy.EnemeyRestart();
 
-		countDonwTime = 4.0f;
+		countDownTime = 4.0f;
 		countDownIntTime = 4;
 		displayFlyingCount3 = true;
 		displayFlyingCount2 = true;
