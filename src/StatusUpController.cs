@@ -43,14 +43,6 @@ public class StatusUpController : MonoBehaviour {
     private int spiritLevelUpNeedPoint;
     private GameObject gameController;
     
-    static Dictionary<string, int> pk;
-
-    static Dictionary<string, int> pl;
-
-    static Dictionary<string, int> pm;
-
-    static Dictionary<string, int> pn;
-
     void Start () {
         gameController = GameObject.FindGameObjectWithTag("GameController");
         SetLevelInfo();
