@@ -188,7 +188,7 @@ public class GetRankingData : MonoBehaviour
         if (isInt) {
             foreach (var member in rankDataInt)
             {
-                RectTransform rowData = GameObject.Instantiate(prefab) as RectTransform;
+                RectTransform rowData = GameObject.Instantiate(prefab);
                 // Passing false keeps the template's local layout under this transform instead of
                 // its world position.
                 rowData.SetParent(this.transform, false);
@@ -218,7 +218,7 @@ public class GetRankingData : MonoBehaviour
             // Mirrors the int branch, but writes each value string unchanged.
             foreach (var member in rankDataDouble)
             {
-                RectTransform rowData = GameObject.Instantiate(prefab) as RectTransform;
+                RectTransform rowData = GameObject.Instantiate(prefab);
                 rowData.SetParent(this.transform, false);
                 Text tmpRank = rowData.transform.Find("RankText").GetComponent<Text>();
                 tmpRank.text = num.ToString();
@@ -242,7 +242,7 @@ public class GetRankingData : MonoBehaviour
         // If no entry matched, one more row with rank "-" and the player's local best is added
         // after the ranked rows.
         if (!isSelfRank) {
-            RectTransform rowData = GameObject.Instantiate(prefab) as RectTransform;
+            RectTransform rowData = GameObject.Instantiate(prefab);
             rowData.SetParent(this.transform, false);
             Text tmpRank = rowData.transform.Find("RankText").GetComponent<Text>();
             tmpRank.text = "-";

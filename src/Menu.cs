@@ -391,7 +391,7 @@ public class Menu : MonoBehaviour
         var prefab = ResourceCache.Load("Status/StatusCanvas");
         // The status prefab must have a direct child named LevelUpGameObject with a
         // StatusUpController. Otherwise Find returns null and the next line throws.
-        var _instance = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+        var _instance = Instantiate(prefab, Vector3.zero, Quaternion.identity);
 
 
         // レベルアップ情報をセット

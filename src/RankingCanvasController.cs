@@ -56,7 +56,7 @@ public class RankingCanvasController : MonoBehaviour
 		itemList = new RectTransform[100];
 		for (int i = 0; i < 100; i++)
 		{
-			var item = Instantiate(prefab) as RectTransform;
+			var item = Instantiate(prefab);
 			itemList[i] = item;
 		}
 
@@ -320,7 +320,7 @@ public class RankingCanvasController : MonoBehaviour
 		// 自分のランキングがなかったときは別で表示
 		if (!containsOwn)
 		{
-			var item = ownItem = Instantiate(prefab) as RectTransform;
+			var item = ownItem = Instantiate(prefab);
 			item.SetParent(content.transform, false);
 
 			// 順位
@@ -381,7 +381,7 @@ public class RankingCanvasController : MonoBehaviour
 		// 自分のランキングがなかったときは別で表示
 		if (!containsOwn)
 		{
-			var item = ownItem = Instantiate(prefab) as RectTransform;
+			var item = ownItem = Instantiate(prefab);
 			item.SetParent(content.transform, false);
 
 			// 順位

@@ -367,7 +367,7 @@ public class SoccerGameController : MonoBehaviour {
         AdResultText.text = "500 Exp Get !!";
         totalExp = totalExp + 500;
         staminaObj.SetTotalExp(totalExp);
-        PlayerPrefs.SetInt(Constants.totalExpRemain, (int)totalExp);
+        PlayerPrefs.SetInt(Constants.totalExpRemain, totalExp);
         break;
       case ShowResult.Skipped:
         Debug.Log("The ad was skipped before reaching the end.");

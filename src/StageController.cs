@@ -55,14 +55,14 @@ public class StageController : MonoBehaviour
 		yield return new WaitForSeconds(time);
 		if (Screen.orientation == ScreenOrientation.LandscapeLeft) {
 			GameObject originalRanking = ResourceCache.Load("Ranking/CommonRankingCanvas");
-			rankingCanvas = Instantiate(originalRanking, Vector2.zero, Quaternion.identity) as GameObject;
+			rankingCanvas = Instantiate(originalRanking, Vector2.zero, Quaternion.identity);
 			rankingCanvas.GetComponent<Canvas>().enabled = false;
 			rankingCanvas.GetComponent<CommonRankingCanvasController>().SetRankingType(stageNum);
 			rankingCanvas.transform.Find("CommonScrollView").transform.Find("Content").GetComponent<GetRankingData>().GetRanking(stageNum);
 		}
 		else {
 			GameObject originalRanking = ResourceCache.Load("Ranking/CommonRankingCanvasTate");
-			rankingCanvas = Instantiate(originalRanking, Vector2.zero, Quaternion.identity) as GameObject;
+			rankingCanvas = Instantiate(originalRanking, Vector2.zero, Quaternion.identity);
 			rankingCanvas.GetComponent<Canvas>().enabled = false;
 			rankingCanvas.GetComponent<CommonRankingCanvasController>().SetRankingType(stageNum);
 			rankingCanvas.transform.Find("CommonScrollView").transform.Find("Content").GetComponent<GetRankingData>().GetRanking(stageNum);
@@ -92,14 +92,14 @@ public class StageController : MonoBehaviour
 		Debug.Log("GetDecathlonRanking : " + stageNum);
 		if (Screen.orientation == ScreenOrientation.LandscapeLeft) {
 			GameObject originalRanking = ResourceCache.Load("Ranking/CommonRankingCanvas");
-			decathlonRankingCanvas = Instantiate(originalRanking, Vector2.zero, Quaternion.identity) as GameObject;
+			decathlonRankingCanvas = Instantiate(originalRanking, Vector2.zero, Quaternion.identity);
 			decathlonRankingCanvas.GetComponent<Canvas>().enabled = false;
 			decathlonRankingCanvas.GetComponent<CommonRankingCanvasController>().SetRankingType(stageNum);
 			decathlonRankingCanvas.transform.Find("CommonScrollView").transform.Find("Content").GetComponent<GetRankingData>().GetRanking(stageNum);
 		}
 		else {
 			GameObject originalRanking = ResourceCache.Load("Ranking/CommonRankingCanvasTate");
-			decathlonRankingCanvas = Instantiate(originalRanking, Vector2.zero, Quaternion.identity) as GameObject;
+			decathlonRankingCanvas = Instantiate(originalRanking, Vector2.zero, Quaternion.identity);
 			decathlonRankingCanvas.GetComponent<Canvas>().enabled = false;
 			decathlonRankingCanvas.GetComponent<CommonRankingCanvasController>().SetRankingType(stageNum);
 			decathlonRankingCanvas.transform.Find("CommonScrollView").transform.Find("Content").GetComponent<GetRankingData>().GetRanking(stageNum);
