@@ -28,8 +28,7 @@ public class GachaHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
             return;
         }
 
-        bool startFlag = gameController.StartGache ();
-        if (!startFlag) {
+        if (!gameController.StartGache ()) {
             return;
         }
 

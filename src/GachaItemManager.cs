@@ -97,8 +97,7 @@ public class GachaItemManager : SingletonMonoBehaviour<GachaItemManager>
             Debug.Log (normalItemList);
             if (normalItemList == null || normalItemList.itemList.Length < normalImageList.Length) {
                 normalItemList = new ItemList ();
-                int num = normalImageList.Length;
-                normalItemList.itemList = new int[num];
+                normalItemList.itemList = new int[normalImageList.Length];
             }
 
             value = Random.Range(0, normalImageList.Length);
@@ -106,13 +105,11 @@ public class GachaItemManager : SingletonMonoBehaviour<GachaItemManager>
             sprite = normalImageList [value];
             PlayerPrefsUtils.SetObject<ItemList> ("gachaNormalItemListKey", normalItemList);
             
-            int i = 0;
             int normalCount = 0;
             foreach (int num in normalItemList.itemList) {
                 if (num > 0) {
                     normalCount++;
                 }
-                i++;
             }
             PlayerPrefs.SetInt ("GachaNormal", normalCount);
 

@@ -82,8 +82,7 @@ public class Menu : MonoBehaviour
         AllGameDifinition.totalPoint = 0;
         AllGameDifinition.gameItemType = 0;
 
-        var dt = DateTime.Now;
-        var date = dt.Date;
+        var date = DateTime.Now.Date;
         var continuousLoginCount = PlayerPrefs.GetInt("ContinuousLoginCount", 0);
         // Holds the date string of the last day a bonus was granted. It is null on first launch,
         // so the comparison below grants the bonus then.
@@ -204,8 +203,7 @@ public class Menu : MonoBehaviour
     /// failure here goes straight to _goTitle.
     /// </summary>
     private void _retryOnce() {
-        var newName = Guid.NewGuid();
-        var name = newName.ToString();
+        var name = Guid.NewGuid().ToString();
         PlayerPrefs.SetString(Constants.userNameKey, name);
 
         var userPassword = PlayerPrefs.GetString(Constants.userPasswordKey, null);
@@ -321,9 +319,8 @@ public class Menu : MonoBehaviour
     /// </summary>
     public void ResumeDecathlon() {
 
-        var itemList = new ItemList();
         // playListをPlayerPrefsから復元
-        itemList = PlayerPrefsUtils.GetObject<ItemList>(Constants.decathlonPlaylistKey);
+        var itemList = PlayerPrefsUtils.GetObject<ItemList>(Constants.decathlonPlaylistKey);
 
         AllGameDifinition.isDecathlon = true;
         AllGameDifinition.playList = itemList.itemList;
@@ -493,8 +490,7 @@ public class Menu : MonoBehaviour
         // list, so every slot has an index and shows as not owned.
         if (itemList == null || itemList.itemList.Length < imageSprites.Length) {
             itemList = new ItemList();
-            int arrayLength = imageSprites.Length;
-            itemList.itemList = new int[arrayLength];
+            itemList.itemList = new int[imageSprites.Length];
         }
         int i = 0;
         // Children are matched to sprites and counts by position, so the list must not have more

@@ -56,8 +56,7 @@ public class RankingCanvasController : MonoBehaviour
 		itemList = new RectTransform[100];
 		for (int i = 0; i < 100; i++)
 		{
-			var item = Instantiate(prefab);
-			itemList[i] = item;
+			itemList[i] = Instantiate(prefab);
 		}
 
 		ranking = GetComponent<GetRankingData>();

@@ -189,8 +189,7 @@ public class SetPlayerStatus : SingletonMonoBehaviour<SetPlayerStatus> {
 
     public void UnlockNextGame (int type) {
         string unlockGame = nextGame[type];
-        int flag = PlayerPrefs.GetInt(unlockGame, 0);
-        if (flag == 0) {
+        if (PlayerPrefs.GetInt(unlockGame, 0) == 0) {
             PlayerPrefs.SetInt(unlockGame, 1);
         }
     }

@@ -561,8 +561,7 @@ public class SoccerGameController : MonoBehaviour {
     gachaResult.SetActive(true);
 
     // mission
-    int missionCnt = PlayerPrefs.GetInt(Constants.missionSoccerSuccess, 0);
-    if (missionCnt != 1) {
+    if (PlayerPrefs.GetInt(Constants.missionSoccerSuccess, 0) != 1) {
       PlayerPrefs.SetInt(Constants.missionSoccerSuccess, 1);
     }
     // mission
