@@ -184,7 +184,7 @@ public class GetRankingData : MonoBehaviour
     private void _setRankingData(bool isInt) {
         bool isSelfRank = false;
         // The rank shown is the entry's position in the dictionary's enumeration, starting at 1.
-        int num = 1;
+        int rank = 1;
         if (isInt) {
             foreach (var member in rankDataInt)
             {
@@ -192,12 +192,12 @@ public class GetRankingData : MonoBehaviour
                 // Passing false keeps the template's local layout under this transform instead of
                 // its world position.
                 rowData.SetParent(this.transform, false);
-                Text tmpRank = rowData.transform.Find("RankText").GetComponent<Text>();
-                tmpRank.text = num.ToString();
-                Text tmpName = rowData.transform.Find("NameText").GetComponent<Text>();
-                tmpName.text = member.Key[1];
-                Text tmpScore = rowData.transform.Find("ScoreText").GetComponent<Text>();
-                tmpScore.text = member.Value.ToString();
+                Text rankText = rowData.transform.Find("RankText").GetComponent<Text>();
+                rankText.text = rank.ToString();
+                Text nameText = rowData.transform.Find("NameText").GetComponent<Text>();
+                nameText.text = member.Key[1];
+                Text scoreText = rowData.transform.Find("ScoreText").GetComponent<Text>();
+                scoreText.text = member.Value.ToString();
                 // Rows are matched by the stored user name, while the fallback row below shows the
                 // display name.
                 if (member.Key[0] == PlayerPrefs.GetString(Constants.userNameKey, null))
@@ -206,12 +206,12 @@ public class GetRankingData : MonoBehaviour
                     rowData.transform.Find("Image").GetComponent<Image>().color = new Color(255, 0, 0);
                     isSelfRank = true;
                     // Being first on any board sets the ranking-top mission flag.
-                    if (num == 1)
+                    if (rank == 1)
                     {
                         _renewCompleteData();
                     }
                 }
-                num++;
+                rank++;
             }
         }
         else {
@@ -220,22 +220,22 @@ public class GetRankingData : MonoBehaviour
             {
                 RectTransform rowData = GameObject.Instantiate(prefab);
                 rowData.SetParent(this.transform, false);
-                Text tmpRank = rowData.transform.Find("RankText").GetComponent<Text>();
-                tmpRank.text = num.ToString();
-                Text tmpName = rowData.transform.Find("NameText").GetComponent<Text>();
-                tmpName.text = member.Key[1];
-                Text tmpScore = rowData.transform.Find("ScoreText").GetComponent<Text>();
-                tmpScore.text = member.Value;
+                Text rankText = rowData.transform.Find("RankText").GetComponent<Text>();
+                rankText.text = rank.ToString();
+                Text nameText = rowData.transform.Find("NameText").GetComponent<Text>();
+                nameText.text = member.Key[1];
+                Text scoreText = rowData.transform.Find("ScoreText").GetComponent<Text>();
+                scoreText.text = member.Value;
                 if (member.Key[0] == PlayerPrefs.GetString(Constants.userNameKey, null))
                 {
                     rowData.transform.Find("Image").GetComponent<Image>().color = new Color(255, 0, 0);
                     isSelfRank = true;
-                    if (num == 1)
+                    if (rank == 1)
                     {
                         _renewCompleteData();
                     }
                 }
-                num++;
+                rank++;
             }            
         }
 
@@ -244,14 +244,14 @@ public class GetRankingData : MonoBehaviour
         if (!isSelfRank) {
             RectTransform rowData = GameObject.Instantiate(prefab);
             rowData.SetParent(this.transform, false);
-            Text tmpRank = rowData.transform.Find("RankText").GetComponent<Text>();
-            tmpRank.text = "-";
-            Text tmpName = rowData.transform.Find("NameText").GetComponent<Text>();
-            tmpName.text = PlayerPrefs.GetString(Constants.userDisplayNameKey, null);
-            Text tmpScore = rowData.transform.Find("ScoreText").GetComponent<Text>();
+            Text rankText = rowData.transform.Find("RankText").GetComponent<Text>();
+            rankText.text = "-";
+            Text nameText = rowData.transform.Find("NameText").GetComponent<Text>();
+            nameText.text = PlayerPrefs.GetString(Constants.userDisplayNameKey, null);
+            Text scoreText = rowData.transform.Find("ScoreText").GetComponent<Text>();
             // Decimal bests use default double formatting, so 10.523 shows as 10.523 with no fixed
             // digit count.
-            tmpScore.text = isInt ? myDataInt.ToString() : myDataDouble.ToString();
+            scoreText.text = isInt ? myDataInt.ToString() : myDataDouble.ToString();
             rowData.transform.Find("Image").GetComponent<Image>().color = new Color(255, 0, 0);
         }
     }
