@@ -65,7 +65,7 @@ public class Menu : MonoBehaviour
     /// Counter for DebugRanking, starting at 1. Each pass submits one entry and increments it, so
     /// at most 100 entries are sent.
     /// </summary>
-    int num = 1;
+    int debugEntryNumber = 1;
     
     void Start()
     {
@@ -100,10 +100,10 @@ public class Menu : MonoBehaviour
             LoginBonusCanvas.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 0.5f);
             LoginBonusCanvas.GetComponent<RectTransform>().transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
             LoginBonusCanvas.gameObject.SetActive(true);
-            var expGetNum = PlayerPrefs.GetInt(Constants.totalExpRemain, 0);
+            var totalExp = PlayerPrefs.GetInt(Constants.totalExpRemain, 0);
             // Daily reward: 500 added to the remaining experience and 5 free lottery tickets. The
             // ticket total is also used below to decide whether the ticket icon blinks.
-            PlayerPrefs.SetInt(Constants.totalExpRemain, expGetNum + 500);
+            PlayerPrefs.SetInt(Constants.totalExpRemain, totalExp + 500);
 
             gachaFreeTicketCount += 5;
             PlayerPrefs.SetInt(Constants.gachaFreeTicketCount, gachaFreeTicketCount);
@@ -264,7 +264,7 @@ public class Menu : MonoBehaviour
 
     /// <summary>
     /// Every five seconds it submits a generated ranking entry for "Player2000" plus the counter,
-    /// then stops after the counter passes 100. Example: num 1 sends curling 1001, trampoline 5.01,
+    /// then stops after the counter passes 100. Example: entry 1 sends curling 1001, trampoline 5.01,
     /// totalFive 501 and totalThree 301.
     /// </summary>
     private IEnumerator DebugRanking () {
@@ -272,16 +272,16 @@ public class Menu : MonoBehaviour
             yield return new WaitForSeconds (5.0f);
 
             // データストア（ランキング用）
-            if (num > 100) {
+            if (debugEntryNumber > 100) {
                 break;
             }
             Dictionary<string, float> data = new Dictionary<string, float>();
-            float i = (float)num;
+            float i = (float)debugEntryNumber;
             data["curlingScore"] = 1000.0f + i;
             data["trampolineScore"] = 5.0f + (i / 100);
             data["totalFiveScore"] = 500.0f + i;
             data["totalThreeScore"] = 300.0f + i;
-            num++;
+            debugEntryNumber++;
 
             SingletonMonoBehaviour<RankingManager>.Instance.setRankingList("Player2000" + i, data, 100f);
         }
@@ -388,11 +388,11 @@ public class Menu : MonoBehaviour
         var prefab = ResourceCache.Load("Status/StatusCanvas");
         // The status prefab must have a direct child named LevelUpGameObject with a
         // StatusUpController. Otherwise Find returns null and the next line throws.
-        var _instance = Instantiate(prefab, Vector3.zero, Quaternion.identity);
+        var statusCanvas = Instantiate(prefab, Vector3.zero, Quaternion.identity);
 
 
         // レベルアップ情報をセット
-        _instance.transform.Find("LevelUpGameObject").GetComponent<StatusUpController>().SetLevelInfo();
+        statusCanvas.transform.Find("LevelUpGameObject").GetComponent<StatusUpController>().SetLevelInfo();
     }
 
     /// <summary>
