@@ -12,7 +12,7 @@ using System.Linq;
 public class RankingManager : SingletonMonoBehaviour<RankingManager> 
 {   
 	NCMBObject cloudObj = new NCMBObject("highScore");
-	int num = 1;
+	int entryNumber = 1;
 	int rankDataStatus = 0;
 
 	private Dictionary<string[], string> RankingDoubleDictionary;
@@ -258,8 +258,8 @@ public class RankingManager : SingletonMonoBehaviour<RankingManager>
 					}
 
 					if(totalPoint != 0.0f){
-						totalPoint += num;
-						num++;
+						totalPoint += entryNumber;
+						entryNumber++;
 						cloudObj["totalScore"] = totalPoint;
 					}
 
