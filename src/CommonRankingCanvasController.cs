@@ -229,9 +229,9 @@ public class CommonRankingCanvasController : MonoBehaviour
 
         // The int array is wrapped in ItemList so PlayerPrefsUtils can store it as one object;
         // each dictionary is stored under its own key.
-        ItemList tmp = new ItemList();
-        tmp.itemList = AllGameDifinition.playList;
-        PlayerPrefsUtils.SetObject(Constants.decathlonPlaylistKey, tmp);
+        ItemList savedPlayList = new ItemList();
+        savedPlayList.itemList = AllGameDifinition.playList;
+        PlayerPrefsUtils.SetObject(Constants.decathlonPlaylistKey, savedPlayList);
         PlayerPrefsDictionaryUtils.SetDictionary(Constants.decathlonDictionary, AllGameDifinition.DecathlonDictionary);
         PlayerPrefsDictionaryUtils.SetDictionary(Constants.decathlonScoreDictionary,AllGameDifinition.DecathlonScoreDictionary);
 
