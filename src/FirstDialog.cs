@@ -65,11 +65,11 @@ public class FirstDialog : MonoBehaviour
         isChangeName = false;
         LoadingCanvas.gameObject.SetActive(true);
 
-        var pass = PlayerPrefs.GetString(Constants.userPasswordKey, null);
+        var password = PlayerPrefs.GetString(Constants.userPasswordKey, null);
         inputField.text = inputPlayerName;
         StartCoroutine(WaitChangeNameForTitle(playerName, inputPlayerName));
 
-        SingletonMonoBehaviour<UserAuth>.Instance.changeNameForTitle(inputPlayerName, pass);
+        SingletonMonoBehaviour<UserAuth>.Instance.changeNameForTitle(inputPlayerName, password);
     }
 
 
@@ -179,16 +179,16 @@ public class FirstDialog : MonoBehaviour
         PlayerPrefs.Save();
 
         Destroy(transform.parent.gameObject);
-        var playPatternGameObject = (GameObject)Resources.Load("Menu/ButtonPositionCanvasForTitle");
+        var buttonPositionGameObject = (GameObject)Resources.Load("Menu/ButtonPositionCanvasForTitle");
 
-        Instantiate(playPatternGameObject, Vector3.zero, transform.rotation);
+        Instantiate(buttonPositionGameObject, Vector3.zero, transform.rotation);
     }
 
 
     private void _setButtonPosition()
     {
-        var v1 = PlayerPrefs.GetFloat("JumpButtonX", 0);
-        if (v1 == 0)
+        var jumpButtonX = PlayerPrefs.GetFloat("JumpButtonX", 0);
+        if (jumpButtonX == 0)
         {
             screenType = 1;
             saveButton.interactable = false;
