@@ -25,8 +25,8 @@ public class SingleMenu : MonoBehaviour {
     // Use this for initialization
 	void Awake () {
         // The item canvas is created once per menu and stays hidden until OpenItemCanvas shows it.
-        GameObject obj = ResourceCache.Load("Common/ItemCanvas");
-        itemCanvas = Instantiate(obj, Vector2.zero, Quaternion.identity);
+        GameObject itemCanvasPrefab = ResourceCache.Load("Common/ItemCanvas");
+        itemCanvas = Instantiate(itemCanvasPrefab, Vector2.zero, Quaternion.identity);
         itemCanvas.SetActive(false);
     }
 
@@ -108,17 +108,17 @@ public class SingleMenu : MonoBehaviour {
     private void _setLockKey() {
         string preferenceKey;
         int status;
-        foreach(Button temp in buttonList) {
-            preferenceKey = temp.name + "RockStatus";
+        foreach(Button button in buttonList) {
+            preferenceKey = button.name + "RockStatus";
             status = PlayerPrefs.GetInt(preferenceKey, 1);
             if(status == 1) {
                 // Each button is expected to have a child named RockImage, which is shown as the
                 // lock overlay.
-                temp.transform.Find("RockImage").gameObject.SetActive(false);
-                temp.interactable = true;
+                button.transform.Find("RockImage").gameObject.SetActive(false);
+                button.interactable = true;
             } else {
-                temp.transform.Find("RockImage").gameObject.SetActive(true);
-                temp.interactable = false;
+                button.transform.Find("RockImage").gameObject.SetActive(true);
+                button.interactable = false;
             }
         }
     }
