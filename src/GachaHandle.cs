@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class GachaHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
     public GachaGameController gameController;
-    Vector3 localPos;
+    Vector3 worldPos;
     float posX;
     float posY;
     bool dragging;
@@ -33,16 +33,16 @@ public class GachaHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
         }
 
         dragging = true;
-        RectTransformUtility.ScreenPointToWorldPointInRectangle (rect, e.position, Camera.main, out localPos);
-        dragBeforePos = localPos;
+        RectTransformUtility.ScreenPointToWorldPointInRectangle (rect, e.position, Camera.main, out worldPos);
+        dragBeforePos = worldPos;
     }
 
     public void OnDrag (PointerEventData e) {
         if (!dragging)
             return;
-        RectTransformUtility.ScreenPointToWorldPointInRectangle (rect, e.position, Camera.main, out localPos);
-        posX = localPos.x - dragBeforePos.x;
-        posY = localPos.y - dragBeforePos.y;
+        RectTransformUtility.ScreenPointToWorldPointInRectangle (rect, e.position, Camera.main, out worldPos);
+        posX = worldPos.x - dragBeforePos.x;
+        posY = worldPos.y - dragBeforePos.y;
         vec = new Vector2 (posX, posY).normalized;
         direction = Mathf.Atan2 (vec.y, vec.x) * Mathf.Rad2Deg;
 

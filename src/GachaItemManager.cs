@@ -106,8 +106,8 @@ public class GachaItemManager : SingletonMonoBehaviour<GachaItemManager>
             PlayerPrefsUtils.SetObject<ItemList> ("gachaNormalItemListKey", normalItemList);
             
             int normalCount = 0;
-            foreach (int num in normalItemList.itemList) {
-                if (num > 0) {
+            foreach (int count in normalItemList.itemList) {
+                if (count > 0) {
                     normalCount++;
                 }
             }

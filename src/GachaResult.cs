@@ -62,8 +62,8 @@ public class GachaResult : MonoBehaviour {
         float power = 150.0f;
         while (true) {
             yield return new WaitForSeconds (0.5f);
-            int val = Random.Range (1, 5);
-            switch (val) {
+            int direction = Random.Range (1, 5);
+            switch (direction) {
                 case 1:
                     rgbd.AddForce (Vector2.up * power);
                     break;
