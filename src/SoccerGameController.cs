@@ -600,8 +600,8 @@ public class SoccerGameController : MonoBehaviour {
       gachaEffectType = 3;
       gachaResultBottom.GetComponent<Image>().color = new Color(0.9137255f, 0.84705883f, 0f);
     }
-    Sprite gachaResult = SingletonMonoBehaviour<GachaItemManager>.Instance.SetGachaResult(gachaEffectType);
-    gachaResultObj.GetComponent<Image>().sprite = gachaResult;
+    Sprite itemSprite = SingletonMonoBehaviour<GachaItemManager>.Instance.SetGachaResult(gachaEffectType);
+    gachaResultObj.GetComponent<Image>().sprite = itemSprite;
     if (isTenGacha && soccerTenGachaResultCount > 1) {
       _setEffect(gachaEffectType);
     }
