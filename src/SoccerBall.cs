@@ -4,7 +4,7 @@ using System.Collections;
 public class SoccerBall : MonoBehaviour {
 	public SoccerGameController gameController;
 
-	private Vector2 v;
+	private Vector2 velocity;
 	private Rigidbody2D rd;
 	private Camera mainCamera;
 	private Vector2 startPos;
@@ -46,9 +46,9 @@ public class SoccerBall : MonoBehaviour {
 					return;	
 				}
 			}
-			v.x = Mathf.Cos (Mathf.PI / 180 * firstDirection) * 10.0f;
-			v.y = Mathf.Sin (Mathf.PI / 180 * firstDirection) * 10.0f;
-			rd.velocity = v;
+			velocity.x = Mathf.Cos (Mathf.PI / 180 * firstDirection) * 10.0f;
+			velocity.y = Mathf.Sin (Mathf.PI / 180 * firstDirection) * 10.0f;
+			rd.velocity = velocity;
 		}
 	}
 
@@ -88,9 +88,9 @@ public class SoccerBall : MonoBehaviour {
 			}
 			gameController.StartBallMove (direType);
 			firstDirection = direction;
-			v.x = Mathf.Cos( Mathf.PI/180 * direction) * 10.0f;
-			v.y = Mathf.Sin( Mathf.PI/180 * direction) * 10.0f;
-			rd.velocity = v;
+			velocity.x = Mathf.Cos( Mathf.PI/180 * direction) * 10.0f;
+			velocity.y = Mathf.Sin( Mathf.PI/180 * direction) * 10.0f;
+			rd.velocity = velocity;
 		} 
 		else if (isEnd == true) 
 		{
@@ -167,15 +167,15 @@ public class SoccerBall : MonoBehaviour {
 	
 	private Vector3 getScreenTopLeft()
 	{
-		Vector3 screenScale = mainCamera.ScreenToWorldPoint(Vector3.zero);
-		screenScale.Scale (new Vector3(1, -1, 1));
-		return screenScale;
+		Vector3 screenPos = mainCamera.ScreenToWorldPoint(Vector3.zero);
+		screenPos.Scale (new Vector3(1, -1, 1));
+		return screenPos;
 	}
 	
 	private Vector3 getScreenBottomRight()
 	{
-		Vector3 screenScale = mainCamera.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height));
-		screenScale.Scale (new Vector3(1, -1, 1));
-		return screenScale;
+		Vector3 screenPos = mainCamera.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height));
+		screenPos.Scale (new Vector3(1, -1, 1));
+		return screenPos;
 	}
 }

@@ -6,7 +6,7 @@ public class SoccerBallKick : MonoBehaviour , IBeginDragHandler , IDragHandler ,
 	public SoccerBall ball;
 
 	private Camera mainCamera;
-	private Vector3 localPos;
+	private Vector3 worldPos;
 	private float posX;
 	private float posY;
 	private Vector3 startPos;
@@ -32,7 +32,7 @@ public class SoccerBallKick : MonoBehaviour , IBeginDragHandler , IDragHandler ,
 
 	public void ResetBallKick ()
 	{
-		localPos = Vector3.zero;
+		worldPos = Vector3.zero;
 		posX = 0.0f;
 		posY = 0.0f;
 		startPos = Vector3.zero;
@@ -49,18 +49,18 @@ public class SoccerBallKick : MonoBehaviour , IBeginDragHandler , IDragHandler ,
 
 	public void OnBeginDrag ( PointerEventData e ) 
 	{ // タッチ開始
-		RectTransformUtility.ScreenPointToWorldPointInRectangle (GetComponent<RectTransform>(), e.position, Camera.main,  out localPos );
-		Debug.Log ("start drag : " + localPos);
-		startPos = localPos;
-		startPosY = localPos.y;
-		ball.SetStartPosition (localPos);
-		dragBeforePos = localPos;
+		RectTransformUtility.ScreenPointToWorldPointInRectangle (GetComponent<RectTransform>(), e.position, Camera.main,  out worldPos );
+		Debug.Log ("start drag : " + worldPos);
+		startPos = worldPos;
+		startPosY = worldPos.y;
+		ball.SetStartPosition (worldPos);
+		dragBeforePos = worldPos;
 	}
 	
 	public void OnDrag ( PointerEventData e ) 
 	{ // タッチ中移動
-		RectTransformUtility.ScreenPointToWorldPointInRectangle( GetComponent<RectTransform>(), e.position, Camera.main,  out localPos );
-		if (isHalfOver == false && localPos.y >= halfTrigger.transform.position.y) 
+		RectTransformUtility.ScreenPointToWorldPointInRectangle( GetComponent<RectTransform>(), e.position, Camera.main,  out worldPos );
+		if (isHalfOver == false && worldPos.y >= halfTrigger.transform.position.y) 
 		{
 			isHalfOver = true;
 		} 
@@ -68,8 +68,8 @@ public class SoccerBallKick : MonoBehaviour , IBeginDragHandler , IDragHandler ,
 		{
 			return;	
 		}
-		posX = localPos.x - startPos.x;
-		posY = localPos.y - startPos.y;
+		posX = worldPos.x - startPos.x;
+		posY = worldPos.y - startPos.y;
 		vec = new Vector2 (posX , posY).normalized;
 		direction = Mathf.Atan2 (vec.y , vec.x) * Mathf.Rad2Deg ;
 		if (direction < 40.0f || direction > 140.0f) 
@@ -84,7 +84,7 @@ public class SoccerBallKick : MonoBehaviour , IBeginDragHandler , IDragHandler ,
 			firstDrag = true;
 		}
 		dragging = true;
-		dragBeforePos = localPos;
+		dragBeforePos = worldPos;
 	}
 	
 	public void OnEndDrag ( PointerEventData e ) 
@@ -93,14 +93,14 @@ public class SoccerBallKick : MonoBehaviour , IBeginDragHandler , IDragHandler ,
 		{
 			return;	
 		}
-		RectTransformUtility.ScreenPointToWorldPointInRectangle (GetComponent<RectTransform>(), e.position, Camera.main,  out localPos );
-		posX = localPos.x - dragBeforePos.x;
-		posY = localPos.y - dragBeforePos.y;
+		RectTransformUtility.ScreenPointToWorldPointInRectangle (GetComponent<RectTransform>(), e.position, Camera.main,  out worldPos );
+		posX = worldPos.x - dragBeforePos.x;
+		posY = worldPos.y - dragBeforePos.y;
 		float beforeDirection;
 		vec = new Vector2 (posX , posY).normalized;
 		beforeDirection = Mathf.Atan2 (vec.y , vec.x) * Mathf.Rad2Deg ;
-		posX = localPos.x - startPos.x;
-		posY = localPos.y - startPos.y;
+		posX = worldPos.x - startPos.x;
+		posY = worldPos.y - startPos.y;
 		vec = new Vector2 (posX , posY).normalized;
 		direction = Mathf.Atan2 (vec.y , vec.x) * Mathf.Rad2Deg ;
 		if (direction < 30.0f || direction > 150.0f) 
@@ -109,20 +109,20 @@ public class SoccerBallKick : MonoBehaviour , IBeginDragHandler , IDragHandler ,
 			return;
 		}
 		ball.MoveSoccerBall (beforeDirection ,false , true);
-		ball.SetEndPosition (localPos);
+		ball.SetEndPosition (worldPos);
 	}
 
 	private Vector3 getScreenTopLeft()
 	{
-		Vector3 screenScale = mainCamera.ScreenToWorldPoint(Vector3.zero);
-		screenScale.Scale (new Vector3(1, -1, 1));
-		return screenScale;
+		Vector3 screenPos = mainCamera.ScreenToWorldPoint(Vector3.zero);
+		screenPos.Scale (new Vector3(1, -1, 1));
+		return screenPos;
 	}
 
 	private Vector3 getScreenBottomRight()
 	{
-		Vector3 screenScale = mainCamera.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height));
-		screenScale.Scale (new Vector3(1, -1, 1));
-		return screenScale;
+		Vector3 screenPos = mainCamera.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height));
+		screenPos.Scale (new Vector3(1, -1, 1));
+		return screenPos;
 	}
 }
