@@ -184,20 +184,20 @@ public class GetRankingData : MonoBehaviour
     private void _setRankingData(bool isInt) {
         bool isSelfRank = false;
         // The rank shown is the entry's position in the dictionary's enumeration, starting at 1.
-        int num = 1;
+        int rank = 1;
         if (isInt) {
             foreach (var member in rankDataInt)
             {
-                RectTransform rowData = GameObject.Instantiate(prefab) as RectTransform;
+                RectTransform rowData = GameObject.Instantiate(prefab);
                 // Passing false keeps the template's local layout under this transform instead of
                 // its world position.
                 rowData.SetParent(this.transform, false);
-                Text tmpRank = rowData.transform.Find("RankText").GetComponent<Text>();
-                tmpRank.text = num.ToString();
-                Text tmpName = rowData.transform.Find("NameText").GetComponent<Text>();
-                tmpName.text = member.Key[1];
-                Text tmpScore = rowData.transform.Find("ScoreText").GetComponent<Text>();
-                tmpScore.text = member.Value.ToString();
+                Text rankText = rowData.transform.Find("RankText").GetComponent<Text>();
+                rankText.text = rank.ToString();
+                Text nameText = rowData.transform.Find("NameText").GetComponent<Text>();
+                nameText.text = member.Key[1];
+                Text scoreText = rowData.transform.Find("ScoreText").GetComponent<Text>();
+                scoreText.text = member.Value.ToString();
                 // Rows are matched by the stored user name, while the fallback row below shows the
                 // display name.
                 if (member.Key[0] == PlayerPrefs.GetString(Constants.userNameKey, null))
@@ -206,52 +206,52 @@ public class GetRankingData : MonoBehaviour
                     rowData.transform.Find("Image").GetComponent<Image>().color = new Color(255, 0, 0);
                     isSelfRank = true;
                     // Being first on any board sets the ranking-top mission flag.
-                    if (num == 1)
+                    if (rank == 1)
                     {
                         _renewCompleteData();
                     }
                 }
-                num++;
+                rank++;
             }
         }
         else {
             // Mirrors the int branch, but writes each value string unchanged.
             foreach (var member in rankDataDouble)
             {
-                RectTransform rowData = GameObject.Instantiate(prefab) as RectTransform;
+                RectTransform rowData = GameObject.Instantiate(prefab);
                 rowData.SetParent(this.transform, false);
-                Text tmpRank = rowData.transform.Find("RankText").GetComponent<Text>();
-                tmpRank.text = num.ToString();
-                Text tmpName = rowData.transform.Find("NameText").GetComponent<Text>();
-                tmpName.text = member.Key[1];
-                Text tmpScore = rowData.transform.Find("ScoreText").GetComponent<Text>();
-                tmpScore.text = member.Value;
+                Text rankText = rowData.transform.Find("RankText").GetComponent<Text>();
+                rankText.text = rank.ToString();
+                Text nameText = rowData.transform.Find("NameText").GetComponent<Text>();
+                nameText.text = member.Key[1];
+                Text scoreText = rowData.transform.Find("ScoreText").GetComponent<Text>();
+                scoreText.text = member.Value;
                 if (member.Key[0] == PlayerPrefs.GetString(Constants.userNameKey, null))
                 {
                     rowData.transform.Find("Image").GetComponent<Image>().color = new Color(255, 0, 0);
                     isSelfRank = true;
-                    if (num == 1)
+                    if (rank == 1)
                     {
                         _renewCompleteData();
                     }
                 }
-                num++;
+                rank++;
             }            
         }
 
         // If no entry matched, one more row with rank "-" and the player's local best is added
         // after the ranked rows.
         if (!isSelfRank) {
-            RectTransform rowData = GameObject.Instantiate(prefab) as RectTransform;
+            RectTransform rowData = GameObject.Instantiate(prefab);
             rowData.SetParent(this.transform, false);
-            Text tmpRank = rowData.transform.Find("RankText").GetComponent<Text>();
-            tmpRank.text = "-";
-            Text tmpName = rowData.transform.Find("NameText").GetComponent<Text>();
-            tmpName.text = PlayerPrefs.GetString(Constants.userDisplayNameKey, null);
-            Text tmpScore = rowData.transform.Find("ScoreText").GetComponent<Text>();
+            Text rankText = rowData.transform.Find("RankText").GetComponent<Text>();
+            rankText.text = "-";
+            Text nameText = rowData.transform.Find("NameText").GetComponent<Text>();
+            nameText.text = PlayerPrefs.GetString(Constants.userDisplayNameKey, null);
+            Text scoreText = rowData.transform.Find("ScoreText").GetComponent<Text>();
             // Decimal bests use default double formatting, so 10.523 shows as 10.523 with no fixed
             // digit count.
-            tmpScore.text = isInt ? myDataInt.ToString() : myDataDouble.ToString();
+            scoreText.text = isInt ? myDataInt.ToString() : myDataDouble.ToString();
             rowData.transform.Find("Image").GetComponent<Image>().color = new Color(255, 0, 0);
         }
     }

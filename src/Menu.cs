@@ -65,7 +65,7 @@ public class Menu : MonoBehaviour
     /// Counter for DebugRanking, starting at 1. Each pass submits one entry and increments it, so
     /// at most 100 entries are sent.
     /// </summary>
-    int num = 1;
+    int debugEntryNumber = 1;
     
     void Start()
     {
@@ -82,8 +82,7 @@ public class Menu : MonoBehaviour
         AllGameDifinition.totalPoint = 0;
         AllGameDifinition.gameItemType = 0;
 
-        var dt = DateTime.Now;
-        var date = dt.Date;
+        var date = DateTime.Now.Date;
         var continuousLoginCount = PlayerPrefs.GetInt("ContinuousLoginCount", 0);
         // Holds the date string of the last day a bonus was granted. It is null on first launch,
         // so the comparison below grants the bonus then.
@@ -101,10 +100,10 @@ public class Menu : MonoBehaviour
             LoginBonusCanvas.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 0.5f);
             LoginBonusCanvas.GetComponent<RectTransform>().transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
             LoginBonusCanvas.gameObject.SetActive(true);
-            var expGetNum = PlayerPrefs.GetInt(Constants.totalExpRemain, 0);
+            var totalExp = PlayerPrefs.GetInt(Constants.totalExpRemain, 0);
             // Daily reward: 500 added to the remaining experience and 5 free lottery tickets. The
             // ticket total is also used below to decide whether the ticket icon blinks.
-            PlayerPrefs.SetInt(Constants.totalExpRemain, expGetNum + 500);
+            PlayerPrefs.SetInt(Constants.totalExpRemain, totalExp + 500);
 
             gachaFreeTicketCount += 5;
             PlayerPrefs.SetInt(Constants.gachaFreeTicketCount, gachaFreeTicketCount);
@@ -204,8 +203,7 @@ public class Menu : MonoBehaviour
     /// failure here goes straight to _goTitle.
     /// </summary>
     private void _retryOnce() {
-        var newName = Guid.NewGuid();
-        var name = newName.ToString();
+        var name = Guid.NewGuid().ToString();
         PlayerPrefs.SetString(Constants.userNameKey, name);
 
         var userPassword = PlayerPrefs.GetString(Constants.userPasswordKey, null);
@@ -266,7 +264,7 @@ public class Menu : MonoBehaviour
 
     /// <summary>
     /// Every five seconds it submits a generated ranking entry for "Player2000" plus the counter,
-    /// then stops after the counter passes 100. Example: num 1 sends curling 1001, trampoline 5.01,
+    /// then stops after the counter passes 100. Example: entry 1 sends curling 1001, trampoline 5.01,
     /// totalFive 501 and totalThree 301.
     /// </summary>
     private IEnumerator DebugRanking () {
@@ -274,16 +272,16 @@ public class Menu : MonoBehaviour
             yield return new WaitForSeconds (5.0f);
 
             // データストア（ランキング用）
-            if (num > 100) {
+            if (debugEntryNumber > 100) {
                 break;
             }
             Dictionary<string, float> data = new Dictionary<string, float>();
-            float i = (float)num;
+            float i = (float)debugEntryNumber;
             data["curlingScore"] = 1000.0f + i;
             data["trampolineScore"] = 5.0f + (i / 100);
             data["totalFiveScore"] = 500.0f + i;
             data["totalThreeScore"] = 300.0f + i;
-            num++;
+            debugEntryNumber++;
 
             SingletonMonoBehaviour<RankingManager>.Instance.setRankingList("Player2000" + i, data, 100f);
         }
@@ -321,9 +319,8 @@ public class Menu : MonoBehaviour
     /// </summary>
     public void ResumeDecathlon() {
 
-        var itemList = new ItemList();
         // playListをPlayerPrefsから復元
-        itemList = PlayerPrefsUtils.GetObject<ItemList>(Constants.decathlonPlaylistKey);
+        var itemList = PlayerPrefsUtils.GetObject<ItemList>(Constants.decathlonPlaylistKey);
 
         AllGameDifinition.isDecathlon = true;
         AllGameDifinition.playList = itemList.itemList;
@@ -391,11 +388,11 @@ public class Menu : MonoBehaviour
         var prefab = ResourceCache.Load("Status/StatusCanvas");
         // The status prefab must have a direct child named LevelUpGameObject with a
         // StatusUpController. Otherwise Find returns null and the next line throws.
-        var _instance = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+        var statusCanvas = Instantiate(prefab, Vector3.zero, Quaternion.identity);
 
 
         // レベルアップ情報をセット
-        _instance.transform.Find("LevelUpGameObject").GetComponent<StatusUpController>().SetLevelInfo();
+        statusCanvas.transform.Find("LevelUpGameObject").GetComponent<StatusUpController>().SetLevelInfo();
     }
 
     /// <summary>
@@ -493,8 +490,7 @@ public class Menu : MonoBehaviour
         // list, so every slot has an index and shows as not owned.
         if (itemList == null || itemList.itemList.Length < imageSprites.Length) {
             itemList = new ItemList();
-            int arrayLength = imageSprites.Length;
-            itemList.itemList = new int[arrayLength];
+            itemList.itemList = new int[imageSprites.Length];
         }
         int i = 0;
         // Children are matched to sprites and counts by position, so the list must not have more

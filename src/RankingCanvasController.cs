@@ -56,8 +56,7 @@ public class RankingCanvasController : MonoBehaviour
 		itemList = new RectTransform[100];
 		for (int i = 0; i < 100; i++)
 		{
-			var item = Instantiate(prefab) as RectTransform;
-			itemList[i] = item;
+			itemList[i] = Instantiate(prefab);
 		}
 
 		ranking = GetComponent<GetRankingData>();
@@ -320,7 +319,7 @@ public class RankingCanvasController : MonoBehaviour
 		// 自分のランキングがなかったときは別で表示
 		if (!containsOwn)
 		{
-			var item = ownItem = Instantiate(prefab) as RectTransform;
+			var item = ownItem = Instantiate(prefab);
 			item.SetParent(content.transform, false);
 
 			// 順位
@@ -381,7 +380,7 @@ public class RankingCanvasController : MonoBehaviour
 		// 自分のランキングがなかったときは別で表示
 		if (!containsOwn)
 		{
-			var item = ownItem = Instantiate(prefab) as RectTransform;
+			var item = ownItem = Instantiate(prefab);
 			item.SetParent(content.transform, false);
 
 			// 順位

@@ -367,7 +367,7 @@ public class SoccerGameController : MonoBehaviour {
         AdResultText.text = "500 Exp Get !!";
         totalExp = totalExp + 500;
         staminaObj.SetTotalExp(totalExp);
-        PlayerPrefs.SetInt(Constants.totalExpRemain, (int)totalExp);
+        PlayerPrefs.SetInt(Constants.totalExpRemain, totalExp);
         break;
       case ShowResult.Skipped:
         Debug.Log("The ad was skipped before reaching the end.");
@@ -561,8 +561,7 @@ public class SoccerGameController : MonoBehaviour {
     gachaResult.SetActive(true);
 
     // mission
-    int missionCnt = PlayerPrefs.GetInt(Constants.missionSoccerSuccess, 0);
-    if (missionCnt != 1) {
+    if (PlayerPrefs.GetInt(Constants.missionSoccerSuccess, 0) != 1) {
       PlayerPrefs.SetInt(Constants.missionSoccerSuccess, 1);
     }
     // mission
@@ -601,8 +600,8 @@ public class SoccerGameController : MonoBehaviour {
       gachaEffectType = 3;
       gachaResultBottom.GetComponent<Image>().color = new Color(0.9137255f, 0.84705883f, 0f);
     }
-    Sprite gachaResult = SingletonMonoBehaviour<GachaItemManager>.Instance.SetGachaResult(gachaEffectType);
-    gachaResultObj.GetComponent<Image>().sprite = gachaResult;
+    Sprite itemSprite = SingletonMonoBehaviour<GachaItemManager>.Instance.SetGachaResult(gachaEffectType);
+    gachaResultObj.GetComponent<Image>().sprite = itemSprite;
     if (isTenGacha && soccerTenGachaResultCount > 1) {
       _setEffect(gachaEffectType);
     }
